@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AllowCollectablePopupInteraction : MonoBehaviour {
+	
+	public void AllowInteraction() {
+        CollectableNotifier.instance.AllowInteraction();
+    }
+}

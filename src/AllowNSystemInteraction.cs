@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AllowNSystemInteraction : MonoBehaviour
+{
+    public void AllowInteraction()
+    {
+        NotificationSystem.instance.AllowInteraction();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AllowTTipSystemInteraction : MonoBehaviour {
+	
+	public void AllowInteraction() {
+        ToolTipSystem.instance.AllowInteraction();
+    }
+}

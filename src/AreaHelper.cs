@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AreaHelper : MonoBehaviour
+{
+    void Awake()
+    {
+        Destroy(gameObject);
+    }
+}

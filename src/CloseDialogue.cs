@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CloseDialogue : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

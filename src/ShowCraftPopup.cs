@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ShowCraftPopup : MonoBehaviour {
+
+    public CraftingManager craft;
+
+    public void Popup()
+    {
+        craft.Popup();
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Torch : MonoBehaviour
+{
+    public float lifetime;
+    public ParticleSystem particle;
+}
