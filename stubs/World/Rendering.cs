@@ -1,0 +1,111 @@
+// Stand-in of UnityEngine cameras, renderers, lights, terrain and render/quality settings (Unity engine): nothing is drawn; values are kept.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ShadowQuality { Disable, HardOnly, All }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+        public Color backgroundColor;
+        public int cullingMask = -1;
+        public float[] layerCullDistances = new float[32];
+        public float aspect => (float)Screen.width / Screen.height;
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
+        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
+
+        float TanHalf => Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            var v = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            return new Vector3(v.x / (v.z * TanHalf * aspect) * 0.5f + 0.5f, v.y / (v.z * TanHalf) * 0.5f + 0.5f, v.z);
+        }
+        public Vector3 ViewportToWorldPoint(Vector3 p) =>
+            transform.position + transform.rotation * new Vector3((p.x * 2 - 1) * p.z * TanHalf * aspect, (p.y * 2 - 1) * p.z * TanHalf, p.z);
+        public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
+        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
+        public Ray ScreenPointToRay(Vector3 p) =>
+            new Ray(transform.position, ScreenToWorldPoint(new Vector3(p.x, p.y, 1f)) - transform.position);
+    }
+
+    public static class GeometryUtility
+    {
+        // Inward planes: near, far, left, right, bottom, top.
+        public static Plane[] CalculateFrustumPlanes(Camera c)
+        {
+            var t = c.transform; Vector3 f = t.forward, r = t.right, u = t.up, o = t.position;
+            float v = c.fieldOfView * 0.5f * Mathf.Deg2Rad, h = Mathf.Atan(Mathf.Tan(v) * c.aspect);
+            return new[] {
+                new Plane(f, o + f * c.nearClipPlane), new Plane(-f, o + f * c.farClipPlane),
+                new Plane(Quaternion.AngleAxis(-h * Mathf.Rad2Deg, u) * r, o), new Plane(Quaternion.AngleAxis(h * Mathf.Rad2Deg, u) * -r, o),
+                new Plane(Quaternion.AngleAxis(v * Mathf.Rad2Deg, r) * u, o), new Plane(Quaternion.AngleAxis(-v * Mathf.Rad2Deg, r) * -u, o) };
+        }
+        public static bool TestPlanesAABB(Plane[] planes, Bounds b) =>
+            planes.All(p => p.GetDistanceToPoint(b.center) + Mathf.Abs(p.normal.x * b.extents.x) + Mathf.Abs(p.normal.y * b.extents.y) + Mathf.Abs(p.normal.z * b.extents.z) >= 0);
+    }
+
+    public class MaterialPropertyBlock
+    {
+        internal Dictionary<string, object> values = new();
+        public bool isEmpty => values.Count == 0;
+        public void SetFloat(string name, float value) => values[name] = value;
+        public void SetColor(string name, Color value) => values[name] = value;
+        public float GetFloat(string name) => values.TryGetValue(name, out var v) && v is float f ? f : 0f;
+        public Color GetColor(string name) => values.TryGetValue(name, out var v) && v is Color c ? c : default;
+        public void Clear() => values.Clear();
+    }
+
+    public class Renderer : Component
+    {
+        bool _enabled = true;
+        public bool enabled { get => _enabled; set => _enabled = value; }
+        public Material sharedMaterial;
+        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
+        readonly MaterialPropertyBlock block = new();
+        public void GetPropertyBlock(MaterialPropertyBlock p) => p.values = new(block.values);
+        public void SetPropertyBlock(MaterialPropertyBlock p) => block.values = p != null ? new(p.values) : new();
+    }
+    public class MeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+
+    public class Light : Behaviour
+    {
+        public Color color = Color.white;
+        public float intensity = 1f;
+    }
+
+    public static class RenderSettings
+    {
+        public static Color fogColor = Color.gray;
+        public static float fogDensity = 0.01f;
+    }
+
+    public static class QualitySettings
+    {
+        public static string[] names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
+        static int level = 5;
+        public static int vSyncCount = 1;
+        public static ShadowQuality shadows = ShadowQuality.All;
+        public static int GetQualityLevel() => level;
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Mathf.Clamp(index, 0, names.Length - 1);
+        internal static void Reset() { level = 5; vSyncCount = 1; shadows = ShadowQuality.All; RenderSettings.fogColor = Color.gray; RenderSettings.fogDensity = 0.01f; AudioListener.volume = 1f; }
+    }
+
+    public class TerrainData : Object
+    {
+        public Vector3 size = new Vector3(1000, 600, 1000);
+        public float wavingGrassStrength = 0.5f, wavingGrassSpeed = 0.5f, wavingGrassAmount = 0.5f;
+    }
+
+    public class Terrain : Behaviour
+    {
+        public TerrainData terrainData;
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in glue (Unity engine's own loop): hooks physics, animators, audio and agents into the stand-in frame.
+using System.Runtime.CompilerServices;
+using UnityEngine.AI;
+
+namespace UnityEngine.StandIn
+{
+    static class WorldHooks
+    {
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            Engine.FixedStep += Physics.Step;
+            Engine.AfterUpdate += Animator.Step;
+            Engine.AfterUpdate += AudioSource.Step;
+            Engine.AfterUpdate += NavMeshAgent.Step;
+        }
+    }
+}
