@@ -283,7 +283,7 @@ public class DialogueSystem : MonoBehaviour
 
     private void StartConversation()
     {
-        EffectsManager.instance.ShowNotificationGroup();
+        EffectsManager.instance.ShowNotificationGroup(true);
 
         foreach (XmlNode node in currentDialogue)
         {

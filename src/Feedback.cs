@@ -1,0 +1,4 @@
+// Imported by CallDialogue, CiceraDialogues and CiceraThoughts; nothing of it is used.
+namespace Feedback
+{
+}

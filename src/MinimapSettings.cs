@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MinimapSettings : MonoBehaviour
+{
+    public static MinimapSettings instance;
+
+    void Awake()
+    {
+        instance = this;
+    }
+}
