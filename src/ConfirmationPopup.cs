@@ -13,6 +13,12 @@ using DG.Tweening;
 /// </summary>
 public class ConfirmationPopup : MonoBehaviour
 {
+    public enum Options
+    {
+        YES = 0,
+        NO = 1
+    }
+
     [SerializeField]
     private Image yesNotHighlighted;
     [SerializeField]

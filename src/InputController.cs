@@ -352,6 +352,52 @@ public static class InputController
         return inputController;
     }
 
+    // Names of the input table indexes used by the menus and controls.
+    public static class Keys
+    {
+        public const int Action = A_BUTTON, BottomButton = B_BUTTON, Interface = A_BUTTON;
+    }
 
+    public static class KeyName
+    {
+        public const int Enter = A_BUTTON, MouseSelect = A_BUTTON, Pause = START_BUTTON;
+    }
 
+    public static class InputName
+    {
+        public const int HORIZONTAL2 = SECOND_HORIZONTAL_AXIS, SUBMIT = A_BUTTON, CANCEL = B_BUTTON, TAB = Y_BUTTON;
+    }
+
+    public static class InputIndexes
+    {
+        public const int HORIZONTAL = HORIZONTAL_AXIS, JUMP = A_BUTTON, DASH = B_BUTTON, RESET = X_BUTTON;
+        public const int ROTATION_L1 = LB_BUTTON, ROTATION_R1 = RB_BUTTON;
+    }
+
+    public enum AxisControl
+    {
+        RightStickJoystick_Horizontal = SECOND_HORIZONTAL_AXIS,
+        RightStickJoystick_Vertical = SECOND_VERTICAL_AXIS
+    }
+
+    public static class InputType
+    {
+        public const int YAxis = VERTICAL_AXIS;
+    }
+
+    public static class GamepadButtonIcon
+    {
+        public const int A = A_BUTTON;
+    }
+
+    public enum FeaturedDevices
+    {
+        LeftStickX = HORIZONTAL_AXIS,
+        LeftStickY = VERTICAL_AXIS
+    }
+
+    public static class Button
+    {
+        public const int BUTTON_B = B_BUTTON;
+    }
 }

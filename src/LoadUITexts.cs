@@ -6,6 +6,24 @@ using System.Xml;
 
 public class LoadUITexts : MonoBehaviour
 {
+    // Ids of the UI texts named by the settings screen and the save slots.
+    public enum index
+    {
+        SETTINGS_TITLE = 34,
+        NOPE = 48,
+        YES = 49,
+        RETURN_TO_PAUSE = 73,
+        CONTROLS = 120,
+        GRAPHICS = 121,
+        SOUNDS = 122,
+        TRANSLATION = 123,
+        SAVE_SETTING = 124,
+        SET_DEFAULTS = 125,
+        SWAP = 126,
+        CONFIRM_SET_DEFAULT = 127,
+        SLOT_DELETE_SAVE = 128
+    }
+
     public TextAsset file;
     private Dictionary<int, Dictionary<int, string>> uiTexts;
 

@@ -80,7 +80,7 @@ public class PauseScreenUI : OptionsScreen {
 
     #region update
     private void Update() {
-        if (GameManager.instance.GetState() == GameManager.States.MENU) {
+        if (GameManager.instance.GetState() == GameManager.States.StartMenu) {
             VerifyInputs();
         } else if (GameManager.instance.GetState() == GameManager.States.CONFIRM_EXIT_POPUP) {
             bool joystick = InputController.HasJoystick();
