@@ -295,7 +295,7 @@ namespace UnityEngine.UI
         internal bool TypeAndSubmit(string typed)
         {
             if (!isFocused) ActivateInputField();
-            if (!isFocused || readOnly) return false;
+            if (!isFocused || readOnly || !IsInteractable()) return false;
             text = typed;
             m_Caret = m_Text.Length;
             DeactivateInputField();
