@@ -109,7 +109,7 @@ namespace UnityEngine
                 float a = time, b = Mathf.Min(a + left, c.Length); string s = state;
                 left -= b - a; time = b;
                 foreach (var e in c.Events.OrderBy(e => e.time).ToList())
-                    if ((a < e.time || a == 0 && e.time == 0) && e.time <= b && state == s) gameObject.SendMessage(e.method, e.arg, SendMessageOptions.RequireReceiver);
+                    if ((a < e.time || a == 0 && e.time == 0) && e.time <= b && state == s) Engine.Send(gameObject, e.method, e.arg, e.arg != null, SendMessageOptions.RequireReceiver);
                 if (state != s || b < c.Length) return;
                 if (c.Loop) time = 0; else Go(c.Next ?? DefaultState);
             }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -157,8 +158,8 @@ namespace UnityEngine
         static void Side(Collider c, Collider other, string msg)
         {
             var rb = c.attachedRigidbody;
-            Message.Send(c.gameObject, msg, other);
-            if (rb != null && rb.gameObject != c.gameObject) Message.Send(rb.gameObject, msg, other);
+            Engine.Send(c.gameObject, msg, other, true, SendMessageOptions.DontRequireReceiver);
+            if (rb != null && rb.gameObject != c.gameObject) Engine.Send(rb.gameObject, msg, other, true, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

@@ -102,6 +102,23 @@ namespace UnityEngine
     {
         public Vector3 size = new Vector3(1000, 600, 1000);
         public float wavingGrassStrength = 0.5f, wavingGrassSpeed = 0.5f, wavingGrassAmount = 0.5f;
+        float[,,] maps = { { { 1f } } };
+        public int alphamapWidth => maps.GetLength(1);
+        public int alphamapHeight => maps.GetLength(0);
+        public int alphamapLayers => maps.GetLength(2);
+        public float[,,] GetAlphamaps(int x, int y, int width, int height)
+        {
+            var r = new float[height, width, alphamapLayers];
+            for (int j = 0; j < height; j++) for (int i = 0; i < width; i++) for (int k = 0; k < alphamapLayers; k++)
+                r[j, i, k] = maps[Mathf.Clamp(y + j, 0, alphamapHeight - 1), Mathf.Clamp(x + i, 0, alphamapWidth - 1), k];
+            return r;
+        }
+        public void SetAlphamaps(int x, int y, float[,,] map)
+        {
+            int h = Mathf.Max(alphamapHeight, y + map.GetLength(0)), w = Mathf.Max(alphamapWidth, x + map.GetLength(1)), l = map.GetLength(2);
+            if (h != alphamapHeight || w != alphamapWidth || l != alphamapLayers) maps = new float[h, w, l];
+            for (int j = 0; j < map.GetLength(0); j++) for (int i = 0; i < map.GetLength(1); i++) for (int k = 0; k < map.GetLength(2); k++) maps[y + j, x + i, k] = map[j, i, k];
+        }
     }
 
     public class Terrain : Behaviour

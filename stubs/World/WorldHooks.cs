@@ -13,6 +13,8 @@ namespace UnityEngine.StandIn
             Engine.AfterUpdate += Animator.Step;
             Engine.AfterUpdate += AudioSource.Step;
             Engine.AfterUpdate += NavMeshAgent.Step;
+            Engine.Resetting += Physics.Reset;
+            Engine.Resetting += QualitySettings.Reset;
         }
     }
 }
