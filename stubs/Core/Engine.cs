@@ -286,7 +286,7 @@ namespace UnityEngine.StandIn
             using (Building())
             {
                 copy = CopyTree(src, map);
-                foreach (var kv in map) if (kv.Key is Component a && !(kv.Key is Transform && kv.Key.GetType() == typeof(Transform))) CopyFields(a, kv.Value, map, 0);
+                foreach (var kv in new List<KeyValuePair<object, object>>(map)) if (kv.Key is Component a && a.GetType() != typeof(Transform)) CopyFields(a, kv.Value, map, 0);
                 copy.m_name = src.m_name + "(Clone)";
                 if (parent != null) copy.tr.SetParent(parent, false);
                 if (pos.HasValue) { copy.tr.position = pos.Value; copy.tr.rotation = rot.Value; }
