@@ -11,6 +11,7 @@
  */
 using DG.Tweening;
 using UnityEngine;
+using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// CONTROLA A CÂMERA DO JOGO
@@ -20,6 +21,8 @@ public class CameraControlBradenor : MonoBehaviour
     //REFERENCIAS
     public static CameraControlBradenor instance = null;
     public Camera cameraRef;
+    public VignetteAndChromaticAberration vignete;
+    public ColorCorrectionCurves collorCorrection;
 
     public PlayerBalance playerBalance;
 
@@ -271,6 +274,7 @@ public class CameraControlBradenor : MonoBehaviour
     private void Awake()
     {
         instance = this;
+        GameManager.mainCameraController = this;
 
         // Falls back to scene objects named CameraTarget, then Player, when no target is assigned
         // in the inspector.

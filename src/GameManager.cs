@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour
     
     private int mapZone;
     
-    public static CameraControl mainCameraController;
+    public static CameraControlBradenor mainCameraController;
     public GameObject canvas;
     public Camera cameraUI;
     public RectTransform canvasRect;

@@ -221,7 +221,7 @@ public class LoadCraftXML : MonoBehaviour
 		}
 	}
 
-	public void EnableRecipe(int recipeId, bool enable, bool notify=true)
+	public void EnableRecipe(int recipeId, bool enable = true, bool notify=true)
 	{
 		for(int i = 0; i < recipes.Count; i++)
 		{

@@ -14,7 +14,10 @@ public class PlayerControls : MonoBehaviour
         ACTION_DIE, ACTION_SEARCH_LOOP, ACTION_SEARCH_END,
         ACTION_DIG_END, ACTION_CUT_END, ACTION_DEATH, ACTION_GRIND,
         ACTION_GRIND_END, ACTION_PRAY, ACTION_BEFORE_PRAY, ACTION_HOEIN, ACTION_HOEOUT, ACTION_KNIFEIN,
-        ACTION_KNIFEOUT, ACTION_PRAY_LOAD, ACTION_COLLECT_CANASTRA, ACTION_CUT_CONTINUOUS, ACTION_OPEN_GATE, COLLECT_ABOVE
+        ACTION_KNIFEOUT, ACTION_PRAY_LOAD, ACTION_COLLECT_CANASTRA, ACTION_CUT_CONTINUOUS, ACTION_OPEN_GATE, COLLECT_ABOVE,
+        COLLECT = (int)GameHudInteractionCatalog.HudInteractionIndexes.COLLECT,
+        INTERACTING = (int)GameHudInteractionCatalog.HudInteractionIndexes.INTERACT,
+        PRAY = (int)GameHudInteractionCatalog.HudInteractionIndexes.PRAY
     }
 
     public enum StepType
@@ -854,7 +857,7 @@ public class PlayerControls : MonoBehaviour
         GameEvents.EndCut();
     }
 
-    public void SetAnimationToIdle(float crossfade)
+    public void SetAnimationToIdle(float crossfade = 0f)
     {
         myAnim.CrossFade("Idle", crossfade);
     }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class QuestManager : MonoBehaviour {
 
-    public enum Categories { interact, collect }
+    public enum Categories { interact, collect, trigger = interact, observe = interact }
     public enum QuestStates { sleeping, awake, done }
 
     [System.Serializable]

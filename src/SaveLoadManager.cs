@@ -645,7 +645,7 @@ public class SaveLoadManager : MonoBehaviour //any methods common to all saving 
         }
     }
 
-    public static string GetVariable(string variableName, string variableValue)
+    public static string GetVariable(string variableName, string variableValue = "")
     {
         if(currentData.variablesList == null)
         {

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Fog : MonoBehaviour
+{
+    public static Fog instance;
+
+    void Awake()
+    {
+        instance = this;
+    }
+}

@@ -1,0 +1,4 @@
+// Marks what RespawnManager may bring back (CollectableITEM).
+public interface IRespawnable
+{
+}
