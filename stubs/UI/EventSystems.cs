@@ -157,6 +157,8 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         static readonly List<EventSystem> systems = new List<EventSystem>();
+        // Every path that sets the UI's statics touches EventSystem first, so this clears them on Engine.Reset.
+        static EventSystem() => StandIn.Engine.Resetting += () => { systems.Clear(); UI.InputField.focused = null; StandIn.Pointer.hovered = null; };
         public static EventSystem current
         {
             get => systems.Count > 0 ? systems[0] : null;

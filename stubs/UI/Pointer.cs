@@ -7,7 +7,7 @@ namespace UnityEngine.StandIn
 {
     public static class Pointer
     {
-        static GameObject hovered;
+        internal static GameObject hovered;
         public static GameObject Hovered => hovered != null ? hovered : null;
 
         static PointerEventData Data(GameObject go)
