@@ -4,11 +4,16 @@ using UnityEngine;
 // time, then it is hungry again and the trough can be filled anew.
 public class Cow : MonoBehaviour
 {
-    public Animator animator;
     public int milkProductionMinutes = 60;
 
+    private Animator animator;
     private bool feeding;
     private int minutesFeeding;
+
+    void Awake()
+    {
+        animator = GetComponentInChildren<Animator>();
+    }
 
     void OnEnable()
     {

@@ -6,7 +6,7 @@ public class GroundTexRetriever : MonoBehaviour
 {
     public static GroundTexRetriever instance;
 
-    public LayerMask groundLayer;
+    public LayerMask groundLayer = 1 << 8;
     public float rayDistance = 2f;
 
     void Awake()

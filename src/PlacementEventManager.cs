@@ -4,7 +4,8 @@ using UnityEngine;
 
 // Placing crafted objects: PlaceObject holds the recipe's object at the cursor (state Placement);
 // the action key places it there (its ingredients are used, the player does the placing
-// animation), the cancel key drops the placement. Saved campfires and traps are re-created on load.
+// animation and sound), the cancel key drops the placement. Saved campfires and traps are
+// re-created on load.
 public class PlacementEventManager : MonoBehaviour
 {
     [Serializable]
@@ -38,6 +39,16 @@ public class PlacementEventManager : MonoBehaviour
     void Awake()
     {
         instance = this;
+    }
+
+    void OnEnable()
+    {
+        GameEvents.OnStartCraftingPlacementAnim += PlayCraftingSound;
+    }
+
+    void OnDisable()
+    {
+        GameEvents.OnStartCraftingPlacementAnim -= PlayCraftingSound;
     }
 
     void Start()
@@ -113,6 +124,12 @@ public class PlacementEventManager : MonoBehaviour
 
         currentObject.Placed(cursor.transform.position);
         currentObject = null;
+    }
+
+    // The placing animation's sound (its animation event CraftingSFX).
+    void PlayCraftingSound()
+    {
+        SoundManager.instance.PlayRandom(SoundManager.RandomFxIndexes.CRAFTING_PLACEMENT, cursor.transform.position);
     }
 
     // The campfire is placed: it is no longer the object held at the cursor.
