@@ -25,6 +25,7 @@ namespace UnityEngine.StandIn
         internal static readonly List<Object> assets = new List<Object>(), scriptables = new List<Object>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
         internal static readonly List<InvokeTimer> invokes = new List<InvokeTimer>();
+        internal static readonly List<WeakReference<Object>> others = new List<WeakReference<Object>>();
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         internal static readonly List<(int index, LoadSceneMode mode, AsyncOperation op)> loads = new List<(int, LoadSceneMode, AsyncOperation)>();
@@ -94,6 +95,7 @@ namespace UnityEngine.StandIn
             }
             behaviours.RemoveAll(b => b.m_destroyed);
             objects.RemoveAll(o => o.m_destroyed);
+            if (Frame % 500 == 0) others.RemoveAll(w => !w.TryGetTarget(out var o) || o.m_destroyed);
             InputFeed.EndFrame();
         }
         static void Each(string msg) { foreach (var mb in behaviours.ToArray()) if (mb.started && mb.onEnabled && !mb.m_destroyed) Call(mb, msg); }
@@ -104,9 +106,9 @@ namespace UnityEngine.StandIn
             foreach (var g in objects) g.m_destroyed = true;
             foreach (var o in assets) o.m_destroyed = true;
             objects.Clear(); roots.Clear(); behaviours.Clear(); assets.Clear(); scriptables.Clear(); routines.Clear(); invokes.Clear();
-            resources.Clear(); scenes.Clear(); loads.Clear(); loaded.Clear(); doomed.Clear(); built.Clear();
+            resources.Clear(); others.Clear(); scenes.Clear(); loads.Clear(); loaded.Clear(); doomed.Clear(); built.Clear();
             building = 0; activeScene = creatingScene = 0; Frame = 0; time = unscaledTime = levelLoadTime = 0; timeScale = 1f; fixedDeltaTime = 0.02f;
-            QuitRequested = false; Random.InitState(12345); SceneManager.ClearEvents(); InputFeed.Clear(); PlayerPrefs.Forget(); Resources.cache.Clear();
+            QuitRequested = false; Random.InitState(12345); SceneManager.ClearEvents(); InputFeed.Clear(); PlayerPrefs.Forget(); Resources.cache.Clear(); Cursor.visible = true; Cursor.lockState = CursorLockMode.None;
             Hook(Resetting);
         }
 

@@ -20,6 +20,7 @@ namespace UnityEngine
         internal string m_name = "";
         internal bool m_destroyed, m_asset;
         public HideFlags hideFlags;
+        public Object() { if (!(this is GameObject || this is Component)) Engine.others.Add(new WeakReference<Object>(this)); }
         public string name
         {
             get => this is Component c && c.go != null ? c.go.m_name : m_name;
@@ -52,8 +53,8 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type, bool includeInactive) => Engine.FindObjects(type, includeInactive, true).Find(_ => true);
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T), false, false).ConvertAll(o => (T)o).ToArray();
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Engine.FindObjects(typeof(T), includeInactive, false).ConvertAll(o => (T)o).ToArray();
-        public static Object[] FindObjectsOfType(Type type) => Engine.FindObjects(type, false, false).ToArray();
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) => Engine.FindObjects(type, includeInactive, false).ToArray();
+        public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive) { var l = Engine.FindObjects(type, includeInactive, false); var a = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), l.Count); l.CopyTo(a); return a; }
     }
 
     public sealed class GameObject : Object

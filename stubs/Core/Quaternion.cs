@@ -11,6 +11,7 @@ namespace UnityEngine
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
+            if (axis.sqrMagnitude < 1e-12f) return identity;
             axis = axis.normalized;
             float h = angle * Mathf.Deg2Rad * 0.5f, s = (float)Math.Sin(h);
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));

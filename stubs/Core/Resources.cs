@@ -78,7 +78,10 @@ namespace UnityEngine
                 if (a is GameObject g) { foreach (var c in g.GetComponentsInChildren(typeof(Component), true)) if (type.IsInstanceOfType(c)) r.Add(c); if (type == typeof(GameObject)) r.Add(g); }
                 else if (type.IsInstanceOfType(a) && !r.Contains(a)) r.Add(a);
             }
-            return r.ToArray();
+            foreach (var w in Engine.others) if (w.TryGetTarget(out var o) && o && type.IsInstanceOfType(o) && !r.Contains(o)) r.Add(o);
+            var arr = (Object[])Array.CreateInstance(type, r.Count);
+            r.CopyTo(arr);
+            return arr;
         }
     }
 
