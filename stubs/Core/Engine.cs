@@ -389,6 +389,7 @@ namespace UnityEngine.StandIn
                 foreach (var e in (IList)v) n.Add(CloneValue(e, map, depth + 1));
                 return n;
             }
+            if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(Dictionary<,>) || t.GetGenericTypeDefinition() == typeof(HashSet<>))) return Activator.CreateInstance(t, v);
             if (t.IsValueType ? t.Assembly != self && !t.Namespace?.StartsWith("System") == true : SerType(t))
             {
                 if (map.TryGetValue(v, out var seen)) return seen;
@@ -401,15 +402,16 @@ namespace UnityEngine.StandIn
         }
 
         // ---- messages ----
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        internal static MethodInfo FindMethod(Type type, string name)
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+        internal static MethodInfo FindMethod(Type type, string name, int argc = 0)
         {
-            if (methods.TryGetValue((type, name), out var m)) return m;
+            if (methods.TryGetValue((type, name, argc), out var m)) return m;
             for (var t = type; t != null && !CoreBase(t) && m == null; t = t.BaseType)
                 foreach (var mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (mi.Name == name && !mi.IsGenericMethodDefinition && (m == null || mi.GetParameters().Length < m.GetParameters().Length)) m = mi;
-            return methods[(type, name)] = m;
+                    if (mi.Name == name && !mi.IsGenericMethodDefinition && (m == null || Score(mi, argc) > Score(m, argc))) m = mi;
+            return methods[(type, name, argc)] = m;
         }
+        static int Score(MethodInfo m, int argc) { int n = m.GetParameters().Length; return n == argc ? 2 : n == 0 ? 1 : 0; }
         internal static object Invoke(object target, MethodInfo m, object[] args)
         {
             var ps = m.GetParameters();
@@ -423,14 +425,14 @@ namespace UnityEngine.StandIn
         }
         internal static object Call(object target, string name, params object[] args)
         {
-            var m = FindMethod(target.GetType(), name);
+            var m = FindMethod(target.GetType(), name, args?.Length ?? 0);
             if (m == null) return null;
             if (args != null && args.Length > 0 && m.GetParameters().Length > 0) { var pts = m.GetParameters(); for (int i = 0; i < pts.Length && i < args.Length; i++) if (args[i] != null && !pts[i].ParameterType.IsInstanceOfType(args[i])) return null; }
             return Invoke(target, m, args);
         }
         internal static object CallByName(MonoBehaviour mb, string name, object value)
         {
-            var m = FindMethod(mb.GetType(), name);
+            var m = FindMethod(mb.GetType(), name, value == null ? 0 : 1);
             if (m == null) { Debug.LogError($"Trying to call method {mb.GetType().Name}.{name} which does not exist."); return null; }
             return Invoke(mb, m, value == null ? null : new[] { value });
         }
@@ -440,7 +442,7 @@ namespace UnityEngine.StandIn
             foreach (var c in g.comps.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || mb.m_destroyed) continue;
-                var m = FindMethod(mb.GetType(), name);
+                var m = FindMethod(mb.GetType(), name, hasValue ? 1 : 0);
                 if (m == null) continue;
                 any = true;
                 Invoke(mb, m, hasValue ? new[] { value } : null);
