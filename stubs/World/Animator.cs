@@ -98,7 +98,7 @@ namespace UnityEngine
             return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = i.name ?? "", length = i.length }, weight = 1f } };
         }
 
-        // AfterUpdate: the current clip advances, its events fire by name, its end leads to Next or the default state.
+        // AfterUpdate: an inactive object's animator is reset (as Unity does); the current clip advances, its events fire by name, its end leads to Next or the default state.
         internal void Advance()
         {
             if (!started) Go(DefaultState);
@@ -117,7 +117,7 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            foreach (var a in Object.FindObjectsOfType<Animator>()) if (a.isActiveAndEnabled) a.Advance();
+            foreach (var a in Object.FindObjectsOfType<Animator>(true)) if (!a.gameObject.activeInHierarchy) a.Rebind(); else if (a.isActiveAndEnabled) a.Advance();
         }
     }
 

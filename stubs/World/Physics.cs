@@ -16,15 +16,13 @@ namespace UnityEngine
         public PhysicMaterial material, sharedMaterial;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         protected virtual Bounds Local() => new Bounds(Vector3.zero, Vector3.zero);
-        public virtual Bounds bounds
+        public Bounds bounds => Live ? World() : default;
+        protected virtual Bounds World()
         {
-            get
-            {
-                Bounds l = Local(); var t = transform; var b = new Bounds(t.TransformPoint(l.center), Vector3.zero);
-                for (int i = 0; i < 8; i++)
-                    b.Encapsulate(t.TransformPoint(l.center + Vector3.Scale(l.extents, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1))));
-                return b;
-            }
+            Bounds l = Local(); var t = transform; var b = new Bounds(t.TransformPoint(l.center), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+                b.Encapsulate(t.TransformPoint(l.center + Vector3.Scale(l.extents, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1))));
+            return b;
         }
         internal bool Live => this != null && _enabled && gameObject.activeInHierarchy;
     }
@@ -38,9 +36,9 @@ namespace UnityEngine
     public class SphereCollider : Collider
     {
         public Vector3 center; public float radius = 0.5f;
-        public override Bounds bounds
+        protected override Bounds World()
         {
-            get { var s = transform.lossyScale; float m = Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)); return new Bounds(transform.TransformPoint(center), Vector3.one * (2 * radius * m)); }
+            var s = transform.lossyScale; float m = Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)); return new Bounds(transform.TransformPoint(center), Vector3.one * (2 * radius * m));
         }
     }
 
@@ -56,9 +54,9 @@ namespace UnityEngine
     public class TerrainCollider : Collider
     {
         public TerrainData terrainData;
-        public override Bounds bounds
+        protected override Bounds World()
         {
-            get { var s = terrainData != null ? terrainData.size : Vector3.zero; return new Bounds(transform.position + s / 2, s); }
+            var s = terrainData != null ? terrainData.size : Vector3.zero; return new Bounds(transform.position + s / 2, s);
         }
     }
 
@@ -153,7 +151,8 @@ namespace UnityEngine
 
         static void Send((Collider a, Collider b) p, string msg)
         {
-            Side(p.a, p.b, msg); if (p.a.Live && p.b.Live) Side(p.b, p.a, msg);
+            if (p.a.Live && p.b.Live) Side(p.a, p.b, msg);
+            if (p.a.Live && p.b.Live) Side(p.b, p.a, msg);
         }
         static void Side(Collider c, Collider other, string msg)
         {

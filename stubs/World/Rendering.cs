@@ -33,15 +33,15 @@ namespace UnityEngine
 
     public static class GeometryUtility
     {
-        // Inward planes: near, far, left, right, bottom, top.
+        // Inward planes: left, right, bottom, top, near, far.
         public static Plane[] CalculateFrustumPlanes(Camera c)
         {
             var t = c.transform; Vector3 f = t.forward, r = t.right, u = t.up, o = t.position;
-            float v = c.fieldOfView * 0.5f * Mathf.Deg2Rad, h = Mathf.Atan(Mathf.Tan(v) * c.aspect);
+            float v = c.fieldOfView * 0.5f, h = Mathf.Atan(Mathf.Tan(v * Mathf.Deg2Rad) * c.aspect) * Mathf.Rad2Deg;
             return new[] {
-                new Plane(f, o + f * c.nearClipPlane), new Plane(-f, o + f * c.farClipPlane),
-                new Plane(Quaternion.AngleAxis(-h * Mathf.Rad2Deg, u) * r, o), new Plane(Quaternion.AngleAxis(h * Mathf.Rad2Deg, u) * -r, o),
-                new Plane(Quaternion.AngleAxis(v * Mathf.Rad2Deg, r) * u, o), new Plane(Quaternion.AngleAxis(-v * Mathf.Rad2Deg, r) * -u, o) };
+                new Plane(Quaternion.AngleAxis(-h, u) * r, o), new Plane(Quaternion.AngleAxis(h, u) * -r, o),
+                new Plane(Quaternion.AngleAxis(v, r) * u, o), new Plane(Quaternion.AngleAxis(-v, r) * -u, o),
+                new Plane(f, o + f * c.nearClipPlane), new Plane(-f, o + f * c.farClipPlane) };
         }
         public static bool TestPlanesAABB(Plane[] planes, Bounds b) =>
             planes.All(p => p.GetDistanceToPoint(b.center) + Mathf.Abs(p.normal.x * b.extents.x) + Mathf.Abs(p.normal.y * b.extents.y) + Mathf.Abs(p.normal.z * b.extents.z) >= 0);

@@ -6,6 +6,7 @@ namespace UnityEngine.StandIn
 {
     static class WorldHooks
     {
+#pragma warning disable CA2255
         [ModuleInitializer]
         internal static void Init()
         {
