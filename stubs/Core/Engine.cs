@@ -66,22 +66,22 @@ namespace UnityEngine.StandIn
             Frame++;
             time += 0.02 * timeScale; unscaledTime += 0.02;
             InputFeed.BeginFrame();
-            foreach (var mb in behaviours.ToArray())
-                if (!mb.started && mb.onEnabled && !mb.m_destroyed)
+            for (int i = 0, n = behaviours.Count; i < n; i++)
+                if (behaviours[i] is var mb && !mb.started && mb.onEnabled && !mb.m_destroyed)
                 { mb.started = true; if (Call(mb, "Start") is IEnumerator e) StartRoutine(mb, e, null); }
             if (timeScale > 0f)
             {
                 inFixed = true;
-                Each("FixedUpdate");
+                Each(0);
                 inFixed = false;
                 Hook(FixedStep);
                 RunRoutines(1);
             }
-            Each("Update");
+            Each(1);
             RunRoutines(0);
             RunInvokes();
             Hook(AfterUpdate);
-            Each("LateUpdate");
+            Each(2);
             RunRoutines(2);
             Hook(EndOfFrame);
             FlushDestroy();
@@ -98,7 +98,28 @@ namespace UnityEngine.StandIn
             if (Frame % 500 == 0) others.RemoveAll(w => !w.TryGetTarget(out var o) || o.m_destroyed);
             InputFeed.EndFrame();
         }
-        static void Each(string msg) { foreach (var mb in behaviours.ToArray()) if (mb.started && mb.onEnabled && !mb.m_destroyed) Call(mb, msg); }
+        static readonly Dictionary<Type, Action<MonoBehaviour>[]> loopMsgs = new Dictionary<Type, Action<MonoBehaviour>[]>();
+        static readonly string[] loopNames = { "FixedUpdate", "Update", "LateUpdate" };
+        static Action<MonoBehaviour> Caller<T>(MethodInfo m) where T : MonoBehaviour { var d = (Action<T>)Delegate.CreateDelegate(typeof(Action<T>), m); return mb => d((T)mb); }
+        static Action<MonoBehaviour> LoopCaller(Type t, string n)
+        {
+            var m = FindMethod(t, n);
+            if (m == null) return null;
+            if (m.GetParameters().Length > 0 || m.ReturnType != typeof(void)) return mb => Call(mb, n);
+            return (Action<MonoBehaviour>)typeof(Engine).GetMethod(nameof(Caller), BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(m.DeclaringType).Invoke(null, new object[] { m });
+        }
+        static void Each(int which)
+        {
+            for (int i = 0, n = behaviours.Count; i < n; i++)
+            {
+                var mb = behaviours[i];
+                if (!mb.started || !mb.onEnabled || mb.m_destroyed) continue;
+                var ms = mb.loop;
+                if (ms == null) { var t = mb.GetType(); if (!loopMsgs.TryGetValue(t, out ms)) loopMsgs[t] = ms = Array.ConvertAll(loopNames, x => LoopCaller(t, x)); mb.loop = ms; }
+                if (ms[which] == null) continue;
+                try { ms[which](mb); } catch (Exception e) { Debug.LogException(e); }
+            }
+        }
         static void Hook(Action a) { if (a == null) return; foreach (Action h in a.GetInvocationList()) try { h(); } catch (Exception e) { Debug.LogException(e); } }
 
         public static void Reset()

@@ -192,6 +192,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
+        internal Action<MonoBehaviour>[] loop;
         public bool useGUILayout = true;
         public static void print(object message) => Debug.Log(message);
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine, null);
