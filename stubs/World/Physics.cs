@@ -51,12 +51,12 @@ namespace UnityEngine
         }
     }
 
-    public class TerrainCollider : Collider
+    public class TerrainCollider : Collider // a flat surface at the terrain's height
     {
         public TerrainData terrainData;
         protected override Bounds World()
         {
-            var s = terrainData != null ? terrainData.size : Vector3.zero; return new Bounds(transform.position + s / 2, s);
+            var s = terrainData != null ? terrainData.size : Vector3.zero; s.y = 0; return new Bounds(transform.position + s / 2, s);
         }
     }
 
