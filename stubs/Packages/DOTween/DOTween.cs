@@ -23,6 +23,8 @@ namespace DG.Tweening
             return t;
         }
 
+        internal static void Reset() { tweens.Clear(); runner = null; }
+
         internal static void Tick(UpdateType type, float dt, float unscaledDt)
         {
             foreach (var t in tweens.ToArray())

@@ -45,7 +45,7 @@ namespace DG.Tweening
         {
             if (!active) return;
             if (!started) { started = true; try { Startup(); } catch (Exception e) { Fail(e); return; } Call(onStart); }
-            p = Mathf.Clamp(p, 0, Full);
+            p = p > Full - 1e-4f ? Full : Mathf.Max(p, 0); // frame steps add up float error
             int before = LoopAt(pos), loop = LoopAt(p);
             pos = p;
             if (p < Full) complete = false;
@@ -53,7 +53,7 @@ namespace DG.Tweening
             float t = duration > 0 ? (p - loop * duration) / duration : 1;
             if (loopType == LoopType.Yoyo && loop % 2 == 1) t = 1 - t;
             firing = fire;
-            try { Apply(curve != null && curve.length > 0 ? curve.Evaluate(t) : t, loopType == LoopType.Incremental ? loop : 0); }
+            try { Apply(curve != null && curve.length > 0 ? curve.Evaluate(t) : t, loop); }
             catch (Exception e) { Fail(e); return; }
             if (fire) Call(onUpdate);
             if (p >= Full && !complete && !backwards)
@@ -106,7 +106,7 @@ namespace DG.Tweening
         internal Action startup;
         internal Action<float, int> apply;
         internal override void Startup() => startup?.Invoke();
-        internal override void Apply(float t, int loop) => apply(t, loop);
+        internal override void Apply(float t, int loop) => apply(t, loopType == LoopType.Incremental ? loop : 0);
     }
 
     public sealed class Sequence : Tween
@@ -160,7 +160,7 @@ namespace DG.Tweening
                 if (t == null) { if (firing && (last < at && at <= time || time <= at && at < last)) Call(cb); }
                 else if (t.started || time >= at + t.delay) t.Set(Mathf.Clamp(time - at - t.delay, 0, t.duration * Math.Max(1, t.loops)), firing);
             }
-            last = time > 0 ? time : -1;
+            last = firing || time > 0 ? time : -1;
         }
     }
 }

@@ -27,7 +27,7 @@ namespace UnityEngine.Rendering.PostProcessing
     public class PostProcessProfile : ScriptableObject
     {
         public List<PostProcessEffectSettings> settings = new List<PostProcessEffectSettings>();
-        public T AddSettings<T>() where T : PostProcessEffectSettings, new() { var s = new T(); settings.Add(s); return s; }
+        public T AddSettings<T>() where T : PostProcessEffectSettings { var s = CreateInstance<T>(); settings.Add(s); return s; }
         public bool HasSettings<T>() where T : PostProcessEffectSettings => settings.Exists(s => s is T);
         public T GetSetting<T>() where T : PostProcessEffectSettings => (T)settings.Find(s => s is T);
         public bool TryGetSettings<T>(out T outSetting) where T : PostProcessEffectSettings { outSetting = GetSetting<T>(); return outSetting != null; }
@@ -38,6 +38,6 @@ namespace UnityEngine.Rendering.PostProcessing
         PostProcessProfile m_profile;
         public bool isGlobal;
         public float weight = 1, priority;
-        public PostProcessProfile profile { get => m_profile ??= new PostProcessProfile(); set => m_profile = value; }
+        public PostProcessProfile profile { get => m_profile ??= ScriptableObject.CreateInstance<PostProcessProfile>(); set => m_profile = value; }
     }
 }

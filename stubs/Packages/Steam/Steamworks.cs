@@ -31,14 +31,7 @@ namespace Steamworks
     public sealed class Callback<T>
     {
         public delegate void DispatchDelegate(T param);
-        static readonly List<DispatchDelegate> all = new();
-        public static Callback<T> Create(DispatchDelegate func) { all.Add(func); return new Callback<T>(); }
-        // Handlers whose owner Object was destroyed are dropped.
-        internal static void Dispatch(T data)
-        {
-            all.RemoveAll(f => f.Target is UnityEngine.Object o && o == null);
-            foreach (var f in all.ToArray()) f(data);
-        }
+        public static Callback<T> Create(DispatchDelegate func) { SteamAPI.handlers.Add((typeof(T), func.Target, o => func((T)o))); return new Callback<T>(); }
     }
     public sealed class CallResult<T>
     {
@@ -50,18 +43,24 @@ namespace Steamworks
     public static class SteamAPI
     {
         internal const uint AppId = 480;
-        internal static bool running;
-        static readonly Queue<Action> pending = new();
-        internal static void Post<T>(T data) => pending.Enqueue(() => Callback<T>.Dispatch(data));
+        internal static readonly List<(Type type, object owner, Action<object> call)> handlers = new();
+        static readonly Queue<object> pending = new();
+        internal static void Post(object data) => pending.Enqueue(data);
         internal static void Log(string msg) => Debug.Log("[Steam] " + msg);
+        internal static void Reset() { handlers.Clear(); pending.Clear(); SteamUserStats.Reset(); }
 
-        public static bool Init() { running = true; Log("started (local stand-in, no sign-in)"); return true; }
-        public static void Shutdown() => running = false;
+        public static bool Init() { Log("started (local stand-in, no sign-in)"); return true; }
+        public static void Shutdown() { }
+        // Delivers the queued callbacks; handlers whose owner Object was destroyed are dropped.
         public static void RunCallbacks()
         {
+            handlers.RemoveAll(h => h.owner is UnityEngine.Object o && o == null);
             for (int n = pending.Count; n > 0; n--)
             {
-                try { pending.Dequeue()(); } catch (Exception e) { Debug.LogException(e); }
+                var data = pending.Dequeue();
+                foreach (var h in handlers.ToArray())
+                    if (h.type == data.GetType())
+                        try { h.call(data); } catch (Exception e) { Debug.LogException(e); }
             }
         }
     }
@@ -81,6 +80,7 @@ namespace Steamworks
     {
         static readonly HashSet<string> achieved = new();
         static readonly List<string> unstored = new();
+        internal static void Reset() { achieved.Clear(); unstored.Clear(); }
 
         public static bool RequestCurrentStats()
         {
