@@ -88,7 +88,7 @@ namespace UnityEngine
         {
             while (e is System.Reflection.TargetInvocationException && e.InnerException != null) e = e.InnerException;
             Out("Exception", $"{e.GetType().Name}: {e.Message}");
-            if (Environment.GetEnvironmentVariable("STANDIN_STACK") == "1") Console.Error.WriteLine(e.StackTrace);
+            if (Environment.GetEnvironmentVariable("STANDIN_STACK") == "1") Console.Error.WriteLine(e);
         }
         public static void Assert(bool condition) { if (!condition) Out("Error", "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Out("Error", "Assertion failed: " + message); }
