@@ -1,6 +1,7 @@
 // Stand-in of UnityEngine cameras, renderers, lights, terrain and render/quality settings (Unity engine): nothing is drawn; values are kept.
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -67,6 +68,21 @@ namespace UnityEngine
         readonly MaterialPropertyBlock block = new();
         public void GetPropertyBlock(MaterialPropertyBlock p) => p.values = new(block.values);
         public void SetPropertyBlock(MaterialPropertyBlock p) => block.values = p != null ? new(p.values) : new();
+        public bool isVisible { get; private set; }
+        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
+
+        // EndOfFrame: OnBecameVisible/OnBecameInvisible when an enabled camera's frustum and culling mask start/stop holding the renderer's position.
+        internal static void Step()
+        {
+            var cams = Object.FindObjectsOfType<Camera>().Where(c => c.isActiveAndEnabled).Select(c => (c.cullingMask, GeometryUtility.CalculateFrustumPlanes(c))).ToArray();
+            foreach (var r in Object.FindObjectsOfType<Renderer>(true))
+            {
+                bool act = r.gameObject.activeInHierarchy, v = act && r.enabled && cams.Any(c => (c.cullingMask & 1 << r.gameObject.layer) != 0 && GeometryUtility.TestPlanesAABB(c.Item2, r.bounds));
+                if (v == r.isVisible) continue;
+                r.isVisible = v;
+                if (act) Engine.Send(r.gameObject, v ? "OnBecameVisible" : "OnBecameInvisible", null, false, SendMessageOptions.DontRequireReceiver);
+            }
+        }
     }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer

@@ -14,6 +14,7 @@ namespace UnityEngine.StandIn
             Engine.AfterUpdate += Animator.Step;
             Engine.AfterUpdate += AudioSource.Step;
             Engine.AfterUpdate += NavMeshAgent.Step;
+            Engine.EndOfFrame += Renderer.Step;
             Engine.Resetting += Physics.Reset;
             Engine.Resetting += QualitySettings.Reset;
         }
