@@ -91,13 +91,10 @@ namespace DG.Tweening
         public void Rewind(bool includeDelay = true) { backwards = false; Set(0, false); complete = false; delayLeft = includeDelay ? delay : 0; playing = false; }
         public void PlayForward() { backwards = false; playing = true; }
         public void PlayBackwards() { backwards = true; playing = true; }
-        public void TogglePause() => playing = !playing;
         public void Goto(float to, bool andPlay = false) { Set(to, true); if (active) playing = andPlay; }
         public bool IsActive() => active;
         public bool IsPlaying() => active && playing;
         public bool IsComplete() => active && complete;
-        public float Duration(bool includeLoops = true) => includeLoops ? Full : duration;
-        public float Elapsed(bool includeLoops = true) => includeLoops ? pos : pos - LoopAt(pos) * duration;
         public CustomYieldInstruction WaitForCompletion() => new WaitUntil(() => !active || complete);
     }
 

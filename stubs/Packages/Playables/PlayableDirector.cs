@@ -25,11 +25,8 @@ namespace UnityEngine.Playables
         public double duration => playableAsset != null ? playableAsset.duration : 3;
 
         public void Play() { state = PlayState.Playing; played?.Invoke(this); }
-        public void Play(PlayableAsset asset) { playableAsset = asset; time = 0; Play(); }
         public void Pause() { if (state != PlayState.Playing) return; state = PlayState.Paused; paused?.Invoke(this); }
-        public void Resume() => Play();
         public void Stop() { bool was = state == PlayState.Playing || time > 0; state = PlayState.Paused; time = 0; if (was) stopped?.Invoke(this); }
-        public void Evaluate() { }
 
         void OnEnable() { if (playOnAwake) { time = 0; Play(); } }
         void OnDisable() => Stop();

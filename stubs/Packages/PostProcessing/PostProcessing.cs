@@ -8,9 +8,6 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public T value;
         public bool overrideState;
-        public ParameterOverride() { }
-        public ParameterOverride(T value) { this.value = value; }
-        public void Override(T x) { overrideState = true; value = x; }
         public static implicit operator T(ParameterOverride<T> p) => p.value;
     }
     public class FloatParameter : ParameterOverride<float> { }
@@ -36,8 +33,6 @@ namespace UnityEngine.Rendering.PostProcessing
     public class PostProcessVolume : MonoBehaviour
     {
         PostProcessProfile m_profile;
-        public bool isGlobal;
-        public float weight = 1, priority;
         public PostProcessProfile profile { get => m_profile ??= ScriptableObject.CreateInstance<PostProcessProfile>(); set => m_profile = value; }
     }
 }

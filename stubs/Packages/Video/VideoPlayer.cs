@@ -9,7 +9,6 @@ namespace UnityEngine.Video
     public class VideoClip : Object
     {
         public double length { get; set; } = 3;
-        public ulong frameCount => (ulong)(length * frameRate);
         public double frameRate { get; set; } = 30;
     }
 
@@ -18,7 +17,7 @@ namespace UnityEngine.Video
     public class VideoPlayer : MonoBehaviour
     {
         public delegate void EventHandler(VideoPlayer source);
-        public event EventHandler prepareCompleted, loopPointReached, started;
+        public event EventHandler prepareCompleted, loopPointReached;
         VideoClip m_clip;
         string m_url;
         bool preparing, wantPlay;
@@ -29,7 +28,6 @@ namespace UnityEngine.Video
         public double time;
         public bool isPrepared { get; private set; }
         public bool isPlaying { get; private set; }
-        public bool isPaused => isPrepared && !isPlaying && !wantPlay;
         public VideoClip clip { get => m_clip; set { m_clip = value; Clear(); } }
         public string url { get => m_url; set { m_url = value; Clear(); } }
         public double length => m_clip != null ? m_clip.length : 3;
@@ -43,7 +41,7 @@ namespace UnityEngine.Video
         public void Stop() { Clear(); wantPlay = false; }
         public void EnableAudioTrack(ushort trackIndex, bool enabled) { }
         public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { }
-        void Begin() { if (isPlaying) return; isPlaying = true; started?.Invoke(this); }
+        void Begin() => isPlaying = true;
 
         void Start() { if (playOnAwake) Play(); }
         void Update()
