@@ -118,7 +118,7 @@ namespace UnityEngine.StandIn
         public static void Release(KeyCode key) => pending.Add(() => Up(key));
         public static void MouseMove(float dx, float dy) { pmx += dx; pmy += dy; }
         public static void Scroll(float amount) => pscroll += amount;
-        public static void MouseButton(int button, bool isDown) => pending.Add(() => { if (isDown) Down(KeyCode.Mouse0 + button); else Up(KeyCode.Mouse0 + button); });
+        public static void MouseButton(int button, bool down) => pending.Add(() => { if (down) Down(KeyCode.Mouse0 + button); else Up(KeyCode.Mouse0 + button); });
         public static void Type(string text) => ptyped += text;
 
         static void Down(KeyCode k)
