@@ -20,13 +20,9 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string name; internal AnimClip c;
-        public float normalizedTime, length, speed;
-        public bool loop => c != null && c.Loop;
+        internal string name;
+        public float normalizedTime, length;
         public int shortNameHash => Animator.StringToHash(name);
-        public int fullPathHash => Animator.StringToHash("Base Layer." + name);
-        public int nameHash => fullPathHash;
-        public int tagHash => 0;
         public bool IsName(string n) => n == name || n == "Base Layer." + name;
         public bool IsTag(string tag) => false;
     }
@@ -35,7 +31,6 @@ namespace UnityEngine
     {
         public float speed = 1f;
         public AnimatorUpdateMode updateMode;
-        public bool applyRootMotion;
         readonly Dictionary<string, object> pars = new();
         readonly List<AnimClip> clips = new();
         static readonly Dictionary<int, string> names = new();
@@ -59,7 +54,6 @@ namespace UnityEngine
             var c = clips.FirstOrDefault(x => x.Parameter == name && x.Value == null);
             if (c != null) Go(c.Name); else pars[name] = true;
         }
-        public void ResetTrigger(string name) => pars.Remove(name);
         public bool GetBool(string name) => pars.TryGetValue(name, out var v) && v is bool b && b;
         public float GetFloat(string name) => pars.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public int GetInteger(string name) => pars.TryGetValue(name, out var v) && v is int i ? i : 0;
@@ -90,7 +84,7 @@ namespace UnityEngine
         {
             if (!started) Go(DefaultState);
             var c = Clip; float len = c?.Length ?? 1f;
-            return new AnimatorStateInfo { name = state, c = c, length = len, speed = speed, normalizedTime = time / len };
+            return new AnimatorStateInfo { name = state, length = len, normalizedTime = time / len };
         }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
@@ -127,7 +121,6 @@ namespace UnityEngine
         public bool isPlaying => current != null;
         public bool Play(string animation) { current = animation; return true; }
         public void CrossFade(string animation, float fadeLength = 0.3f) => current = animation;
-        public bool IsPlaying(string name) => current == name;
         public void Stop() => current = null;
     }
 }

@@ -5,8 +5,8 @@ namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance;
-        public bool isStopped, autoRepath = true, updateRotation = true;
+        public float speed = 3.5f, stoppingDistance;
+        public bool isStopped, autoRepath = true;
         public Vector3 velocity { get; private set; }
         public bool hasPath { get; private set; }
         public bool pathPending => false;
@@ -34,7 +34,7 @@ namespace UnityEngine.AI
                 a.velocity = to / d * a.speed;
                 t.position += to / d * step;
                 var flat = new Vector3(to.x, 0, to.z);
-                if (a.updateRotation && flat.sqrMagnitude > 1e-6f) t.rotation = Quaternion.LookRotation(flat);
+                if (flat.sqrMagnitude > 1e-6f) t.rotation = Quaternion.LookRotation(flat);
             }
         }
     }

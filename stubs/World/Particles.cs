@@ -20,8 +20,6 @@ namespace UnityEngine
         MinMaxCurve startSize = 1f, startLifetime = 5f; bool prewarm, looping = true, playing, paused;
         public MainModule main => new MainModule { ps = this };
         public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
-        public bool isStopped => !playing;
         public void Play(bool withChildren = true) { playing = true; paused = false; }
         public void Stop(bool withChildren = true) { playing = paused = false; }
         public void Pause(bool withChildren = true) { if (playing) paused = true; }

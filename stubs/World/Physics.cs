@@ -13,7 +13,7 @@ namespace UnityEngine
         bool _enabled = true;
         public bool enabled { get => _enabled; set => _enabled = value; }
         public bool isTrigger;
-        public PhysicMaterial material, sharedMaterial;
+        public PhysicMaterial material;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         protected virtual Bounds Local() => new Bounds(Vector3.zero, Vector3.zero);
         public Bounds bounds => Live ? World() : default;
@@ -62,10 +62,8 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
-        public bool isKinematic, useGravity = true;
-        public float mass = 1f;
-        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Vector3 velocity; // no gravity: nothing in the scripts needs a body to fall
+        public bool isKinematic;
     }
 
     public struct RaycastHit
@@ -77,8 +75,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1, IgnoreRaycastLayer = 1 << 2;
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1;
         public static bool queriesHitTriggers = true;
         static HashSet<(Collider, Collider)> touching = new();
 

@@ -9,13 +9,11 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
         public Color backgroundColor;
         public int cullingMask = -1;
         public float[] layerCullDistances = new float[32];
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
 
         float TanHalf => Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
@@ -94,7 +92,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1f;
     }
 
     public static class RenderSettings
