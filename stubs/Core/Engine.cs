@@ -124,8 +124,8 @@ namespace UnityEngine.StandIn
 
         public static void Reset()
         {
-            foreach (var g in objects) g.m_destroyed = true;
-            foreach (var o in assets) o.m_destroyed = true;
+            foreach (var g in objects) { g.m_destroyed = true; foreach (var c in g.comps) c.m_destroyed = true; }
+            foreach (var o in assets) { o.m_destroyed = true; if (o is GameObject a) foreach (var c in a.comps) c.m_destroyed = true; }
             objects.Clear(); roots.Clear(); behaviours.Clear(); assets.Clear(); scriptables.Clear(); routines.Clear(); invokes.Clear();
             resources.Clear(); others.Clear(); scenes.Clear(); loads.Clear(); loaded.Clear(); doomed.Clear(); built.Clear();
             building = 0; activeScene = creatingScene = 0; Frame = 0; time = unscaledTime = levelLoadTime = 0; timeScale = 1f; fixedDeltaTime = 0.02f;
