@@ -19,9 +19,14 @@ namespace UnityEngine
         }
         static float Len(AudioClip c) => c != null ? c.length : 0f;
 
-        public void Play() { playing = clip != null; paused = false; time = 0; wasLive = true; if (playing) Log(gameObject.name, clip); }
+        bool Live => enabled && gameObject.activeInHierarchy;
+        public void Play()
+        {
+            if (!Live) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+            playing = clip != null; paused = false; time = 0; wasLive = true; if (playing) Log(gameObject.name, clip);
+        }
         public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c == null) return; oneShot = Mathf.Max(oneShot, Len(c)); Log(gameObject.name, c); }
-        public void Stop() { playing = paused = false; time = 0; }
+        public void Stop() { playing = paused = false; time = 0; wasLive |= Live; }
         public void Pause() => paused = true;
         public void UnPause() => paused = false;
         public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume = 1f) => Log("One shot audio", c);
@@ -31,7 +36,7 @@ namespace UnityEngine
         {
             foreach (var s in Object.FindObjectsOfType<AudioSource>(true))
             {
-                bool live = s.isActiveAndEnabled;
+                bool live = s.Live;
                 if (live && !s.wasLive && s.playOnAwake) s.Play();
                 s.wasLive = live;
                 if (!live) { s.playing = false; continue; }
