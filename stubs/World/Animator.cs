@@ -119,9 +119,7 @@ namespace UnityEngine
     {
         string current;
         public bool isPlaying => current != null;
-        public bool Play(string animation) { current = animation; return true; }
         public void CrossFade(string animation, float fadeLength = 0.3f) => current = animation;
-        public void Stop() => current = null;
     }
 }
 

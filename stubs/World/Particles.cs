@@ -15,9 +15,8 @@ namespace UnityEngine
             public MinMaxCurve startSize { get => ps.startSize; set => ps.startSize = value; }
             public MinMaxCurve startLifetime { get => ps.startLifetime; set => ps.startLifetime = value; }
             public bool prewarm { get => ps.prewarm; set => ps.prewarm = value; }
-            public bool loop { get => ps.looping; set => ps.looping = value; }
         }
-        MinMaxCurve startSize = 1f, startLifetime = 5f; bool prewarm, looping = true, playing, paused;
+        MinMaxCurve startSize = 1f, startLifetime = 5f; bool prewarm, playing, paused;
         public MainModule main => new MainModule { ps = this };
         public bool isPlaying => playing && !paused;
         public void Play(bool withChildren = true) { playing = true; paused = false; }

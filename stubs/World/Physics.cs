@@ -127,7 +127,7 @@ namespace UnityEngine
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
             OverlapSphere(position, radius, layerMask, q).Length > 0;
 
-        internal static void Reset() => touching.Clear();
+        internal static void Reset() { touching.Clear(); queriesHitTriggers = true; }
 
         // FixedStep: bodies move by their velocity, then trigger messages (no Exit when a side is disabled or gone, as in Unity).
         internal static void Step()

@@ -103,12 +103,11 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static string[] names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        static int level = 5;
+        internal static int level = 5;
         public static int vSyncCount = 1;
         public static ShadowQuality shadows = ShadowQuality.All;
         public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Mathf.Clamp(index, 0, names.Length - 1);
-        internal static void Reset() { level = 5; vSyncCount = 1; shadows = ShadowQuality.All; RenderSettings.fogColor = Color.gray; RenderSettings.fogDensity = 0.01f; AudioListener.volume = 1f; }
     }
 
     public class TerrainData : Object

@@ -15,8 +15,13 @@ namespace UnityEngine.StandIn
             Engine.AfterUpdate += AudioSource.Step;
             Engine.AfterUpdate += NavMeshAgent.Step;
             Engine.EndOfFrame += Renderer.Step;
-            Engine.Resetting += Physics.Reset;
-            Engine.Resetting += QualitySettings.Reset;
+            Engine.Resetting += Reset;
+        }
+        static void Reset()
+        {
+            Physics.Reset(); AudioSource.LogPlays = true; AudioListener.volume = 1f;
+            QualitySettings.level = 5; QualitySettings.vSyncCount = 1; QualitySettings.shadows = ShadowQuality.All;
+            RenderSettings.fogColor = Color.gray; RenderSettings.fogDensity = 0.01f;
         }
     }
 }
