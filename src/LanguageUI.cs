@@ -28,5 +28,6 @@ public class LanguageUI : MonoBehaviour, IPointerEnterHandler, IPointerDownHandl
 	}
 
 	void CallScene(){
+		UnityEngine.SceneManagement.SceneManager.LoadScene(parentUI.GetScene());
 	}
 }

@@ -107,7 +107,7 @@ public class SlotSave : MonoBehaviour, IPointerEnterHandler, IPointerClickHandle
         face.enabled = true;
         string[] infoArray = info.Split('|');
         string[] splitQuestNames = null;
-        if (infoArray.Length > 3)
+        if (infoArray.Length > 3 && infoArray[3] != string.Empty)
         {
             splitQuestNames = infoArray[3].Split(';');
         }

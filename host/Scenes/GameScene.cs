@@ -1,0 +1,133 @@
+// The game scene: the managers, the player, the camera, the cutscenes (HUD and menus in GameScene.Ui.cs).
+// World objects come from other files of this partial class: every static method named Build<Something>
+// (e.g. BuildWorld in GameScene.World.cs) runs after these, in name order; they find what they need here
+// by the public fields below.
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.Rendering.PostProcessing;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+public static partial class GameScene
+{
+    public const int Ground = 8, Walls = 9;
+    public static GameObject Player, Transients, Managers;
+    public static Camera MainCamera;
+    public static Transform Hud, Menus;
+
+    public static void Build()
+    {
+        MainCamera = Scenes.Camera();
+        MainCamera.gameObject.AddComponent<PostProcessVolume>().profile.AddSettings<ColorGrading>();
+        MainCamera.gameObject.AddComponent<PostProcessingController>();
+        Managers = B.Go("GameManager");
+        Transients = B.Go("TransientObjects");
+        Scenes.Saves();
+        Scenes.Sound();
+        Scenes.UITexts();
+        Scenes.EventSystem();
+        Terrain();
+        MakePlayer();
+        MakeCamera();
+        Loaders();
+        Ui();
+        MenusUi();
+        Cutscenes();
+        var gm = Managers.Add<GameManager>("state", GameManager.States.Loading, "transientObjects", Transients, "canvas", Hud.gameObject,
+            "cameraUI", MainCamera, "canvasRect", Hud.GetComponent<RectTransform>());
+        Managers.AddComponent<Clock>();
+        Managers.AddComponent<PlayerData>();
+        Managers.Add<LoadScriptXML>("sceneScript", B.Xml("script"));
+        Managers.AddComponent<QuestManager>();
+        Managers.Add<PlacementEventManager>();
+        Managers.Add<ParticlesPlayer>("particles", Enumerable.Range(0, 6).Select(i => B.Go("Particle" + i, Managers.transform).AddComponent<ParticleSystem>()).ToArray());
+        foreach (var m in typeof(GameScene).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name.StartsWith("Build") && m.Name != "Build").OrderBy(m => m.Name))
+            m.Invoke(null, null);
+    }
+
+    static void Loaders()
+    {
+        var l = B.Go("Loaders");
+        l.AddComponent<LoadItemsXML>();
+        l.AddComponent<LoadCraftXML>();
+        l.Add<NewLoadQuestsXML>("questsFile", B.Xml("quests"));
+        l.Add<LoadDialoguesXML>("m_xmlFiles", new[] { "firmina", "banco", "cerca", "saida" }
+            .Select(n => new LoadDialoguesXML.XMLFiles { m_dialogueScriptFile = B.Xml("Dialogues/" + n), m_dialogueTextsFile = B.Xml("Dialogues/texts") }).ToArray());
+        l.Add<LoadInteractionsXML>("interactionsFile", B.Xml("feedbacks"), "observationsFile", B.Xml("observations"));
+        l.Add<LoadPopupTutorialXML>("popupsXML", B.Xml("popups"));
+        l.AddComponent<LoadPlacesNamesXML>();
+        l.AddComponent<LoadCollectablesXML>();
+        l.Add<LoadHelpTexts>("helpFile", B.Xml("help"), "buttonsData", l.AddComponent<ButtonsXMLData>());
+        l.AddComponent<CinematicCamera>();
+    }
+
+    // Flat ground (layer 8) with its texture map: ground everywhere, a patch of bush (step type 2) east of the start.
+    static void Terrain()
+    {
+        var g = B.Go("Terrain", new Vector3(-50, 0, -50));
+        g.layer = Ground; g.tag = "ground";
+        var data = new TerrainData { size = new Vector3(100, 20, 100) };
+        var map = new float[100, 100, 8];
+        for (int z = 0; z < 100; z++) for (int x = 0; x < 100; x++) map[z, x, x >= 55 && x < 65 && z >= 45 && z < 60 ? 2 : 0] = 1f;
+        data.SetAlphamaps(0, 0, map);
+        g.AddComponent<Terrain>().terrainData = data;
+        g.AddComponent<TerrainCollider>().terrainData = data;
+    }
+
+    // The player: controls, animator with its clip table, ground placer, footsteps, save of place and veil.
+    static void MakePlayer()
+    {
+        var p = Player = B.Go("Player", new Vector3(0, 0, 0));
+        p.tag = "Player";
+        var model = B.Go("Cicera", p.transform);
+        GameObject Part(string n, bool on = false) => B.Go(n, model.transform, on);
+        var rb = p.AddComponent<Rigidbody>();
+        p.Add<CapsuleCollider>("center", new Vector3(0, 0.9f, 0), "height", 1.8f, "radius", 0.3f);
+        var anim = p.AddComponent<Animator>();
+        PlayerClips(anim);
+        var placer = p.AddComponent<UtilsGroundPlacer>();
+        p.AddComponent<GroundTexRetriever>();
+        p.AddComponent<StepsCollision>();
+        p.Add<PlayerControls>("utilsGroundPlacer", placer, "wallsLayer", 1 << Walls, "hoeHand", Part("HoeHand"), "knifeHand", Part("KnifeHand"),
+            "hoeBack", Part("HoeBack"), "hoeRopeBack", Part("HoeRope"), "knifeBelt", Part("KnifeBelt"), "knifeSwordBelt", Part("KnifeSheath"),
+            "grindSmokeObj", Part("GrindSmoke"), "stepSmoke", Part("StepSmoke", true).AddComponent<ParticleSystem>());
+        p.Add<PlayerAnimator>("myAnim", anim, "myId", "Cicera", "m_veil", Part("Veil"));
+        var box = B.Go("InteractBox", p.transform);
+        box.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 0.9f, 0.8f), "size", new Vector3(1.2f, 1.8f, 1.2f));
+        box.AddComponent<InteractBox>();
+        var target = B.Go("CameraTarget");
+        target.Add<CameraTarget>("player", p.transform, "offset", new Vector3(0, 1.4f, 0), "distance", 0f, "shiftDisplacement", 0f);
+    }
+
+    // Cicera's animation clips: idle; walking and running (ignite reaches 1) with a footstep at each half; actions and movements.
+    static void PlayerClips(Animator a)
+    {
+        a.DefaultState = "Idle";
+        a.AddClip(new AnimClip { Name = "Idle", Length = 2f, Loop = true, Parameter = "ignite", Value = 0f, Events = { (2f, "EndOfAnimation", "Idle") } });
+        a.AddClip(new AnimClip { Name = "Move", Length = 0.7f, Loop = true, Parameter = "ignite", Value = 1f, Events = { (0.15f, "PlayFootStep", null), (0.5f, "PlayFootStep", null) } });
+        a.AddClip(new AnimClip { Name = "Distraction", Length = 3f, Parameter = "Distraction" });
+    }
+
+    // The camera follows the CameraTarget (CameraControlBradenor) with its wall/ground probes.
+    static void MakeCamera()
+    {
+        var c = MainCamera;
+        var g = c.gameObject;
+        g.transform.position = new Vector3(0, 2.5f, -4);
+        Transform P(string n) => B.Go(n).transform;
+        g.AddComponent<Cinemachine.CinemachineBrain>();
+        g.AddComponent<UnityStandardAssets.ImageEffects.DepthOfField>();
+        g.Add<CameraControlBradenor>("cameraRef", c, "vignete", g.AddComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>(),
+            "collorCorrection", g.AddComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>(), "groundLayer", 1 << Ground, "wallsLayer", 1 << Walls,
+            "target", GameObject.Find("CameraTarget").transform, "targetOffset", new Vector3(0, 0.3f, 0), "baseDistance", 4f,
+            "leftPoint", P("CamLeft"), "rightPoint", P("CamRight"), "backPoint", P("CamBack"), "heightPoint", P("CamHeight"),
+            "lookAtCenter", P("LookCenter"), "lookAtLeft", P("LookLeft"), "lookAtRight", P("LookRight"),
+            "targetPosWithOffsetTrans", P("CamTargetWithOffset"), "minimumPointTrans", P("CamMinimum"), "targetPointTrans", P("CamTargetPoint"));
+        var cm = B.Go("Cinemachine");
+        var dir = B.Go("TiaoHouseTimeline", cm.transform).AddComponent<PlayableDirector>();
+        cm.Add<CinemachineController>("brainCamera", g.GetComponent<Cinemachine.CinemachineBrain>(), "directors", new[] { dir },
+            "animationCinemachine", B.Go("CinemachineAnimation", cm.transform).AddComponent<Animator>());
+    }
+}

@@ -1,0 +1,172 @@
+// The scenes before the game: Title (press-start and the language choice) and Loader (splash steps, save slots, loading screen); the shared managers.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    // Kept across scenes (their scripts call DontDestroyOnLoad): saves, Steam, the audio controller.
+    static void Keepers()
+    {
+        var m = B.Go("Managers");
+        m.Add<SaveLoadManager>();
+        m.Add<SteamArida>();
+        var fx = new[] { "catingueira", "canastra", "respawn", "portao_madeira", "cicera_coco_7", "objetivo_completo", "oratorio",
+            "estandarte_1", "estandarte_2", "estandarte_3", "cruzar_fumaca_sem_veu" };
+        var groups = new[] { "cacua", "pisando_coco", "cicera_enxada", "cicera_facao", "fadiga", "espinhos" }
+            .Select(n => new AudioController.RandomAudioGroup { name = n, clips = B.Clips("Audio/Sfx/" + n, 2) }).ToArray();
+        m.Add<AudioController>("globalAudioSource", Source(m.transform, "GlobalAudio"), "dialogueAudioSource", Source(m.transform, "DialogueAudio"),
+            "musics", new[] { B.Clip("Audio/Music/dialogo") }, "effects", fx.Select(n => B.Clip("Audio/Sfx/" + n)).ToArray(), "randomAudioGroups", groups);
+    }
+
+    // Each scene has one: the first is kept across scenes, a later one only reloads the slots' summaries (its Awake) and goes.
+    public static void Saves() => B.Go("SaveLoadManager").AddComponent<SaveLoadManager>();
+
+    public static AudioSource Source(Transform parent, string name)
+    {
+        var s = B.Go(name, parent).AddComponent<AudioSource>();
+        s.playOnAwake = false;
+        return s;
+    }
+
+    // SoundManager (one per scene): theme sources, pools of sources for the sound effects, the clip tables.
+    public static SoundManager Sound()
+    {
+        var g = B.Go("SoundManager");
+        var cam = B.Go("CameraSources", g.transform);
+        var emit = B.Go("EmitterSources", g.transform);
+        for (int i = 0; i < 6; i++) { Source(cam.transform, "Sfx").gameObject.AddComponent<AudioClipData>(); Source(emit.transform, "Sfx3D").gameObject.AddComponent<AudioClipData>(); }
+        var pre = new GameObject("Sfx3D"); pre.AddComponent<AudioSource>().playOnAwake = false; pre.AddComponent<AudioClipData>();
+        AudioClip[] R(string n) => B.Clips("Audio/Sfx/" + n, 3);
+        return g.Add<SoundManager>("defaultTheme", B.Clip("Audio/Music/tema"), "dialogueTheme", B.Clip("Audio/Music/dialogo"),
+            "sfxList", System.Enum.GetNames(typeof(SoundManager.FxIndexes)).Select(n => B.Clip("Audio/Sfx/" + n.ToLowerInvariant())).ToArray(),
+            "cameraASources", cam.transform, "emittersASources", emit.transform, "audioSourcePrefab", B.Prefab(pre),
+            "audioSource", Source(g.transform, "Theme"), "secondAudioSource", Source(g.transform, "Theme2"),
+            "birdsASFX", R("birds_a"), "birdsBSFX", R("birds_b"), "birdsCSFX", R("birds_c"), "goatsSFX", R("goat"), "cowsSFX", R("cow"),
+            "cutSFX", R("cut"), "digSFX", R("dig"), "footstepGroundSFX", R("footstep_ground"), "footstepGrassSFX", R("footstep_grass"),
+            "footstepBushSFX", R("footstep_bush"), "grindstoneSFX", R("grindstone"), "twigs", R("twigs"), "rocks", R("rocks"),
+            "mov_Ab_Leve", R("mov_ab_leve"), "mov_turn", R("mov_turn"), "drink", R("drink"), "eat", R("eat"),
+            "craftingPlacement", R("crafting_placement"), "chicken_sfx", R("chicken"));
+    }
+
+    public static void EventSystem() { var e = B.Go("EventSystem"); e.AddComponent<EventSystem>(); e.AddComponent<StandaloneInputModule>(); }
+    public static Camera Camera(string name = "Main Camera")
+    {
+        var c = B.Go(name); c.tag = "MainCamera";
+        c.AddComponent<AudioListener>();
+        return c.AddComponent<Camera>();
+    }
+    public static LoadUITexts UITexts() => B.Go("LoadUITexts").Add<LoadUITexts>("file", B.Xml("uiTexts"));
+
+    // Press-start (E loads Loader, Escape shows the language choice); the language choice (hover picks, click goes on to Loader).
+    public static void Title()
+    {
+        Keepers();
+        EventSystem();
+        Camera();
+        var c = B.Canvas("TitleCanvas").transform;
+        var lang = B.Ui("Language", c, false);
+        var press = B.Ui("PressStart", c);
+        press.Add<LoadSceneLoader>("scene", lang);
+        B.Text(press.transform, "Label", "Press E to start  ·  Esc: language");
+        var names = new[] { ("Portuguese", "Português"), ("English", "English"), ("Spanish", "Español") };
+        var imgs = new Image[3]; var toggles = new Toggle[3];
+        for (int i = 0; i < 3; i++)
+        {
+            imgs[i] = B.Image(lang.transform, names[i].Item1);
+            imgs[i].gameObject.Add<LanguageUI>("index", i);
+            toggles[i] = imgs[i].gameObject.AddComponent<Toggle>();
+            B.Text(imgs[i].transform, "Label", names[i].Item2);
+        }
+        var pad = B.Ui("JoystickButton", lang.transform, false);
+        B.Text(pad.transform, "Label");
+        lang.Add<ChangeLanguage>("languages", imgs, "scene", "Loader", "joystickButn", pad,
+            "disabledLanguages", new[] { "pt", "en", "es" }.Select(n => B.Sprite("Languages/" + n + "_off")).ToArray(),
+            "enabledLanguages", new[] { "pt", "en", "es" }.Select(n => B.Sprite("Languages/" + n + "_on")).ToArray());
+        var tl = lang.Add<ToggleLanguage>("toggles", toggles);
+        for (int i = 0; i < 3; i++) { int n = i + 1; toggles[i].onValueChanged.AddListener(on => { if (on) tl.SwitchLanguage(n); }); }
+    }
+
+    // Splash steps (MenusController + FadeImage), the save slots (PickSlot), the loading screen (FadeAndLoad).
+    public static void Loader()
+    {
+        Saves();
+        Sound();
+        UITexts();
+        var names = B.Go("ScenesNames").AddComponent<LoadScenesNamesXML>();
+        EventSystem();
+        Camera().gameObject.AddComponent<CursorManager>();
+        var c = B.Canvas("MenuCanvas").transform;
+        var logo = Splash(c, "Logo", "Studio logo");
+        var card = Splash(c, "TitleCard", "Title card");
+        var slots = B.Ui("Slots", c, false);
+        var pick = Slots(slots);
+        c.gameObject.Add<MenusController>("m_pickSlot", pick, "m_newGameIndex", 1, "steps", new[] {
+            new MenusController.Step { stepObject = logo.gameObject, fadeScript = logo, showOnlyOnce = true },
+            new MenusController.Step { stepObject = card.gameObject, fadeScript = card },
+            new MenusController.Step { stepObject = slots, fadeScript = slots.Add<FadeImage>("canvasGroup", slots.GetComponent<CanvasGroup>()), canGoBack = true } });
+        var loading = B.Ui("Loading", c, false);
+        var bg = B.Ui("LoadingScreen", loading.transform);
+        var img = B.Image(bg.transform, "Background");
+        bg.Add<PickRandomImage>("imageToChange", img, "possibleImages", LoadingImages());
+        var label = B.Text(bg.transform, "Label");
+        bg.Add<TranslateText>("m_texts", new[] { label }, "m_IDs", new[] { 29 });
+        var fade = B.Image(c, "Fade");
+        fade.color = new Color(0, 0, 0, 0); fade.enabled = false;
+        c.gameObject.Add<FadeAndLoad>("bgLoad", bg.Group(0), "fadeImage", fade, "scenesNames", names, "previousMenu", slots, "sceneToLoad", 1);
+    }
+    public static Sprite[] LoadingImages() => new[] { B.Sprite("Loading/l1"), B.Sprite("Loading/l2"), B.Sprite("Loading/l3") };
+
+    static FadeImage Splash(Transform c, string name, string text)
+    {
+        var g = B.Ui(name, c, false);
+        B.Image(g.transform, "Image", "Logos/" + name);
+        B.Text(g.transform, "Label", text);
+        var f = g.Add<FadeImage>("fadeOnAwake", true, "canvasGroup", g.Group(0), "fadeSpeed", 1f, "fadeOut", true, "waitTime", 1f, "deactivateObj", true);
+        f.enabled = false;
+        return f;
+    }
+
+    static PickSlot Slots(GameObject g)
+    {
+        var cg = g.Group(0);
+        var pick = g.AddComponent<PickSlot>();
+        var slots = new SlotSave[4];
+        for (int i = 0; i < 4; i++)
+        {
+            var s = B.Image(g.transform, "Slot" + i);
+            var border = B.Image(s.transform, "Border");
+            var glow = B.Image(s.transform, "Glow"); glow.enabled = false;
+            slots[i] = s.gameObject.Add<SlotSave>("glow", glow.rectTransform, "glowImg", glow, "emptyText", B.Text(s.transform, "Empty"),
+                "questNameText", B.Text(s.transform, "Quest"), "infoText", B.Text(s.transform, "Info"), "face", B.Image(s.transform, "Face"),
+                "pickSlotScript", pick, "index", i, "borderRect", border.rectTransform);
+        }
+        var popup = B.Ui("DeletePopup", g.transform, false);
+        var pcg = popup.Group(0);
+        Image Option(string name, int index, out Image idle)
+        {
+            var o = B.Image(popup.transform, name);
+            idle = B.Image(o.transform, "Idle");
+            return o;
+        }
+        var yes = Option("Yes", 0, out var yesIdle); var no = Option("No", 1, out var noIdle);
+        var conf = popup.Add<ConfirmationPopup>("yesNotHighlighted", yesIdle, "noNotHighlighted", noIdle, "yesHighlightedTransform", yes.transform,
+            "noHighlightedTransform", no.transform, "yesNotHighlightedTransform", yesIdle.transform, "noNotHighlightedTransform", noIdle.transform,
+            "clickSound", SoundManager.FxIndexes.CLICK, "mouseOverSound", SoundManager.FxIndexes.MOUSE_OVER);
+        yes.gameObject.Add<ConfirmationButton>("parentClass", conf, "index", 0);
+        no.gameObject.Add<ConfirmationButton>("parentClass", conf, "index", 1);
+        var hints = B.Ui("Hints", g.transform);
+        var del = B.Ui("DeleteHint", hints.transform);
+        pick.Set("slots", slots, "selectedFilledSlotBG", new Color(1f, 0.9f, 0.6f), "notSelectedFilledSlotBG", new Color(0.8f, 0.7f, 0.5f), "emptySlotBG", new Color(0.5f, 0.5f, 0.5f),
+            "title", B.Text(g.transform, "Title"), "backButtonText", B.Text(hints.transform, "BackHint"), "playButtonText", B.Text(hints.transform, "PlayHint"),
+            "eraseButtonText", B.Text(del.transform, "Label"), "m_deleteCanvasGroup", del.Group(),
+            "deleteConfirmPopup", pcg, "confirmationText1", B.Text(popup.transform, "Question"), "confirmationText2", B.Text(popup.transform, "Warning"),
+            "confirmationYes", B.Text(yes.transform, "Label"), "confirmationNo", B.Text(no.transform, "Label"), "confirmationClass", conf, "m_canvasGroup", cg);
+        return pick;
+    }
+
+    public static void Credits() { }
+    public static void Cinematic() { }
+    public static void Assets() { }
+}
