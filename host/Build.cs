@@ -51,6 +51,16 @@ public static class B
         return Convert.ChangeType(v, t);
     }
 
+    // Blank placeholder assets for the sprite, texture and clip fields left empty: "<Type>/<field>".
+    public static T Fill<T>(this T c) where T : Component
+    {
+        for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            foreach (var f in t.GetFields(All))
+                if ((f.FieldType == typeof(Sprite) || f.FieldType == typeof(AudioClip) || f.FieldType == typeof(Texture2D)) && !(f.GetValue(c) as UnityEngine.Object))
+                    f.SetValue(c, Resources.Load(t.Name + "/" + f.Name, f.FieldType));
+        return c;
+    }
+
     // UI pieces
     public static GameObject Canvas(string name, Transform parent = null)
     {

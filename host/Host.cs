@@ -135,7 +135,8 @@ public static class Host
         Out($"-- screen: scene {SceneManager.GetActiveScene().name}, {Time.time.ToString("0.00", CultureInfo.InvariantCulture)} s");
         if (GameManager.instance != null) Out("state: " + GameManager.instance.GetState());
         var pc = PlayerControls.instance;
-        if (pc != null) Out($"player: {pc.name} at {V(pc.transform.position)} facing {pc.transform.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture)}");
+        string Yaw(Transform t) => t.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture);
+        if (pc != null) Out($"player: {pc.name} at {V(pc.transform.position)} facing {Yaw(pc.transform)}" + (Camera.main != null ? ", camera facing " + Yaw(Camera.main.transform) : ""));
         foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>())
             if (t.enabled && t.text.Trim() != "" && t.color.a > 0f && Visible(t.gameObject, false))
                 Out($"text {Path(t.transform)}: {t.text.Replace("\n", " / ")}");

@@ -72,7 +72,7 @@ public static partial class GameScene
         minimap.AddComponent<MinimapSettings>();
         B.Ui("Placement", Hud).AddComponent<PlacementUI>();
         Hud.gameObject.Add<InputManagerUI>("statePlayOnStart", false, "pauseTheme", B.Clip("Audio/Music/pausa"));
-        Hud.gameObject.AddComponent<CursorManager>();
+        Hud.gameObject.AddComponent<CursorManager>().Fill();
     }
 
     static Image MarkPrefab()
@@ -128,8 +128,7 @@ public static partial class GameScene
     static GoalSlot GoalSlot(Transform p, string name)
     {
         var g = B.Ui(name, p);
-        I(g.transform, "Status"); T(g.transform, "Text");
-        return g.AddComponent<GoalSlot>();
+        return g.Add<GoalSlot>("state", I(g.transform, "Status"), "description", T(g.transform, "Text"), "parentObject", g);
     }
 
     // Dialogue and feedback boxes, Cicera's thought bubble, her remarks on hunger and thirst.
@@ -174,7 +173,7 @@ public static partial class GameScene
                     I(pic.transform, "Image", $"Cutscenes/{kinds[k]}/{i + 1}");
                     T(pic.transform, "Caption", $"{kinds[k]} {i + 1}/{n}");
                 }
-                g.Add<Cutscene>("m_isEndGameCutscene", k == 2, "m_scriptBeforeFadeOut", k == 0 ? "inicio" : "",
+                g.Add<Cutscene>("m_isEndGameCutscene", k == 2, "audioBG", B.Clip("Audio/Music/" + kinds[k]), "m_scriptBeforeFadeOut", k == 0 ? "inicio" : "",
                     "audioListPt", B.Clips($"Audio/Cutscenes/{kinds[k]}_pt_", n), "audioListEn", B.Clips($"Audio/Cutscenes/{kinds[k]}_en_", n));
             }
         var fadeGroup = Hud.Find("FadeGroup");

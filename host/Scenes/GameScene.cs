@@ -16,10 +16,11 @@ public static partial class GameScene
     public static GameObject Player, Transients, Managers;
     public static Camera MainCamera;
     public static Transform Hud, Menus;
+    static ButtonsXMLData Buttons;
 
     public static void Build()
     {
-        MainCamera = Scenes.Camera();
+        MainCamera = Scenes.Camera("Cameras");
         MainCamera.gameObject.AddComponent<PostProcessVolume>().profile.AddSettings<ColorGrading>();
         MainCamera.gameObject.AddComponent<PostProcessingController>();
         Managers = B.Go("GameManager");
@@ -34,6 +35,7 @@ public static partial class GameScene
         Loaders();
         Ui();
         MenusUi();
+        Panels();
         Cutscenes();
         var gm = Managers.Add<GameManager>("state", GameManager.States.Loading, "transientObjects", Transients, "canvas", Hud.gameObject,
             "cameraUI", MainCamera, "canvasRect", Hud.GetComponent<RectTransform>());
@@ -42,6 +44,12 @@ public static partial class GameScene
         Managers.Add<LoadScriptXML>("sceneScript", B.Xml("script"));
         Managers.AddComponent<QuestManager>();
         Managers.Add<PlacementEventManager>();
+        Managers.AddComponent<GPTimer>();
+        Managers.AddComponent<SoundEmittersManager>();
+        Managers.Add<RespawnManager>("PlayerTransform", Player.transform, "Areas", new[] { new RespawnManager.Area { AreaID = "Vila", TimeToRespawn = 120 } });
+        var focus = B.Go("FocusCamera", MainCamera.transform, false);
+        focus.AddComponent<Camera>();
+        Managers.Add<CameraEffectsController>("focusCamera", focus, "focusCameraObjs", focus.Add<FocusCameraObjects>("focusLayer", 31));
         Managers.Add<ParticlesPlayer>("particles", Enumerable.Range(0, 6).Select(i => B.Go("Particle" + i, Managers.transform).AddComponent<ParticleSystem>()).ToArray());
         foreach (var m in typeof(GameScene).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name.StartsWith("Build") && m.Name != "Build").OrderBy(m => m.Name))
             m.Invoke(null, null);
@@ -58,8 +66,8 @@ public static partial class GameScene
         l.Add<LoadInteractionsXML>("interactionsFile", B.Xml("feedbacks"), "observationsFile", B.Xml("observations"));
         l.Add<LoadPopupTutorialXML>("popupsXML", B.Xml("popups"));
         l.AddComponent<LoadPlacesNamesXML>();
-        l.AddComponent<LoadCollectablesXML>();
-        l.Add<LoadHelpTexts>("helpFile", B.Xml("help"), "buttonsData", l.AddComponent<ButtonsXMLData>());
+        l.AddComponent<LoadCollectablesXML>().Fill();
+        l.Add<LoadHelpTexts>("helpFile", B.Xml("help"), "buttonsData", Buttons = l.AddComponent<ButtonsXMLData>());
         l.AddComponent<CinematicCamera>();
     }
 
