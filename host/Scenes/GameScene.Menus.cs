@@ -41,7 +41,7 @@ public static partial class GameScene
             return o.gameObject.AddComponent<InventoryOption>();
         }).ToArray());
         g.Add<StatsInventory>("hungerBar", I(g.transform, "HungerBar"), "hydrationBar", I(g.transform, "ThirstBar"), "hungerValue", T(g.transform, "Hunger"), "hydrationValue", T(g.transform, "Thirst"));
-        g.Add<InventoryManager>("slotsParent", slots.transform, "itemsPool", pool.transform, "optionSelector", sel, "optionSelectorBorder", B.Ui("Border", sel.transform).GetComponent<RectTransform>(),
+        B.Go("InventoryManager", Menus).Add<InventoryManager>("slotsParent", slots.transform, "itemsPool", pool.transform, "optionSelector", sel, "optionSelectorBorder", B.Ui("Border", sel.transform).GetComponent<RectTransform>(),
             "clickSlotAnim", B.Ui("ClickAnim", g.transform).AddComponent<Animator>(), "idleSlotAnim", B.Ui("IdleAnim", g.transform).GetComponent<RectTransform>(),
             "slotInventoryFocus", new[] { S("Inventory/slot"), S("Inventory/slot_focus"), S("Inventory/slot_highlight") },
             "itemName", T(g.transform, "ItemName"), "itemDescription", T(g.transform, "ItemDescription"));

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using UnityEngine.Video;
 
 public static partial class Scenes
 {
@@ -17,7 +18,7 @@ public static partial class Scenes
         var groups = new[] { "cacua", "pisando_coco", "cicera_enxada", "cicera_facao", "fadiga", "espinhos" }
             .Select(n => new AudioController.RandomAudioGroup { name = n, clips = B.Clips("Audio/Sfx/" + n, 2) }).ToArray();
         m.Add<AudioController>("globalAudioSource", Source(m.transform, "GlobalAudio"), "dialogueAudioSource", Source(m.transform, "DialogueAudio"),
-            "musics", new[] { B.Clip("Audio/Music/dialogo") }, "effects", fx.Select(n => B.Clip("Audio/Sfx/" + n)).ToArray(), "randomAudioGroups", groups);
+            "musics", new[] { B.Clip("Audio/Music/dialogo"), B.Clip("Audio/Music/banquinho") }, "effects", fx.Select(n => B.Clip("Audio/Sfx/" + n)).ToArray(), "randomAudioGroups", groups);
     }
 
     // Each scene has one: the first is kept across scenes, a later one only reloads the slots' summaries (its Awake) and goes.
@@ -166,7 +167,54 @@ public static partial class Scenes
         return pick;
     }
 
-    public static void Credits() { }
-    public static void Cinematic() { }
-    public static void Assets() { }
+    // The credits video, then the teaser (any key skips the credits), then the Loader; the roles' titles.
+    public static void Credits()
+    {
+        UITexts();
+        EventSystem();
+        Camera();
+        var c = B.Canvas("CreditsCanvas").transform;
+        VideoClip[] V(string n) => new[] { "pt", "en", "es" }.Select(l => Resources.Load<VideoClip>($"Video/{n}_{l}")).ToArray();
+        var player = B.Ui("Video", c).AddComponent<VideoPlayer>();
+        player.playOnAwake = false;
+        c.gameObject.Add<CreditsController>("videoPlayer", player, "credits", V("credits"), "teasers", V("teaser"), "sceneToLoad", "Loader");
+        var roles = Enumerable.Range(0, 4).Select(i => B.Text(c, "Role" + i)).ToArray();
+        c.gameObject.Add<CreditsUI>("title", B.Text(c, "Title"), "roles", roles, "rolesTextIndexes", new[] { 130, 131, 132, 133 }, "back", B.Text(c, "Back"));
+        var stream = B.Ui("StreamVideo", c);
+        stream.AddComponent<RawImage>(); stream.AddComponent<VideoPlayer>().playOnAwake = false; stream.AddComponent<AudioSource>().playOnAwake = false;
+        var sv = stream.Add<StreamVideo>("m_canvasGroup", stream.Group(0), "m_videoToPlay", V("credits"));
+        c.gameObject.Add<CreditsAchievement>("streamVideoRef", sv);
+    }
+
+    // The ending video (Watch), then the form: an e-mail address to send, or back to the Loader.
+    public static void Cinematic()
+    {
+        EventSystem();
+        Camera().gameObject.AddComponent<CursorManager>();
+        var c = B.Canvas("CinematicCanvas").transform;
+        var video = B.Ui("OnlineVideo", c, false);
+        var vp = video.AddComponent<VideoPlayer>(); vp.playOnAwake = false;
+        var online = video.Add<OnlineVideoPlayer>("loading", B.Ui("Loading", video.transform, false), "videoRenderer", B.Ui("Renderer", video.transform, false), "videoPlayer", vp);
+        var form = B.Ui("SubscribeForm", c, false);
+        var field = B.Image(form.transform, "Email").gameObject.AddComponent<InputField>();
+        field.textComponent = B.Text(field.transform, "Text");
+        var end = B.Go("EndGame").Add<EndGameVideoController>("videoPlayer", online, "videoUrl", "https://video.example/ending.mp4", "sendGrid", B.Go("SendGrid").AddComponent<SendGridController>(),
+            "subscribeForm", form, "confirmationBackground", B.Ui("ConfirmationBackground", c, false), "confirmationPopup", B.Ui("Confirmation", c, false), "unlockMouse", true);
+        B.Button(form.transform, "Send", "Send", () => end.SendEndGameMail(field));
+        B.Button(form.transform, "Back", "Back", end.ReturnToMenu);
+        B.Button(c, "Watch", "Watch", end.CallFinalVideo);
+    }
+    // Prefabs the code loads: the inventory tile of each item (Items/ItemsUI/<prefabName>: its quantity text first, its icon).
+    public static void Assets()
+    {
+        foreach (System.Xml.XmlElement t in Xml("items").GetElementsByTagName("t"))
+        {
+            var g = new GameObject(t.GetAttribute("prefabName"), typeof(RectTransform));
+            var q = B.Text(g.transform, "Quantity");
+            B.Image(g.transform, "Icon").sprite = B.Sprite("Items/ItemsIcons/" + t.GetAttribute("id"));
+            g.Add<ItemUI>("quantityText", q, "id", int.Parse(t.GetAttribute("id")), "m_rect", g.GetComponent<RectTransform>());
+            B.Prefab(g, "Items/ItemsUI/" + g.name);
+        }
+    }
+    static System.Xml.XmlDocument Xml(string name) { var d = new System.Xml.XmlDocument(); d.LoadXml(B.Xml(name).text); return d; }
 }
