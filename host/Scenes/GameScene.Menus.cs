@@ -114,7 +114,7 @@ public static partial class GameScene
         var g = Panel("Pause", p, 0, false);
         var opts = new[] { "Continue", "Collectables", "Settings", "Help", "Quit" }.Select(n => T(g.transform, n)).ToArray();
         var confirm = Panel("QuitPopup", g.transform, 0, false);
-        var conf = YesNo(confirm, out var yes, out var no);
+        var conf = Scenes.YesNo(confirm, out var yes, out var no);
         T(B.Ui("Save", g.transform).Add<SaveButton>().transform, "Label", "Save");
         var help = Help(g.transform);
         var settings = Settings(g.transform);
@@ -144,19 +144,6 @@ public static partial class GameScene
             "detailedName", T(det.transform, "Name"), "detailedImage", I(det.transform, "Image"), "detailedDescription", T(det.transform, "Description"),
             "detailedGroup", det.GetComponent<CanvasGroup>(), "amountUnlocked", T(panel.transform, "Amount"), "menuTitle", T(panel.transform, "Title"),
             "progressTitle", T(panel.transform, "Progress"), "panel", panel, "parentGroup", g.GetComponent<CanvasGroup>(), "btnTestText", T(panel.transform, "TestButton"));
-    }
-
-    // A yes/no pop-up (ConfirmationPopup with its two mouse buttons).
-    static ConfirmationPopup YesNo(GameObject popup, out Text yesLabel, out Text noLabel)
-    {
-        var yes = I(popup.transform, "Yes"); var yesIdle = I(yes.transform, "Idle");
-        var no = I(popup.transform, "No"); var noIdle = I(no.transform, "Idle");
-        var conf = popup.Add<ConfirmationPopup>("yesNotHighlighted", yesIdle, "noNotHighlighted", noIdle, "yesHighlightedTransform", yes.transform, "noHighlightedTransform", no.transform,
-            "yesNotHighlightedTransform", yesIdle.transform, "noNotHighlightedTransform", noIdle.transform, "clickSound", SoundManager.FxIndexes.CLICK, "mouseOverSound", SoundManager.FxIndexes.MOUSE_OVER);
-        yes.gameObject.Add<ConfirmationButton>("parentClass", conf, "index", 0);
-        no.gameObject.Add<ConfirmationButton>("parentClass", conf, "index", 1);
-        yesLabel = T(yes.transform, "Label"); noLabel = T(no.transform, "Label");
-        return conf;
     }
 
     // Help: three questions; the answer shows the keys in place of its button tags.
@@ -215,7 +202,7 @@ public static partial class GameScene
             "sensitivityInfo", T(tabs[0].transform, "Info"), "cameraAxisYToggle", Toggle(O(0, 0)), "cameraAxisXToggle", Toggle(O(0, 1)),
             "controllerNames", new[] { "Keyboard", "Xbox", "PS4" }, "controllerArrows", new[] { I(O(0, 4), "Left"), I(O(0, 4), "Right") }, "applyOject", B.Ui("Apply", tabs[0].transform));
         var res = Panel("ResolutionPopup", tabs[1].transform, 0, false);
-        var resConf = YesNo(res, out var resYes, out var resNo);
+        var resConf = Scenes.YesNo(res, out var resYes, out var resNo);
         tabs[1].Set("fullScreenToggle", Toggle(O(1, 1)), "vSyncToggle", Toggle(O(1, 3)), "fpsToggle", Toggle(O(1, 4)), "shadowsToggle", Toggle(O(1, 5)),
             "popupConfirmationRes", res.GetComponent<CanvasGroup>(), "confirmationTitle", T(res.transform, "Question"), "yesConfirmation", resYes, "noConfirmation", resNo,
             "timer", T(res.transform, "Timer"), "applyObject", B.Ui("Apply", tabs[1].transform), "resolutionArrows", new[] { I(O(1, 0), "Left"), I(O(1, 0), "Right") },
@@ -227,7 +214,7 @@ public static partial class GameScene
         tabs[2].Set("masterVolumeSlider", Slider(O(2, 0)), "musicVolumeSlider", Slider(O(2, 1)), "sfxVolumeSlider", Slider(O(2, 2)), "percentages", Percent(tabs[2], 0, 1, 2));
         tabs[3].Set("ptToggle", Toggle(O(3, 0)), "engToggle", Toggle(O(3, 1)), "neToggle", Toggle(O(3, 2)));
         var popup = Panel("ResetPopup", g.transform, 0, false);
-        var conf = YesNo(popup, out var yes, out var no);
+        var conf = Scenes.YesNo(popup, out var yes, out var no);
         ui.Set("tabText", names.Select(n => T(g.transform, n + "Tab")).ToArray(), "tabsArrows", names.Select(n => B.Ui(n + "Arrow", g.transform, n == "Controls")).ToArray(),
             "tabContent", tabs, "selectedTextColor", Color.white, "notSelectedTextColor", Color.gray, "title", T(g.transform, "Title"),
             "applyButtonText", T(g.transform, "Apply"), "backButtonText", T(g.transform, "Back"), "defaultButtonText", T(g.transform, "Defaults"), "alternateTabsText", T(g.transform, "SwitchTabs"),

@@ -1,7 +1,8 @@
 // The game scene: the managers, the player, the camera, the cutscenes (HUD and menus in GameScene.Ui.cs).
 // World objects come from other files of this partial class: every static method named Build<Something>
 // (e.g. BuildWorld in GameScene.World.cs) runs after these, in name order; they find what they need here
-// by the public fields below.
+// by the public fields below (Player's Animator takes more clips with AddClip, e.g. for its actions;
+// Managers holds the managers, e.g. PlacementEventManager and RespawnManager to complete).
 using System.Linq;
 using System.Reflection;
 using UnityEngine;

@@ -89,6 +89,19 @@ public static partial class Scenes
         for (int i = 0; i < 3; i++) { int n = i + 1; toggles[i].onValueChanged.AddListener(on => { if (on) tl.SwitchLanguage(n); }); }
     }
 
+    // A yes/no pop-up: ConfirmationPopup with its two mouse buttons, Yes (0) and No (1), each with a label.
+    public static ConfirmationPopup YesNo(GameObject popup, out Text yesLabel, out Text noLabel)
+    {
+        var yes = B.Image(popup.transform, "Yes"); var yesIdle = B.Image(yes.transform, "Idle");
+        var no = B.Image(popup.transform, "No"); var noIdle = B.Image(no.transform, "Idle");
+        var conf = popup.Add<ConfirmationPopup>("yesNotHighlighted", yesIdle, "noNotHighlighted", noIdle, "yesHighlightedTransform", yes.transform, "noHighlightedTransform", no.transform,
+            "yesNotHighlightedTransform", yesIdle.transform, "noNotHighlightedTransform", noIdle.transform, "clickSound", SoundManager.FxIndexes.CLICK, "mouseOverSound", SoundManager.FxIndexes.MOUSE_OVER);
+        yes.gameObject.Add<ConfirmationButton>("parentClass", conf, "index", 0);
+        no.gameObject.Add<ConfirmationButton>("parentClass", conf, "index", 1);
+        yesLabel = B.Text(yes.transform, "Label"); noLabel = B.Text(no.transform, "Label");
+        return conf;
+    }
+
     // Splash steps (MenusController + FadeImage), the save slots (PickSlot), the loading screen (FadeAndLoad).
     public static void Loader()
     {
@@ -145,25 +158,14 @@ public static partial class Scenes
         }
         var popup = B.Ui("DeletePopup", g.transform, false);
         var pcg = popup.Group(0);
-        Image Option(string name, int index, out Image idle)
-        {
-            var o = B.Image(popup.transform, name);
-            idle = B.Image(o.transform, "Idle");
-            return o;
-        }
-        var yes = Option("Yes", 0, out var yesIdle); var no = Option("No", 1, out var noIdle);
-        var conf = popup.Add<ConfirmationPopup>("yesNotHighlighted", yesIdle, "noNotHighlighted", noIdle, "yesHighlightedTransform", yes.transform,
-            "noHighlightedTransform", no.transform, "yesNotHighlightedTransform", yesIdle.transform, "noNotHighlightedTransform", noIdle.transform,
-            "clickSound", SoundManager.FxIndexes.CLICK, "mouseOverSound", SoundManager.FxIndexes.MOUSE_OVER);
-        yes.gameObject.Add<ConfirmationButton>("parentClass", conf, "index", 0);
-        no.gameObject.Add<ConfirmationButton>("parentClass", conf, "index", 1);
+        var conf = YesNo(popup, out var yes, out var no);
         var hints = B.Ui("Hints", g.transform);
         var del = B.Ui("DeleteHint", hints.transform);
         pick.Set("slots", slots, "selectedFilledSlotBG", new Color(1f, 0.9f, 0.6f), "notSelectedFilledSlotBG", new Color(0.8f, 0.7f, 0.5f), "emptySlotBG", new Color(0.5f, 0.5f, 0.5f),
             "title", B.Text(g.transform, "Title"), "backButtonText", B.Text(hints.transform, "BackHint"), "playButtonText", B.Text(hints.transform, "PlayHint"),
             "eraseButtonText", B.Text(del.transform, "Label"), "m_deleteCanvasGroup", del.Group(),
             "deleteConfirmPopup", pcg, "confirmationText1", B.Text(popup.transform, "Question"), "confirmationText2", B.Text(popup.transform, "Warning"),
-            "confirmationYes", B.Text(yes.transform, "Label"), "confirmationNo", B.Text(no.transform, "Label"), "confirmationClass", conf, "m_canvasGroup", cg);
+            "confirmationYes", yes, "confirmationNo", no, "confirmationClass", conf, "m_canvasGroup", cg);
         return pick;
     }
 
@@ -204,9 +206,11 @@ public static partial class Scenes
         B.Button(form.transform, "Back", "Back", end.ReturnToMenu);
         B.Button(c, "Watch", "Watch", end.CallFinalVideo);
     }
-    // Prefabs the code loads: the inventory tile of each item (Items/ItemsUI/<prefabName>: its quantity text first, its icon).
+    // Prefabs the code loads: the inventory tile of each item (Items/ItemsUI/<prefabName>: its quantity text first, its icon);
+    // the mark that the script action instantiate_prefab places (Prefabs/Marca).
     public static void Assets()
     {
+        B.Prefab(new GameObject("Marca"), "Prefabs/Marca");
         foreach (System.Xml.XmlElement t in Xml("items").GetElementsByTagName("t"))
         {
             var g = new GameObject(t.GetAttribute("prefabName"), typeof(RectTransform));
