@@ -115,7 +115,7 @@ public static partial class GameScene
     // The tracked quest in the corner.
     static void Tracker(Transform p)
     {
-        var g = Panel("QuestTracker", p, 0);
+        var g = Panel("QuestTracker", p);
         var info = Panel("Info", g.transform);
         var goals = Enumerable.Range(0, 4).Select(i => GoalSlot(info.transform, "Goal" + i)).ToArray();
         g.Add<QuestTracker>("group", g.GetComponent<CanvasGroup>(), "cloackGroup", Panel("Cloak", g.transform, 0).GetComponent<CanvasGroup>(), "goalSlots", goals,

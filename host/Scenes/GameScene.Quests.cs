@@ -1,0 +1,27 @@
+// Quests in the game scene: the explore trigger of the mountains ("Serra"), the reward panel's animation and confirm button.
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+public static partial class GameScene
+{
+    static void BuildQuests()
+    {
+        var serra = B.Go("Serra", new Vector3(30, 0, 30));
+        serra.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 1, 0), "size", new Vector3(6, 2, 6));
+        serra.Add<ExploreTrigger>("areaName", "Serra", "isByTrigger", true);
+
+        // The quest-complete panel: shown at full alpha each time it is activated; its animation lets the confirm in.
+        var complete = Hud.Find("Notifications/QuestComplete").gameObject;
+        complete.GetComponent<CanvasGroup>().alpha = 1;
+        complete.Add<BlinkCanvasGroup>("m_CanvasGroup", complete.GetComponent<CanvasGroup>(), "m_startAlpha", 1f, "m_destroyOnStop", false);
+        complete.SetActive(false);
+        var reward = complete.transform.Find("RewardAnimation").gameObject;
+        reward.AddComponent<AllowNSystemInteraction>();
+        reward.GetComponent<Animator>().AddClip(new AnimClip { Name = "Animate", Length = 1f, Parameter = "animate", Events = { (1f, "AllowInteraction", null) } });
+        var cont = complete.transform.Find("Continue").gameObject;
+        var b = cont.AddComponent<Button>();
+        b.targetGraphic = cont.AddComponent<Image>();
+        b.onClick.AddListener(() => NotificationSystem.instance.ClickButton(true));
+    }
+}
