@@ -69,7 +69,7 @@ public static partial class GameScene
         l.AddComponent<LoadPlacesNamesXML>();
         l.AddComponent<LoadCollectablesXML>().Fill();
         l.Add<LoadHelpTexts>("helpFile", B.Xml("help"), "buttonsData", Buttons = l.AddComponent<ButtonsXMLData>());
-        l.AddComponent<CinematicCamera>();
+        MainCamera.gameObject.AddComponent<CinematicCamera>(); // it moves the transform it sits on
     }
 
     // Flat ground (layer 8) with its texture map: ground everywhere, a patch of bush (step type 2) east of the start.
