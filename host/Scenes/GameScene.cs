@@ -53,7 +53,7 @@ public static partial class GameScene
         Managers.Add<CameraEffectsController>("focusCamera", focus, "focusCameraObjs", focus.Add<FocusCameraObjects>("focusLayer", 31));
         Managers.Add<ParticlesPlayer>("particles", Enumerable.Range(0, 6).Select(i => B.Go("Particle" + i, Managers.transform).AddComponent<ParticleSystem>()).ToArray());
         foreach (var m in typeof(GameScene).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name.StartsWith("Build") && m.Name != "Build").OrderBy(m => m.Name))
-            m.Invoke(null, null);
+            try { m.Invoke(null, null); } catch (TargetInvocationException e) { Debug.LogException(e.InnerException); } // one builder's fault leaves the others' objects
     }
 
     static void Loaders()
