@@ -173,6 +173,10 @@ public class MenusManagerUI : MonoBehaviour
         menuGroup.DOKill();
         menuGroup.DOFade(1f, fadeDuration);
         SelectInterface(currentInterface);
+        if (onlyCooking)
+        {
+            SetMainButtonText(CraftingManager.instance.GetMainBtnTranslation());
+        }
     }
 
     public void SetCurrentInterface(MenuStates menu, bool show)
