@@ -254,6 +254,7 @@ public class SteamArida : MonoBehaviour
 
         //Pedir pra pegar os dados do Steam
         Steamworks.SteamUserStats.RequestCurrentStats();
+        GameEvents.OnLoadSave += ResetMetricts;
 
         Language = Steamworks.SteamApps.GetCurrentGameLanguage();
     }
@@ -743,6 +744,7 @@ public class SteamArida : MonoBehaviour
     //reset all achievments metrics
     public static void ResetMetricts()
     {
+        ResetCacimbasOpen(); ResetSteppedExcrement(); ResetHurtCactus(); ResetHoeUses(); ResetKnifeUses(); ResetCacuas(); ResetBenches();
     }
     #endregion
 

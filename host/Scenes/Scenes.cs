@@ -15,7 +15,7 @@ public static partial class Scenes
         m.Add<SteamArida>();
         var fx = new[] { "catingueira", "canastra", "respawn", "portao_madeira", "cicera_coco_7", "objetivo_completo", "oratorio",
             "estandarte_1", "estandarte_2", "estandarte_3", "cruzar_fumaca_sem_veu" };
-        var groups = new[] { "cacua", "pisando_coco", "cicera_enxada", "cicera_facao", "fadiga", "espinhos" }
+        var groups = new[] { "cacua", "pisando_coco", "cicera_enxada", "cicera_facao", "fadiga", "espinhos", "galinhas" }
             .Select(n => new AudioController.RandomAudioGroup { name = n, clips = B.Clips("Audio/Sfx/" + n, 2) }).ToArray();
         m.Add<AudioController>("globalAudioSource", Source(m.transform, "GlobalAudio"), "dialogueAudioSource", Source(m.transform, "DialogueAudio"),
             "musics", new[] { B.Clip("Audio/Music/dialogo"), B.Clip("Audio/Music/banquinho") }, "effects", fx.Select(n => B.Clip("Audio/Sfx/" + n)).ToArray(), "randomAudioGroups", groups);
@@ -24,10 +24,10 @@ public static partial class Scenes
     // Each scene has one: the first is kept across scenes, a later one only reloads the slots' summaries (its Awake) and goes.
     public static void Saves() => B.Go("SaveLoadManager").AddComponent<SaveLoadManager>();
 
-    public static AudioSource Source(Transform parent, string name)
+    public static AudioSource Source(Transform parent, string name, bool playOnAwake = false)
     {
         var s = B.Go(name, parent).AddComponent<AudioSource>();
-        s.playOnAwake = false;
+        s.playOnAwake = playOnAwake;
         return s;
     }
 
@@ -43,7 +43,7 @@ public static partial class Scenes
         return g.Add<SoundManager>("defaultTheme", B.Clip("Audio/Music/tema"), "dialogueTheme", B.Clip("Audio/Music/dialogo"),
             "sfxList", System.Enum.GetNames(typeof(SoundManager.FxIndexes)).Select(n => B.Clip("Audio/Sfx/" + n.ToLowerInvariant())).ToArray(),
             "cameraASources", cam.transform, "emittersASources", emit.transform, "audioSourcePrefab", B.Prefab(pre),
-            "audioSource", Source(g.transform, "Theme"), "secondAudioSource", Source(g.transform, "Theme2"),
+            "audioSource", Source(g.transform, "Theme", true), "secondAudioSource", Source(g.transform, "Theme2"),
             "birdsASFX", R("birds_a"), "birdsBSFX", R("birds_b"), "birdsCSFX", R("birds_c"), "goatsSFX", R("goat"), "cowsSFX", R("cow"),
             "cutSFX", R("cut"), "digSFX", R("dig"), "footstepGroundSFX", R("footstep_ground"), "footstepGrassSFX", R("footstep_grass"),
             "footstepBushSFX", R("footstep_bush"), "grindstoneSFX", R("grindstone"), "twigs", R("twigs"), "rocks", R("rocks"),
@@ -169,7 +169,7 @@ public static partial class Scenes
         return pick;
     }
 
-    // The credits video, then the teaser (any key skips the credits), then the Loader; the roles' titles.
+    // The credits video, then the teaser (any key skips the credits), then the ending (Cinematic); the roles' titles.
     public static void Credits()
     {
         UITexts();
@@ -179,7 +179,7 @@ public static partial class Scenes
         VideoClip[] V(string n) => new[] { "pt", "en", "es" }.Select(l => Resources.Load<VideoClip>($"Video/{n}_{l}")).ToArray();
         var player = B.Ui("Video", c).AddComponent<VideoPlayer>();
         player.playOnAwake = false;
-        c.gameObject.Add<CreditsController>("videoPlayer", player, "credits", V("credits"), "teasers", V("teaser"), "sceneToLoad", "Loader");
+        c.gameObject.Add<CreditsController>("videoPlayer", player, "credits", V("credits"), "teasers", V("teaser"), "sceneToLoad", "Cinematic");
         var roles = Enumerable.Range(0, 4).Select(i => B.Text(c, "Role" + i)).ToArray();
         c.gameObject.Add<CreditsUI>("title", B.Text(c, "Title"), "roles", roles, "rolesTextIndexes", new[] { 130, 131, 132, 133 }, "back", B.Text(c, "Back"));
         var stream = B.Ui("StreamVideo", c);
@@ -200,8 +200,8 @@ public static partial class Scenes
         var form = B.Ui("SubscribeForm", c, false);
         var field = B.Image(form.transform, "Email").gameObject.AddComponent<InputField>();
         field.textComponent = B.Text(field.transform, "Text");
-        var end = B.Go("EndGame").Add<EndGameVideoController>("videoPlayer", online, "videoUrl", "https://video.example/ending.mp4", "sendGrid", B.Go("SendGrid").AddComponent<SendGridController>(),
-            "subscribeForm", form, "confirmationBackground", B.Ui("ConfirmationBackground", c, false), "confirmationPopup", B.Ui("Confirmation", c, false), "unlockMouse", true);
+        var end = B.Go("EndGame").Add<EndGameVideoController>("videoPlayer", online, "videoUrl", "https://video.example/ending.mp4", "sendGrid", SendGrid(),
+            "subscribeForm", form, "confirmationBackground", B.Ui("ConfirmationBackground", c, false), "confirmationPopup", Confirmation(c), "unlockMouse", true);
         B.Button(form.transform, "Send", "Send", () => end.SendEndGameMail(field));
         B.Button(form.transform, "Back", "Back", end.ReturnToMenu);
         B.Button(c, "Watch", "Watch", end.CallFinalVideo);

@@ -37,7 +37,8 @@ namespace UnityEngine
         }
 
         public bool isDone => task.IsCompleted;
-        public override bool keepWaiting => !isDone;
+        // Frames take no real time here: each frame a coroutine waits on the request gives it a frame's worth (20 ms) of it.
+        public override bool keepWaiting => !task.Wait(20);
         public float progress => isDone ? 1 : 0;
         public byte[] bytes => isDone ? task.Result.body : new byte[0];
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
