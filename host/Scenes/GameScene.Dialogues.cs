@@ -14,5 +14,11 @@ public static partial class GameScene
         anim.AddClip(new AnimClip { Name = "Talk", Loop = true, Parameter = "state", Value = 1 });
         f.Add<NPCAnimator>("myAnim", anim, "myId", "Firmina");
         f.Add<InteractableNPC>("npcName", "Firmina", "actionType", InteractableActions.Action.TALK, "interactNameID", 25);
+        // the dialogue and feedback boxes show at full alpha whenever the dialogue system activates them; E while typing shows the rest of the line at once
+        foreach (var box in new[] { "DialogueBox", "FeedbackBox" })
+        {
+            Hud.Find(box).GetComponent<CanvasGroup>().alpha = 1;
+            Hud.Find(box).GetComponent<DialogueBox>().jumpSpeed = 10000f;
+        }
     }
 }

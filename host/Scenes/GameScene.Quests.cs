@@ -11,14 +11,22 @@ public static partial class GameScene
         serra.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 1, 0), "size", new Vector3(6, 2, 6));
         serra.Add<ExploreTrigger>("areaName", "Serra", "isByTrigger", true);
 
-        // The quest-complete panel: shown at full alpha each time it is activated; its animation lets the confirm in.
+        // The tracker: its info under the cloak (hidden outside play), each goal line fades out by its own group when done.
+        var tracker = Hud.Find("Tracker/QuestTracker");
+        tracker.Find("Info").SetParent(tracker.Find("Cloak"), false);
+        foreach (var slot in tracker.GetComponent<QuestTracker>().goalSlots) slot.gameObject.Group();
+
+        // The quest-complete panel: over the HUD (which it fades out), at full alpha each time it is activated; its animation lets the confirm in.
         var complete = Hud.Find("Notifications/QuestComplete").gameObject;
+        complete.transform.SetParent(Hud, false);
         complete.GetComponent<CanvasGroup>().alpha = 1;
         complete.Add<BlinkCanvasGroup>("m_CanvasGroup", complete.GetComponent<CanvasGroup>(), "m_startAlpha", 1f, "m_destroyOnStop", false);
         complete.SetActive(false);
         var reward = complete.transform.Find("RewardAnimation").gameObject;
         reward.AddComponent<AllowNSystemInteraction>();
         reward.GetComponent<Animator>().AddClip(new AnimClip { Name = "Animate", Length = 1f, Parameter = "animate", Events = { (1f, "AllowInteraction", null) } });
+        // the quest log's title colours: normal, tracked, completed
+        Menus.GetComponentInChildren<QuestMenu>(true).Set("normalFontColor", (Color32)Color.white, "trackedFontColor", (Color32)Color.yellow, "completeQuestColor", (Color32)Color.gray);
         var cont = complete.transform.Find("Continue").gameObject;
         var b = cont.AddComponent<Button>();
         b.targetGraphic = cont.AddComponent<Image>();
