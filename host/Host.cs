@@ -25,11 +25,12 @@ public static class Host
         ResetStatics();
         Engine.Reset();
         Engine.LogSink = s => Out(s);
-        Engine.AddScene("Loader", Scenes.Loader);
+        Engine.AddScene("Loader", () => { Scenes.Loader(); Scenes.ScenePicker(); });
         Engine.AddScene("Game", GameScene.Build);
         Engine.AddScene("Credits", Scenes.Credits);
         Engine.AddScene("Cinematic", Scenes.Cinematic);
         Engine.AddScene("Title", Scenes.Title);
+        Engine.AddScene("Sandstorm", Scenes.Sandstorm);
         Scenes.Assets();
         SceneManager.LoadScene("Title");
         Engine.Step();
@@ -91,12 +92,13 @@ public static class Host
 
     static IEnumerable<GameObject> Live() => UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject);
 
-    // Visible: active, under enabled canvases, no CanvasGroup up the chain at alpha 0.
+    // Visible: active, under enabled canvases, no CanvasGroup up the chain at alpha 0, not scaled to nothing.
     static bool Visible(GameObject g, bool click)
     {
         bool canvas = false;
         for (var t = g.transform; t != null; t = t.parent)
         {
+            if (t.localScale.x == 0f || t.localScale.y == 0f) return false; // scaled to nothing (DebugConsole hides its log so)
             foreach (var c in t.GetComponents<Canvas>()) { if (!c.enabled) return false; canvas = true; }
             foreach (var cg in t.GetComponents<CanvasGroup>()) if (cg.enabled && (cg.alpha <= 0f || click && !cg.blocksRaycasts)) return false;
         }

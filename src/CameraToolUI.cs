@@ -206,7 +206,7 @@ public class CameraToolUI : TooltipleHoverDisplayableContainer
 
     public override void DisplayTooltip(string text)
     {
-        var toolTipText = ToolTip.GetComponentInChildren<Text>();
+        var toolTipText = ToolTip.GetComponentInChildren<Text>(true);
         toolTipText.text = text;
         ToolTip.SetActive(true);
     }

@@ -140,7 +140,7 @@ public class InteractableNPCWalker : InteractableNPC
             } 
             return pathPositions[customOrder[customOrderIndex]].position;
         } else {
-            int index = currentPathPosition < pathPositions.Count - 1 ? currentPathPosition : 0;
+            int index = currentPathPosition < pathPositions.Count ? currentPathPosition : 0;
             currentPathPosition++;
             if (currentPathPosition > pathPositions.Count - 1) {
                currentPathPosition = 0;

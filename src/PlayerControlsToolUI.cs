@@ -87,7 +87,7 @@ public class PlayerControlsToolUI : TooltipleHoverDisplayableContainer
     }
 
     public override void DisplayTooltip(string text) {
-        var textLabel = ToolTip.GetComponentInChildren<Text>();
+        var textLabel = ToolTip.GetComponentInChildren<Text>(true);
         textLabel.text = text;
         ToolTip.SetActive(true);
     }

@@ -72,7 +72,9 @@ namespace UnityEngine.StandIn
                 var sel = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
                 f = sel != null ? sel.GetComponent<InputField>() : null;
             }
-            return f != null && f.TypeAndSubmit(text);
+            if (f == null) return false;
+            try { return f.TypeAndSubmit(text); } // the input module's events: a handler's exception is logged, as ExecuteEvents does
+            catch (System.Exception e) { Debug.LogException(e); return true; }
         }
     }
 }

@@ -1,0 +1,36 @@
+// The sandstorm (J24): a scene of its own (no game scene holds its two scripts; the host's extra scene after Title),
+// Cicera walking into the wind (SandstormPlayerControls) and the camera behind her (SandstormCamera), her coordinates.
+// The Loader's F11 scene picker (J22, MultiSceneController, editor only) sets the scene that a save slot loads.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    public static void Sandstorm()
+    {
+        B.Go("GameManager").Add<GameManager>("state", GameManager.States.Playing, "transientObjects", B.Go("TransientObjects"));
+        var dir = B.Go("DirectionPoint").transform;
+        var p = B.Go("Player");
+        p.tag = "Player";
+        p.AddComponent<Rigidbody>();
+        p.Add<CapsuleCollider>("center", new Vector3(0, 0.9f, 0), "height", 1.8f, "radius", 0.3f);
+        p.Add<SandstormPlayerControls>("referenceDirectionPoint", dir);
+        Camera().gameObject.Add<SandstormCamera>("targetDirectionPoint", dir, "player", p.transform);
+        B.Text(B.Canvas("SandstormCanvas").transform, "Coordinates").gameObject.AddComponent<PlayerCoordinates>();
+    }
+
+    // The scene picker: F11 opens it; a scene's entry is the dropdown's item (value = build index - 1), its choice goes to FadeAndLoad.
+    public static void ScenePicker()
+    {
+        var canvas = GameObject.Find("MenuCanvas").transform;
+        var window = B.Ui("MultiScene", canvas, false);
+        var msc = canvas.gameObject.Add<MultiSceneController>("multiSceneWindow", window);
+        var dd = B.Image(window.transform, "Scenes").gameObject.AddComponent<Dropdown>();
+        dd.captionText = B.Text(dd.transform, "Label");
+        var names = new[] { "Game", "Credits", "Cinematic", "Title", "Sandstorm" }; // build indexes 1-5, as Host.Boot adds them
+        foreach (var n in names) dd.options.Add(new Dropdown.OptionData(n));
+        dd.RefreshShownValue();
+        dd.onValueChanged.AddListener(_ => msc.SetGameScene(dd));
+        for (int i = 0; i < names.Length; i++) { int v = i; B.Button(window.transform, names[i], names[i], () => dd.value = v); }
+    }
+}
