@@ -854,7 +854,6 @@ public class SaveLoadManager : MonoBehaviour //any methods common to all saving 
         }
         else
         {
-            currentData.collectablesQuantities.Add(collectableObjectName, 0);
             return false;
         }
     }
