@@ -8,7 +8,7 @@ public static partial class GameScene
 {
     static void BuildCrafting()
     {
-        var fire = B.Go("CenarioFirecamp", new Vector3(-8, 0, 6));
+        var fire = B.Go("CenarioFirecamp", new Vector3(-14, 0, -4));
         fire.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 0.5f, 0));
         fire.Add<CenarioFirecamp>("id", 2005, "interactNameID", 22, "actionType", InteractableActions.Action.COOK);
 

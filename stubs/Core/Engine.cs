@@ -108,12 +108,14 @@ namespace UnityEngine.StandIn
             if (m.GetParameters().Length > 0 || m.ReturnType != typeof(void)) return mb => Call(mb, n);
             return (Action<MonoBehaviour>)typeof(Engine).GetMethod(nameof(Caller), BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(m.DeclaringType).Invoke(null, new object[] { m });
         }
+        static int pass;
         static void Each(int which)
         {
+            pass++;
             for (int i = 0, n = behaviours.Count; i < n; i++)
             {
                 var mb = behaviours[i];
-                if (!mb.started || !mb.onEnabled || mb.m_destroyed) continue;
+                if (!mb.started || !mb.onEnabled || mb.m_destroyed || mb.enabledPass == pass) continue;
                 var ms = mb.loop;
                 if (ms == null) { var t = mb.GetType(); if (!loopMsgs.TryGetValue(t, out ms)) loopMsgs[t] = ms = Array.ConvertAll(loopNames, x => LoopCaller(t, x)); mb.loop = ms; }
                 if (ms[which] == null) continue;
@@ -129,7 +131,7 @@ namespace UnityEngine.StandIn
             objects.Clear(); roots.Clear(); behaviours.Clear(); assets.Clear(); scriptables.Clear(); routines.Clear(); invokes.Clear();
             resources.Clear(); others.Clear(); scenes.Clear(); loads.Clear(); loaded.Clear(); doomed.Clear(); built.Clear();
             building = 0; activeScene = creatingScene = 0; Frame = 0; time = unscaledTime = levelLoadTime = 0; timeScale = 1f; fixedDeltaTime = 0.02f;
-            QuitRequested = false; Random.InitState(12345); SceneManager.ClearEvents(); InputFeed.Clear(); PlayerPrefs.Forget(); Resources.cache.Clear(); Cursor.visible = true; Cursor.lockState = CursorLockMode.None;
+            QuitRequested = false; Random.InitState(12345); SceneManager.ClearEvents(); InputFeed.Clear(); PlayerPrefs.Forget(); Screen.Restore(); Resources.cache.Clear(); Cursor.visible = true; Cursor.lockState = CursorLockMode.None;
             Hook(Resetting);
         }
 
@@ -188,7 +190,7 @@ namespace UnityEngine.StandIn
         {
             if (!(c is MonoBehaviour mb)) { c.awoken = true; return; }
             if (!mb.awoken) { mb.awoken = true; FillDefaults(mb, 0); Call(mb, "Awake"); if (mb.m_destroyed || !mb.go.activeInHierarchy) return; }
-            if (mb.m_enabled && !mb.onEnabled) { mb.onEnabled = true; Call(mb, "OnEnable"); }
+            if (mb.m_enabled && !mb.onEnabled) { mb.onEnabled = true; mb.enabledPass = pass; Call(mb, "OnEnable"); }
         }
         internal static void Deactivate(GameObject g)
         {
@@ -199,7 +201,7 @@ namespace UnityEngine.StandIn
         internal static void EnabledChanged(Behaviour b)
         {
             if (!(b is MonoBehaviour mb) || !mb.awoken || mb.m_destroyed || mb.go.dormant || !mb.go.activeInHierarchy) return;
-            if (mb.m_enabled && !mb.onEnabled) { mb.onEnabled = true; Call(mb, "OnEnable"); }
+            if (mb.m_enabled && !mb.onEnabled) { mb.onEnabled = true; mb.enabledPass = pass; Call(mb, "OnEnable"); }
             else if (!mb.m_enabled && mb.onEnabled) { mb.onEnabled = false; Call(mb, "OnDisable"); }
         }
         internal static ScriptableObject MakeScriptable(Type type)

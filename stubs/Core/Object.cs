@@ -145,6 +145,7 @@ namespace UnityEngine
     {
         internal GameObject go;
         internal bool awoken, onEnabled, started;
+        internal int enabledPass; // the loop pass (Update...) it was enabled in: that pass skips it, as Unity adds it after the pass
         public GameObject gameObject => go;
         public Transform transform => go?.tr;
         public string tag { get => go.tag; set => go.tag = value; }
