@@ -14,7 +14,7 @@ public static partial class Scenes
         m.Add<SaveLoadManager>();
         m.Add<SteamArida>();
         var fx = new[] { "catingueira", "canastra", "respawn", "portao_madeira", "cicera_coco_7", "objetivo_completo", "oratorio",
-            "estandarte_1", "estandarte_2", "estandarte_3", "cruzar_fumaca_sem_veu" };
+            "estandarte_1", "estandarte_2", "estandarte_3", "estandarte_4", "cruzar_fumaca_sem_veu", "tela_morte" };
         var groups = new[] { "cacua", "pisando_coco", "cicera_enxada", "cicera_facao", "fadiga", "espinhos", "galinhas" }
             .Select(n => new AudioController.RandomAudioGroup { name = n, clips = B.Clips("Audio/Sfx/" + n, 2) }).ToArray();
         m.Add<AudioController>("globalAudioSource", Source(m.transform, "GlobalAudio"), "dialogueAudioSource", Source(m.transform, "DialogueAudio"),
