@@ -162,7 +162,7 @@ public class NewCutscenesManager : MonoBehaviour
 	{
         m_mainCamera.enabled = true;
         //(This is necessary, because when a cutscene editor calls a fadeOut, we are dirty approaching the veil.)
-        if (m_currentCutscene == 1 || m_currentCutscene == 4)
+        if (m_currentCutscene == 1 || m_currentCutscene == 4 || m_currentCutscene == 7)
         {
 			CinemachineController cc = FindObjectOfType<CinemachineController>();
 			cc.CallCinemachine(0,() => FadeOutTiao(), true);
