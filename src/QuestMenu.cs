@@ -624,6 +624,7 @@ public class QuestMenu : MonoBehaviour
                 tracked = slotIndex;
 
                 QuestTracker.instance.Show(questToAutoTrack, opening, true);
+                SetThisForSave();
             }
         }
     }

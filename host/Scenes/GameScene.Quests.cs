@@ -11,10 +11,11 @@ public static partial class GameScene
         serra.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 1, 0), "size", new Vector3(6, 2, 6));
         serra.Add<ExploreTrigger>("areaName", "Serra", "isByTrigger", true);
 
-        // The tracker: its info under the cloak (hidden outside play), each goal line fades out by its own group when done.
+        // The tracker: its info under the cloak (hidden outside play); done goals stay listed as done (their 7 s fade-out
+        // isn't stopped when the tracked quest changes, and would take the next quest's first goal line with it).
         var tracker = Hud.Find("Tracker/QuestTracker");
         tracker.Find("Info").SetParent(tracker.Find("Cloak"), false);
-        foreach (var slot in tracker.GetComponent<QuestTracker>().goalSlots) slot.gameObject.Group();
+        tracker.GetComponent<QuestTracker>().removeCompletedGoals = false;
 
         // The quest-complete panel: over the HUD (which it fades out), at full alpha each time it is activated; its animation lets the confirm in.
         var complete = Hud.Find("Notifications/QuestComplete").gameObject;

@@ -25,6 +25,7 @@ public static partial class GameScene
         MainCamera.gameObject.AddComponent<PostProcessVolume>().profile.AddSettings<ColorGrading>();
         MainCamera.gameObject.AddComponent<PostProcessingController>();
         Managers = B.Go("GameManager");
+        Managers.AddComponent<QuestManager>(); // starts (loads the quest sprites) before the quest log does
         Transients = B.Go("TransientObjects");
         Scenes.Saves();
         Scenes.Sound();
@@ -43,7 +44,6 @@ public static partial class GameScene
         Managers.AddComponent<Clock>();
         Managers.AddComponent<PlayerData>();
         Managers.Add<LoadScriptXML>("sceneScript", B.Xml("script"));
-        Managers.AddComponent<QuestManager>();
         Managers.Add<PlacementEventManager>();
         Managers.AddComponent<GPTimer>();
         Managers.AddComponent<SoundEmittersManager>();
