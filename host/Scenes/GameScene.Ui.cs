@@ -149,8 +149,8 @@ public static partial class GameScene
         var look = B.Go("DialogueLookTargets").Add<DialogueLookTargets>("m_targets", new[] { Player.transform });
         B.Go("DialogueSystem", Hud).Add<DialogueSystem>("dialogueBox", Box("DialogueBox"), "feedbackBox", Box("FeedbackBox"), "thoughtBoxScript", tb, "thoughtBox", thought,
             "ciceraFaces", new[] { S("Dialogue/Faces/cicera") }, "m_dialogueLookTargets", look);
+        Player.AddComponent<CiceraDialogues>(); // first: her remark on a low stat is said, then the thought waits for play
         Player.AddComponent<CiceraThoughts>();
-        Player.AddComponent<CiceraDialogues>();
     }
 
     // The picture cutscenes: per language (pt, en, es) the opening, Tião's house and the ending (7 pictures: the 7th ends the game).
