@@ -18,7 +18,7 @@ public static partial class GameScene
         Harvest<PeFeijao>("PeFeijao", 8, 1, 1002, Tool.Knife, A.ACTION_CUT, "originalTotal", 2).Set(respawn).Set(PieceFields(true));
         var m = Harvest<Mandioca>("Mandioca", 12, 2, 1003, Tool.Hoe, A.ACTION_DIG, "originalTotal", 2).Set(respawn);
         m.Set("m_Animator", Pieces(m.gameObject, true), "piecesParent", m.transform.Find("Pieces"));
-        var j = Harvest<Jerimum>("Jerimum", 16, 3, 1004, Tool.NONE, A.ACTION_COLLECTGROUND);
+        var j = Harvest<Jerimum>("Jerimum", 16, 3, 1004, Tool.NONE, A.ACTION_COLLECTGROUND, "isInfinity", true); // it counts its pieces itself
         j.pieces = Parts(j.transform, 3);
         var md = Harvest<Mandacaru>("Mandacaru", 20, 4, 1005, Tool.Knife, A.ACTION_CUT_CONTINUOUS).Set(respawn);
         md.piecesPlace = B.Go("Fruits", md.transform).transform;
