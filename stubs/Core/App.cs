@@ -117,10 +117,15 @@ namespace UnityEngine
     public static class Screen
     {
         static int w = 1920, h = 1080;
+        static bool fs = true;
+        // Unity's player keeps the window's size and mode in its own prefs and takes them back at the next start
+        const string Kw = "Screenmanager Resolution Width", Kh = "Screenmanager Resolution Height", Kf = "Screenmanager Is Fullscreen mode";
+        internal static void Restore() { w = PlayerPrefs.GetInt(Kw, 1920); h = PlayerPrefs.GetInt(Kh, 1080); fs = PlayerPrefs.GetInt(Kf, 1) == 1; }
+        static void Keep() { PlayerPrefs.SetInt(Kw, w); PlayerPrefs.SetInt(Kh, h); PlayerPrefs.SetInt(Kf, fs ? 1 : 0); }
         public static int width => w;
         public static int height => h;
         public static float dpi => 96f;
-        public static bool fullScreen { get; set; } = true;
+        public static bool fullScreen { get => fs; set { fs = value; Keep(); } }
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
         public static int sleepTimeout { get; set; }
         public static Resolution currentResolution => new Resolution { width = w, height = h, refreshRate = 60 };

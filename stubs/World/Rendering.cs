@@ -107,7 +107,8 @@ namespace UnityEngine
         public static int vSyncCount = 1;
         public static ShadowQuality shadows = ShadowQuality.All;
         public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Mathf.Clamp(index, 0, names.Length - 1);
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => PlayerPrefs.SetInt(Key, level = Mathf.Clamp(index, 0, names.Length - 1));
+        internal const string Key = "UnityGraphicsQuality"; // Unity's player keeps the level in its prefs for the next start
     }
 
     public class TerrainData : Object

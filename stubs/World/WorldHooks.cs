@@ -20,7 +20,7 @@ namespace UnityEngine.StandIn
         static void Reset()
         {
             Physics.Reset(); AudioSource.LogPlays = true; AudioListener.volume = 1f;
-            QualitySettings.level = 5; QualitySettings.vSyncCount = 1; QualitySettings.shadows = ShadowQuality.All;
+            QualitySettings.level = PlayerPrefs.GetInt(QualitySettings.Key, 5); QualitySettings.vSyncCount = 1; QualitySettings.shadows = ShadowQuality.All;
             RenderSettings.fogColor = Color.gray; RenderSettings.fogDensity = 0.01f;
         }
     }
