@@ -32,6 +32,7 @@ public static partial class GameScene
         Scenes.UITexts();
         Scenes.EventSystem();
         Terrain();
+        Shrine(); // before the player (GameScene.Survival.cs)
         MakePlayer();
         MakeCamera();
         Loaders();
