@@ -192,17 +192,17 @@ public class GraphicsTab : SettingsTab
     public override void LoadSettings()
     {
         vSyncEnabled = SaveLoadManager.LoadVSync();
-        vSyncNotTriggered = true;
+        vSyncNotTriggered = vSyncToggle.isOn != vSyncEnabled;
         vSyncToggle.isOn = vSyncEnabled;
         UpdateVSync();
 
         limitFPS = SaveLoadManager.LoadLimitFPS();
-        fpsNotTriggered = true;
+        fpsNotTriggered = fpsToggle.isOn != limitFPS;
         fpsToggle.isOn = limitFPS;
         UpdateFPSLimit();
 
         disableShadows = SaveLoadManager.LoadDisableShadows();
-        disableShadowsNotTriggered = true;
+        disableShadowsNotTriggered = shadowsToggle.isOn != disableShadows;
         shadowsToggle.isOn = disableShadows;
         UpdateDisableShadows();
 

@@ -127,16 +127,16 @@ public static partial class GameScene
         return ps;
     }
 
-    // The collectables: one panel of four slots (ids 1-4) and the description of the selected one.
+    // The collectables: four panels of four slots (ids 1-16, the menu's 4x4 navigation) and the description of the selected one.
     static void Collectables(Transform p)
     {
         var g = Panel("Collectables", p, 0);
         var panel = B.Ui("Panel", g.transform, false);
         var grid = B.Ui("Grid", panel.transform);
-        var page = B.Ui("Page0", grid.transform);
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 16; i++)
         {
-            var s = B.Ui("Collectable" + (i + 1), page.transform);
+            var page = i % 4 == 0 ? B.Ui("Page" + i / 4, grid.transform).transform : grid.transform.GetChild(i / 4);
+            var s = B.Ui("Collectable" + (i + 1), page);
             s.Add<CollectableDescription>("bg", I(s.transform, "Background"), "icon", I(s.transform, "Icon"), "border", I(s.transform, "Border"), "rct", s.GetComponent<RectTransform>());
         }
         var det = Panel("Detail", panel.transform, 0);
@@ -200,7 +200,7 @@ public static partial class GameScene
         Transform O(int t, int i) => tabs[t].transform.GetChild(i);
         tabs[0].Set("cameraYSensitivitySlider", Slider(O(0, 3)), "cameraXSensitivitySlider", Slider(O(0, 2)), "controllerType", T(O(0, 4), "Value"), "percentages", Percent(tabs[0], 2, 3),
             "sensitivityInfo", T(tabs[0].transform, "Info"), "cameraAxisYToggle", Toggle(O(0, 0)), "cameraAxisXToggle", Toggle(O(0, 1)),
-            "controllerNames", new[] { "Keyboard", "Xbox", "PS4" }, "controllerArrows", new[] { I(O(0, 4), "Left"), I(O(0, 4), "Right") }, "applyOject", B.Ui("Apply", tabs[0].transform));
+            "controllerNames", new[] { "Xbox", "PS4", "Keyboard" }, "controllerArrows", new[] { I(O(0, 4), "Left"), I(O(0, 4), "Right") }, "applyOject", B.Ui("Apply", tabs[0].transform));
         var res = Panel("ResolutionPopup", tabs[1].transform, 0, false);
         var resConf = Scenes.YesNo(res, out var resYes, out var resNo);
         tabs[1].Set("fullScreenToggle", Toggle(O(1, 1)), "vSyncToggle", Toggle(O(1, 3)), "fpsToggle", Toggle(O(1, 4)), "shadowsToggle", Toggle(O(1, 5)),

@@ -50,7 +50,7 @@ public static partial class GameScene
     static void Treasure()
     {
         var g = Panel("TreasureNotice", Hud, 0);
-        var panel = B.Ui("Panel", g.transform);
+        var panel = B.Ui("TreasurePanel", Hud); // outside the notifier's group, which its Awake keeps at alpha 0
         var details = I(panel.transform, "Details"); var detailsIdle = I(details.transform, "Idle");
         var cont = I(panel.transform, "Continue"); var contIdle = I(cont.transform, "Idle");
         var n = g.Add<CollectableNotifier>("m_continueButtonTxt", T(cont.transform, "Label"), "m_showDetailsButtonTxt", T(details.transform, "Label"),
