@@ -1,4 +1,5 @@
-// Quests in the game scene: the explore trigger of the mountains ("Serra"), the reward panel's animation and confirm button.
+// Quests in the game scene: the explore trigger of the mountains ("Serra"); the tracker, the quest log's colours and the
+// reward panel with its animation and confirm button as QuestTracker, QuestMenu and NotificationSystem use them.
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -15,7 +16,8 @@ public static partial class GameScene
         // isn't stopped when the tracked quest changes, and would take the next quest's first goal line with it).
         var tracker = Hud.Find("Tracker/QuestTracker");
         tracker.Find("Info").SetParent(tracker.Find("Cloak"), false);
-        tracker.GetComponent<QuestTracker>().removeCompletedGoals = false;
+        tracker.GetComponent<QuestTracker>().Set("removeCompletedGoals", false, "startXtoTween", 400f, "endXToTween", 0f); // Q slides it out to the right and back
+        tracker.GetComponent<RectTransform>().anchoredPosition = new Vector2(400, 0);
 
         // The quest-complete panel: over the HUD (which it fades out), at full alpha each time it is activated; its animation lets the confirm in.
         var complete = Hud.Find("Notifications/QuestComplete").gameObject;
@@ -26,11 +28,12 @@ public static partial class GameScene
         var reward = complete.transform.Find("RewardAnimation").gameObject;
         reward.AddComponent<AllowNSystemInteraction>();
         reward.GetComponent<Animator>().AddClip(new AnimClip { Name = "Animate", Length = 1f, Parameter = "animate", Events = { (1f, "AllowInteraction", null) } });
-        // the quest log's title colours: normal, tracked, completed
-        Menus.GetComponentInChildren<QuestMenu>(true).Set("normalFontColor", (Color32)Color.white, "trackedFontColor", (Color32)Color.yellow, "completeQuestColor", (Color32)Color.gray);
         var cont = complete.transform.Find("Continue").gameObject;
         var b = cont.AddComponent<Button>();
         b.targetGraphic = cont.AddComponent<Image>();
         b.onClick.AddListener(() => NotificationSystem.instance.ClickButton(true));
+
+        // the quest log's title colours: normal, tracked, completed
+        Menus.GetComponentInChildren<QuestMenu>(true).Set("normalFontColor", (Color32)Color.white, "trackedFontColor", (Color32)Color.yellow, "completeQuestColor", (Color32)Color.gray);
     }
 }

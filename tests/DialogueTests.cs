@@ -1,0 +1,89 @@
+// Dialogues (J10) through the host: talking to Firmina in the chosen language, her interactions chosen by variables and
+// the inventory, and Cicera's remark and thought on a low stat.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class DialogueTests : IDisposable
+{
+    readonly string dir = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
+    const string Opening = "wait 6.5\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n";
+    const string NewGame = "key E\nwait 6.5\nclick Slot0\n" + Opening;
+
+    public DialogueTests()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+        Host.Boot();
+    }
+    public void Dispose() => Directory.Delete(dir, true);
+
+    static string Firmina => SaveLoadManager.GetVariable("firmina", "");
+    static GameManager.States State => GameManager.instance.GetState();
+
+    [Fact]
+    public void J10_TalkToFirminaInSpanishTypedAdvancedAndItsEndActions()
+    {
+        Host.Run("key Escape\nclick Spanish\nwait 7\nclick Slot0\n" + Opening);
+        var o = Host.Run("goto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1\nscreen\nkey E\nwait 0.1\nscreen\nkey E\nwait 0.1\nscreen");
+        Assert.Contains("DialogueBox/Title: Firmina", o);
+        Assert.Contains("DialogueBox/Text: ¡Cícera! Qué bueno que llegaste.", o);
+        Assert.Contains("DialogueBox/Title: Cícera", o);
+        Assert.Contains("DialogueBox/Text: ¿Qué pasó, Firmina?", o);
+        Assert.Matches(@"DialogueBox/Text: Se acab[^\n]{0,20}\n", o);
+        Assert.Contains("DialogueBox/Text: Se acabó el agua. Toma esta olla y llénala en el pozo.", o);
+        Assert.Equal(GameManager.States.Dialogue, State);
+        Host.Run("key E\nwait 1");
+        Assert.Equal(GameManager.States.Playing, State);
+        Assert.Equal("1", Firmina);
+        Assert.True(EquipsManager.instance.IsEquipEnabled(0) && EquipsManager.instance.IsEquipEnabled(1));
+        Assert.Equal(QuestManager.QuestStates.awake, QuestManager.instance.GetQuestById(1).state);
+        // her next line can't be skipped all at once: Escape leaves it, E closes it
+        o = Host.Run("wait 8\nkey E\nwait 1.5\nkey Escape\nwait 0.5\nscreen\nkey E\nwait 1");
+        Assert.Contains("DialogueBox/Text: El pozo está junto a la charca.", o);
+        Assert.Equal(GameManager.States.Playing, State);
+    }
+
+    // Firmina's variable picks her dialogue, and with "3" only a cuscuz in the inventory makes her speak (without one
+    // nothing starts and the prompt is gone until Cicera comes back); end actions give items, set the variable, start a
+    // quest and run scripts.
+    [Fact]
+    public void VariablesAndInventoryChooseTheDialogueAndItsActionsApply()
+    {
+        Host.Run(NewGame);
+        LoadDialoguesXML.instance.SetVariable("firmina", "2");
+        var o = Host.Run("goto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1");
+        Assert.Contains("DialogueBox/Text: Now light a fire and cook something.", o);
+        Assert.Equal(2, Inventory.GetItemQuantity(1010));
+        Assert.Equal("3", Firmina);
+        Assert.Equal(QuestManager.QuestStates.awake, QuestManager.instance.GetQuestById(4).state);
+        o = Host.Run("wait 8\nkey E\nwait 1.5\nscreen");
+        Assert.DoesNotContain("DialogueBox/Text", o);
+        Assert.Equal(GameManager.States.Playing, State);
+        Inventory.AddItem(2003, 1);
+        PlayerData.instance.SetHunger(50);
+        o = Host.Run("goto Roda\ngoto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1\nkey E\nwait 1");
+        Assert.Contains("DialogueBox/Text: That couscous smells good!", o);
+        Assert.Equal("4", Firmina);
+        Assert.InRange(PlayerData.instance.GetHunger(), 59f, 60f);
+    }
+
+    // A low stat: Cicera says so in the feedback box (E closes it), then thinks it in her bubble, which fades by itself;
+    // both only once per save, also after saving and loading.
+    [Fact]
+    public void LowStatRemarkAndThoughtOncePerSave()
+    {
+        Host.Run(NewGame);
+        PlayerData.instance.SetHunger(30);
+        PlayerData.instance.AddHunger(-10);
+        Assert.Contains("FeedbackBox/Text: I'm hungry.", Host.Run("wait 1.5\nscreen"));
+        Assert.Contains("ThoughtBox/Text: I'm hungry.", Host.Run("key E\nwait 0.5\nscreen"));
+        Assert.DoesNotContain("ThoughtBox", Host.Run("wait 4\nscreen"));
+        Assert.Equal(GameManager.States.Playing, State);
+        Host.Run("wait 10\nkey Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5\nclick Slot0\nwait 6.5");
+        PlayerData.instance.SetHunger(30);
+        PlayerData.instance.AddHunger(-10);
+        Assert.DoesNotContain("I'm hungry.", Host.Run("wait 1.5\nscreen"));
+        Assert.Equal(GameManager.States.Playing, State);
+    }
+}
