@@ -38,8 +38,9 @@ public class DialogueTests : IDisposable
         Assert.Equal("1", Firmina);
         Assert.True(EquipsManager.instance.IsEquipEnabled(0) && EquipsManager.instance.IsEquipEnabled(1));
         Assert.Equal(QuestManager.QuestStates.awake, QuestManager.instance.GetQuestById(1).state);
-        // her next line can't be skipped all at once: Escape leaves it, E closes it
-        o = Host.Run("wait 8\nkey E\nwait 1.5\nkey Escape\nwait 0.5\nscreen\nkey E\nwait 1");
+        // after saving and loading she goes on with her next line, which can't be skipped all at once: Escape leaves it, E closes it
+        Host.Run("wait 8\nkey Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5\nclick Slot0\nwait 6.5");
+        o = Host.Run("goto Roda\ngoto Firmina\nkey E\nwait 1.5\nkey Escape\nwait 0.5\nscreen\nkey E\nwait 1");
         Assert.Contains("DialogueBox/Text: El pozo está junto a la charca.", o);
         Assert.Equal(GameManager.States.Playing, State);
     }
