@@ -1,7 +1,7 @@
 // The living world in the game scene (J23): the spawn areas that AreasManager fills from XML/spawnData (their prefabs are
 // copies of the scene's harvestables), the hen, the goat (Walker), the lizard (Calango) and the wanderer who stops to talk
 // (InteractableNPCWalker), the look before and after the veil, the village exit and mountain fog zones, a lamp (LightSource),
-// the props and terrain colliders switched by the player's area. The final fog (TriggerFogFinal) is in GameScene.Cinematics.cs.
+// the props and terrain colliders switched by the player's area. The final fog (TriggerFogFinal, "NevoaFinal") is in GameScene.WorldObjects.cs.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -30,7 +30,7 @@ public static partial class GameScene
             "_pursueBehaviourData", new Chicken.PursueBehaviourData { target = Player.transform, rangeToStartPursuing = 3, pursuingSpeedMultiplier = 1.5f },
             "_idleAnimations", new[] { "idle", "peck" }, "_walkAnimation", "walk", "_runAnimations", new[] { "run", "chase" });
         Walking<Walker>("Cabra", Walker.MovementType.PATH, -40, -30, -40, -40, -30, -40);
-        Walking<Calango>("Calango", Walker.MovementType.RANDOM, -44, -20, -40, -16, -48, -16).Set("player", Player.transform, "distanceToStartFleeing", 2f, "runThreshold", 3f);
+        Walking<Calango>("Calango", Walker.MovementType.RANDOM, -44, -20, -40, -16, -48, -16).Set("player", Player.transform, "distanceToStartFleeing", 2f, "runThreshold", 3f, "canRepeatPosition", false);
 
         // the wanderer: walks back and forth on the road north, stops when Cicera faces him, talks (dialogue "Andarilho")
         var w = B.Go("Andarilho", new Vector3(-4, 0, 40));

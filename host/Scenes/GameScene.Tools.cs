@@ -1,6 +1,6 @@
 // The developer tools in the game scene (J22): F7 camera tool and F8 player tool (their fields edit the camera and the
 // controls, Save writes the settings file), the F10 frame counter, the torch (key 3) and the material test (keys 1, 2).
-// In the editor's play mode (Application.isEditor) also the cheat console, the log console and the coordinates.
+// In the editor's play mode (Application.isEditor) also the cheat console, the log console (Scenes.LogConsole) and the coordinates.
 // Named Tools so that it runs after the shrine's builder: the console's m_saveSpot is the scene's SaveSpot.
 using System.Linq;
 using UnityEngine;
@@ -45,11 +45,7 @@ public static partial class GameScene
         var line = ToolField(god.transform, "CommandLine", false);
         var console = god.Add<GodConsole>("m_commandLine", line, "m_consoleOutput", B.Text(god.transform, "Output"), "m_saveSpot", Object.FindObjectOfType<SaveSpot>());
         line.onEndEdit.AddListener(console.ProcessComand);
-        var log = B.Ui("DebugConsole", c);
-        var box = B.Ui("LogBox", log.transform);
-        var show = B.Button(log.transform, "ShowLog", "Show");
-        var dc = log.Add<DebugConsole>("textContainer", B.Text(box.transform, "Log"), "textBox", box.GetComponent<RectTransform>(), "showText", show.GetComponentInChildren<Text>());
-        show.onClick.AddListener(dc.ShowButton);
+        Scenes.LogConsole(c);
         B.Text(c, "Coordinates").gameObject.AddComponent<PlayerCoordinates>();
     }
 

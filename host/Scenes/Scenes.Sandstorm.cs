@@ -1,6 +1,7 @@
 // The sandstorm (J24): a scene of its own (no game scene holds its two scripts; the host's extra scene after Title),
 // Cicera walking into the wind (SandstormPlayerControls) and the camera behind her (SandstormCamera), her coordinates.
-// The Loader's F11 scene picker (J22, MultiSceneController, editor only) sets the scene that a save slot loads.
+// The Loader's F11 scene picker (J22, MultiSceneController, editor only) sets the scene that a save slot loads; in the editor
+// the Loader and the game scene also show the DebugConsole (its log box opens with Show).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -32,5 +33,15 @@ public static partial class Scenes
         dd.RefreshShownValue();
         dd.onValueChanged.AddListener(_ => msc.SetGameScene(dd));
         for (int i = 0; i < names.Length; i++) { int v = i; B.Button(window.transform, names[i], names[i], () => dd.value = v); }
+        if (Application.isEditor) LogConsole(canvas);
+    }
+
+    public static void LogConsole(Transform canvas)
+    {
+        var log = B.Ui("DebugConsole", canvas);
+        var box = B.Ui("LogBox", log.transform);
+        var show = B.Button(log.transform, "ShowLog", "Show");
+        var dc = log.Add<DebugConsole>("textContainer", B.Text(box.transform, "Log"), "textBox", box.GetComponent<RectTransform>(), "showText", show.GetComponentInChildren<Text>());
+        show.onClick.AddListener(dc.ShowButton);
     }
 }
