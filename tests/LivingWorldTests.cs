@@ -21,6 +21,7 @@ public class LivingWorldTests : GameTest
         Host.Run("goto Galinha\nwait 2");
         Assert.True(D("Galinha", "Player") > 4f);
         Assert.NotEqual(wx, T("Andarilho").position.x);
+        Assert.True(Find<NavMeshAgent>("Cabra").hasPath);
         var o = Host.Run("goto Andarilho\nwait 0.5\nscreen\nkey E\nwait 1\nscreen");
         Assert.Contains("InteractName/Plate/Name: Wanderer", o);
         Assert.Contains("DialogueBox/Text: Good day, miss. The road to the hills is long.", o);
@@ -36,13 +37,16 @@ public class LivingWorldTests : GameTest
         Assert.Equal(spots, Spots());
     }
 
-    // The smoke at the exit turns Cicera back until she has the veil; the mountain fog lets her through only with it
+    // The cactus's spines hurt; the smoke at the exit turns Cicera back until she has the veil; the mountain fog lets her through only with it
     // (slowed, hand on her face, then it is gone); a loaded game with the veil has the dusty look.
     [Fact]
     public void ZonesAndTheLookFollowTheVeil()
     {
         var pc = PlayerControls.instance;
-        var o = Host.Run("goto MountainFog\nwait 1\ngoto VillageExit\nwait 1.5\nscreen\nkey E\nwait 1");
+        var o = Host.Run("goto XiqueXique\nwait 0.5\nscreen");
+        Assert.Contains("ThoughtBox/Text: Ouch! Thorns!", o);
+        Assert.Contains("espinhos", o);
+        o = Host.Run("goto MountainFog\nwait 1\ngoto VillageExit\nwait 1.5\nscreen\nkey E\nwait 1");
         Assert.Equal(3.1f, pc.maximumRunSpeed);
         Assert.Contains("DialogueBox/Text: I shouldn't go far without the veil.", o);
         Assert.NotEqual(0.03f, RenderSettings.fogDensity, 3);

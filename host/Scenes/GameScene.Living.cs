@@ -1,7 +1,8 @@
 // The living world in the game scene (J23): the spawn areas that AreasManager fills from XML/spawnData (their prefabs are
 // copies of the scene's harvestables), the hen, the goat (Walker), the lizard (Calango) and the wanderer who stops to talk
-// (InteractableNPCWalker), the look before and after the veil, the village exit and mountain fog zones, a lamp (LightSource),
-// the props and terrain colliders switched by the player's area. The final fog (TriggerFogFinal, "NevoaFinal") is in GameScene.WorldObjects.cs.
+// (InteractableNPCWalker), the look before and after the veil, the village exit and mountain fog zones, a thorny cactus
+// (ScenarioCollisionItem), a lamp (LightSource), the props and terrain colliders switched by the player's area.
+// The final fog (TriggerFogFinal, "NevoaFinal") is in GameScene.WorldObjects.cs.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -62,6 +63,12 @@ public static partial class GameScene
         lamp.Add<SphereCollider>("radius", 3f);
         lamp.AddComponent<LightSource>();
         lamp.AddComponent<Light>();
+
+        // the thorny cactus: brushing its spines (a trigger child) makes Cicera cry out (every 4-8 s at most)
+        var cactus = B.Go("XiqueXique", new Vector3(-8, 0, -16));
+        cactus.Add<ScenarioCollisionItem>("feedBackID", new[] { 51 }, "sfxGroupToPlay", "espinhos");
+        B.Go("Spines", cactus.transform).Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 1, 0), "size", new Vector3(3, 2, 3));
+        Player.AddComponent<ScenarioCollisionFeedback>();
 
         // props by area (GenealPropsManager) and the mountain's terrain collider by distance (TerrainCollidersManagement)
         var country = B.Go("Country");
