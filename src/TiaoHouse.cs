@@ -48,7 +48,7 @@ public class TiaoHouse : InteractableITEM
 
             waitingCutsceneEnd = true;
             LoadScriptXML.instance.DoActions(cutsceneScript);
-            interactable = false;
+            SetInteractable(false);
             GameEvents.Interact("Casa");
             lightFeedback.SetActive(false);
             doorFeedback.SetActive(true);

@@ -92,7 +92,8 @@ public class WorldObjectsTests : GameTest
         Assert.False(On("UltimoEstandarte/Bloqueio"));
     }
 
-    // The bench's dialogue, its light after the veil; Tião's house plays its cutscene then starts quest 3; the grave's two observations.
+    // The bench's dialogue, its light after the veil; Tião's house plays its cutscene, starts quest 3 and stays done;
+    // the grave's observation and the one the script "cova" leaves; the droppings; the bell rings once until stopped.
     [Fact]
     public void BenchHouseGraveDroppingsAndBell()
     {
@@ -112,8 +113,11 @@ public class WorldObjectsTests : GameTest
 
         Assert.Contains("FeedbackBox/Text: Here lies Tião.", Host.Run("goto CovaTiao\nkey E\nwait 0.5\nscreen\nkey E\nwait 0.5"));
         LoadScriptXML.instance.DoActions("cova");
-        Assert.Contains("FeedbackBox/Text: I left flowers on the grave.", Host.Run("goto Porteira\ngoto CovaTiao\nkey E\nwait 0.5\nscreen\nkey E\nwait 0.5"));
         Assert.True(On("Galhos"));
+        Host.Run(GameTest.SaveAndLoad);
+        Assert.False(Find<TiaoHouse>("CasaTiao").IsInteractable());
+        Assert.True(On("CasaTiao/Porta"));
+        Assert.Contains("FeedbackBox/Text: I left flowers on the grave.", Host.Run("goto CovaTiao\nkey E\nwait 0.5\nscreen\nkey E\nwait 0.5"));
 
         o = Host.Run("goto CocoDeBode\nwait 0.5\ngoto Sino\nwait 0.5\ngoto SinoParar\nwait 60");
         Assert.Contains("pisando_coco", o);
