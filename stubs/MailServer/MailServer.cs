@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text.Json;
+using System.Threading.Tasks;
 
 namespace UnityEngine.StandIn
 {
@@ -28,18 +29,19 @@ namespace UnityEngine.StandIn
             try { listener = new HttpListener(); listener.Prefixes.Add(prefix); listener.Start(); }
             catch (Exception e) { Debug.LogWarning("[Mail] cannot listen on " + prefix + ": " + e.Message); listener = null; return false; }
             path = u.AbsolutePath;
-            Serve(listener);
+            var l = listener;
+            Task.Run(() => Serve(l));
             return true;
         }
 
         public static void Stop() { try { listener?.Close(); } catch (ObjectDisposedException) { } listener = null; }
 
-        static async void Serve(HttpListener l)
+        static async Task Serve(HttpListener l)
         {
             while (l.IsListening)
             {
                 HttpListenerContext c;
-                try { c = await l.GetContextAsync(); } catch (Exception) { return; }
+                try { c = await l.GetContextAsync().ConfigureAwait(false); } catch (Exception) { return; }
                 var q = c.Request;
                 int status = 202;
                 if (q.HttpMethod != "POST" || q.Url.AbsolutePath != path) status = 404;

@@ -29,8 +29,8 @@ namespace UnityEngine
         {
             try
             {
-                using var res = await client.SendAsync(req);
-                var body = await res.Content.ReadAsByteArrayAsync();
+                using var res = await client.SendAsync(req).ConfigureAwait(false);
+                var body = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                 return (body, res.IsSuccessStatusCode ? null : (int)res.StatusCode + " " + res.ReasonPhrase);
             }
             catch (Exception e) { return (new byte[0], e.Message); }
