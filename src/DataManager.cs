@@ -311,7 +311,7 @@ public class DataManager {
 
             variablesList = new Dictionary<string, string>();
             
-            string[] allItems = dicString.Split('/');
+            string[] allItems = dicString.Split(new[] { '/' }, System.StringSplitOptions.RemoveEmptyEntries);
 
             for(int i = 0; i < allItems.Length; i++){
 

@@ -16,11 +16,12 @@ public static partial class GameScene
         Managers.AddComponent<DeathTest>();
 
         // praying: the beginning hides the HUD (SaveSpot.BeginPraying), the end gives back control; dying: her fall
-        // ends in DieAnimationEventComplete (the death screen), then she lies there until the screen sets her back to idle.
+        // ends in DieAnimationEventComplete (the death screen).
         var a = Player.GetComponent<Animator>();
         a.AddClip(new AnimClip { Name = "Pray", Length = 2.5f, Parameter = "action", Value = (int)A.ACTION_PRAY,
             Events = { (0.4f, "EndBeginningAnim", null), (1.2f, "Pray", null), (2.5f, "EndAction", null) } });
-        a.AddClip(new AnimClip { Name = "Death", Length = 10f, Parameter = "action", Value = (int)A.ACTION_DEATH, Events = { (1.5f, "DieAnimationEventComplete", null) } });
+        a.AddClip(new AnimClip { Name = "Death", Length = 2f, Parameter = "action", Value = (int)A.ACTION_DEATH, Events = { (1.5f, "Fell", null) } });
+        Player.AddComponent<DeathHold>();
         Hud.Find("DeathScreen").GetComponent<Animator>().AddClip(new AnimClip { Name = "death", Length = 4f, Events = { (4f, "disableAnimator", null) } });
 
         // the inventory's stats panel: its appear animation sets the numbers (StatsInventory.UpdateStats)
@@ -50,4 +51,13 @@ public static partial class GameScene
         s.loadSpot.localPosition = new Vector3(0, 0, -1.5f);
         s.cameraSpot.localPosition = new Vector3(0, 2, -5);
     }
+}
+
+// Stands in for the player's Animator Controller holding the death state while "action" stays ACTION_DEATH: the fall's
+// end (DieAnimationEventComplete) comes once per death, not again when the death sequence sets the action anew.
+public class DeathHold : MonoBehaviour
+{
+    bool fell;
+    void Update() { if (GetComponent<Animator>().GetInteger("action") != (int)PlayerControls.ActionType.ACTION_DEATH) fell = false; }
+    void Fell() { if (!fell) { fell = true; GetComponent<PlayerControls>().DieAnimationEventComplete(); } }
 }
