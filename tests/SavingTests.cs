@@ -16,17 +16,19 @@ public class SavingTests : GameTest
     public void J15_PrayingSavesAndTheSlotResumesAtTheShrine()
     {
         Inventory.AddItem(1001, 2);
+        PlayerData.instance.SetHunger(20);
         var o = Host.Run("goto Oratorio\nkey E\nwait 0.6\nscreen\nwait 3.5\nscreen");
         Assert.Contains("state: DoingAction", o);
         Assert.Equal("Oratorio", SaveLoadManager.GetActiveSaveSpotID());
         Assert.True(File.Exists(Sav("data0.sav")));
         float h = PlayerData.instance.hunger;
         Inventory.AddItem(1001, 3);
-        PlayerData.instance.SetHunger(40);
+        PlayerData.instance.SetHunger(60);
         Host.Run("goto Milho\n" + QuitAndLoad);
         Assert.Equal(new Vector3(8, 0, -5.5f), Pos);
         Assert.Equal(2, Inventory.GetItemQuantity(1001));
         Assert.Equal(h, PlayerData.instance.hunger, 0);
+        Assert.True(DisplayStatsHUD.instance.hungerAlert.gameObject.activeSelf && PlayerData.instance.hydration > 90);
         Assert.Same(GameObject.Find("Oratorio").GetComponent<SaveSpot>(), SaveSpot.currentSaveSpot);
     }
 

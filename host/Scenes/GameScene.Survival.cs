@@ -14,6 +14,8 @@ public static partial class GameScene
         // points lost per real second at aridity 1 (× the modifiers of the place; Clock.timeSpeed 60 = a game minute a second)
         Managers.GetComponent<PlayerData>().Set("hungerDecrease", 0.1f, "hydrationDecrease", 0.12f);
         Managers.AddComponent<DeathTest>();
+        // Script Execution Order: the stats HUD wakes first, as PlayerData's Awake shows its alerts when a loaded stat is low
+        Engine.ExecutionOrder[typeof(DisplayStatsHUD)] = -1;
 
         // praying: the beginning hides the HUD (SaveSpot.BeginPraying), the end gives back control; dying: her fall
         // ends in DieAnimationEventComplete (the death screen).

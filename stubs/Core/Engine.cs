@@ -50,14 +50,18 @@ namespace UnityEngine.StandIn
             Mark(g); roots.Remove(g.tr); assets.Add(g);
             return obj;
         }
+        // Project Settings > Script Execution Order: at a scene's wake, scripts of a lower order get Awake/OnEnable first.
+        public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
         public static IDisposable Building() { building++; return new Scope(); }
         sealed class Scope : IDisposable { bool done; public void Dispose() { if (done) return; done = true; if (--building == 0) WakeBuilt(); } }
         static void WakeBuilt()
         {
             var list = built.ToArray(); built.Clear();
             foreach (var g in list) g.dormant = false;
-            foreach (var g in list)
-                foreach (var c in g.comps.ToArray()) { if (g.m_destroyed || g.m_asset || !g.activeInHierarchy) break; if (!c.m_destroyed) Enable(c); }
+            var comps = new List<Component>();
+            foreach (var g in list) comps.AddRange(g.comps);
+            foreach (var c in System.Linq.Enumerable.OrderBy(comps, c => ExecutionOrder.TryGetValue(c.GetType(), out var o) ? o : 0))
+                if (!c.go.m_destroyed && !c.go.m_asset && c.go.activeInHierarchy && !c.m_destroyed) Enable(c);
         }
         public static void Run(float seconds) { int n = (int)Math.Ceiling(seconds / FrameSeconds - 1e-4); for (int i = 0; i < n; i++) Step(); }
 
