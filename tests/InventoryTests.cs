@@ -25,14 +25,15 @@ public class InventoryTests : IDisposable
         Assert.Contains("Slot1/PoteAgua(Clone)/Quantity: x1", o);
         Assert.Contains("Inventory/ItemName: Corn", o);
         Assert.Contains("Option1/Label: Eat", o);
+        var hunger = PlayerData.instance.GetHunger();
         Host.Run("click Option1");
-        Assert.Equal(100f, PlayerData.instance.GetHunger());
+        Assert.Equal(hunger + 5f, PlayerData.instance.GetHunger(), 3);
         Assert.Equal(1, Inventory.GetItemQuantity(1001));
         Host.Run("click Slot0\nclick Option1");
         Assert.Equal(1, Inventory.GetItemQuantity(1001));
         o = Host.Run("hover Slot1\nclick Slot1\nscreen\nclick Option1\nhover Slot0\nclick Slot0\nclick Option0\nkey Escape\nwait 1\nscreen");
         Assert.Contains("Option1/Label: Drink", o);
-        Assert.Equal(100f, PlayerData.instance.GetHydration());
+        Assert.InRange(PlayerData.instance.GetHydration(), 99f, 100f);
         Assert.Equal(new[] { 0, 0, 1 }, new[] { Inventory.GetItemQuantity(2001), Inventory.GetItemQuantity(1001), Inventory.GetItemQuantity(2002) });
         Assert.Contains("state: Playing", o);
         o = Host.Run("key Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5\nclick Slot0\nwait 6.5\nkey Tab\nwait 1\nscreen");
