@@ -142,6 +142,9 @@ public static class Host
         foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>())
             if (t.enabled && t.text.Trim() != "" && t.color.a > 0f && Visible(t.gameObject, false))
                 Out($"text {Path(t.transform)}: {t.text.Replace("\n", " / ")}");
+        foreach (var i in UnityEngine.Object.FindObjectsOfType<Image>())
+            if (i.type == Image.Type.Filled && i.enabled && Visible(i.gameObject, false))
+                Out($"bar {Path(i.transform)}: {i.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)}");
         foreach (var s in UnityEngine.Object.FindObjectsOfType<Selectable>())
             if ((s is Slider || s is Toggle) && s.enabled && Visible(s.gameObject, false))
                 Out(s is Slider sl ? $"slider {Path(s.transform)}: {sl.value.ToString("0.00", CultureInfo.InvariantCulture)}" : $"toggle {Path(s.transform)}: {(((Toggle)s).isOn ? "on" : "off")}");

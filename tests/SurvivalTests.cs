@@ -15,11 +15,11 @@ public class SurvivalTests : GameTest
     public void J13_TimeAndStatsPassWhilePlayingAndStopInMenus()
     {
         var t = Clock.instance.dateTime;
-        var o = Host.Run("wait 30\nkey Tab\nwait 1\nscreen");
+        var o = Host.Run("wait 30\nscreen\nkey Tab\nwait 1\nscreen");
+        Assert.Contains("bar HUD/Stats/ThirstFill: 0.93", o);
         Assert.Contains("Inventory/Hunger: 93", o);
         Assert.Contains("Inventory/Thirst: 93", o);
         Assert.InRange((Clock.instance.dateTime - t).TotalMinutes, 29.9, 31);
-        Assert.Equal(P.GetHydrationPercentage(), DisplayStatsHUD.instance.hydrationFill.fillAmount, 3);
         t = Clock.instance.dateTime;
         Assert.Equal(0f, Loss("wait 5"));
         Assert.Equal(t, Clock.instance.dateTime);

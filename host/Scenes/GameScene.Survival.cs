@@ -16,6 +16,10 @@ public static partial class GameScene
         Managers.AddComponent<DeathTest>();
         // Script Execution Order: the stats HUD wakes first, as PlayerData's Awake shows its alerts when a loaded stat is low
         Engine.ExecutionOrder[typeof(DisplayStatsHUD)] = -1;
+        // the bars fill (screen prints filled images as bars)
+        var hud = Hud.GetComponentInChildren<DisplayStatsHUD>();
+        var inv = Menus.GetComponentInChildren<StatsInventory>(true);
+        foreach (var i in new[] { hud.hungerFill, hud.hydrationFill, inv.hungerBar, inv.hydrationBar }) i.type = UnityEngine.UI.Image.Type.Filled;
 
         // praying: the beginning hides the HUD (SaveSpot.BeginPraying), the end gives back control; dying: her fall
         // ends in DieAnimationEventComplete (the death screen).
@@ -27,10 +31,10 @@ public static partial class GameScene
         Hud.Find("DeathScreen").GetComponent<Animator>().AddClip(new AnimClip { Name = "death", Length = 4f, Events = { (4f, "disableAnimator", null) } });
 
         // the inventory's stats panel: its appear animation sets the numbers (StatsInventory.UpdateStats)
-        var inv = Menus.GetComponentInChildren<StatsInventory>(true).gameObject.AddComponent<Animator>();
-        inv.DefaultState = "Appear";
-        inv.AddClip(new AnimClip { Name = "Appear", Length = 0.5f, Events = { (0f, "UpdateStats", null) }, Next = "Shown" });
-        inv.AddClip(new AnimClip { Name = "Shown", Loop = true });
+        var appear = inv.gameObject.AddComponent<Animator>();
+        appear.DefaultState = "Appear";
+        appear.AddClip(new AnimClip { Name = "Appear", Length = 0.5f, Events = { (0f, "UpdateStats", null) }, Next = "Shown" });
+        appear.AddClip(new AnimClip { Name = "Shown", Loop = true });
 
         // the PlayerPrefs save: restored when the craft data loads (SceneLoader, awake before the loaders), written every
         // minute by SaveManager (its icon inside the HUD's saving icon) once a developer switches it on
