@@ -7,14 +7,15 @@ public class WorldObjectsTests : GameTest
     static bool On(string name) => GameObject.Find(name) != null;
 
     [Fact]
-    public void J5_BlockGateWellCacimbaAndTroughWorkAndAreKept()
+    public void J5_BlockGateFenceWellCacimbaAndTroughWorkAndAreKept()
     {
         Tools();
         Inventory.AddItem(1010);
         Inventory.AddItem(2002);
-        var o = Host.Run("goto Catingueira\nkey E\nwait 3\ngoto Porteira\nkey E\nwait 4\ngoto Roda\nkey E\nwait 2\n" +
+        var o = Host.Run("goto Catingueira\nkey E\nwait 3\ngoto Porteira\nkey E\nwait 4\ngoto Cerca\nkey E\nwait 2\ngoto Roda\nkey E\nwait 2\n" +
             "goto Cacimba\nkey E\nwait 6\ngoto Cocho\nkey E\nwait 3\nscreen\nkey E\nwait 1");
         Assert.Contains("FeedbackBox/Text: The cow is still eating.", o);
+        Assert.True(Find<Animator>("Cercado").GetCurrentAnimatorStateInfo(0).IsName("Open"));
         void Kept()
         {
             Assert.False(On("Catingueira/Galhada") || On("Porteira/Madeira") || On("Porteira/Barreira") || On("Cacimba/Tampa"));
