@@ -76,6 +76,23 @@ public class DevToolsTests : IDisposable
         Assert.DoesNotContain("CommandLine/Text: variable x", o.Substring(o.LastIndexOf("-- screen")));
     }
 
+    // A treasure's notice and a death take the console away until play resumes; death resets the stats at the console's shrine.
+    [Fact]
+    public void ConsoleComesBackWhenPlayResumes()
+    {
+        var o = Host.Run(NewGame + "click CommandLine\ntype enablecollectable 1\nwait 1\nscreen\nclick Continue\nwait 1\nscreen");
+        Assert.Contains("state: COLLECTABLE_NOTIFICATION", o);
+        Assert.Contains("TreasurePanel/Name: Rosary", o);
+        Assert.DoesNotMatch("clickable: .*CommandLine", o.Substring(0, o.IndexOf("click Continue")));
+        Assert.Contains("state: GOD_CONSOLE", o.Substring(o.IndexOf("click Continue")));
+        o = Host.Run("type die\nwait 1\nscreen\nkey Escape\nwait 1\nkey Escape\nwait 1\nscreen");
+        Assert.InRange(PlayerData.instance.hunger, 49.5f, 50f);
+        Assert.Equal("Oratorio", SaveSpot.currentSaveSpot.name);
+        Assert.True(SaveLoadManager.GetHasPrayed());
+        Assert.Contains("state: Playing", o);
+        Assert.Contains("state: GOD_CONSOLE", o.Substring(o.LastIndexOf("-- screen")));
+    }
+
     // A build (no editor): no cheat console, F10 and F11 do nothing; the F7 tool still opens.
     [Fact]
     public void OutsideTheEditorOnlyTheToolsRemain()
