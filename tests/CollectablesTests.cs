@@ -3,19 +3,9 @@ using System;
 using System.IO;
 using Xunit;
 
-public class CollectablesTests : IDisposable
+public class CollectablesTests : GameTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
-    const string NewGame = "key E\nwait 6.5\nclick Slot0\nwait 6.5\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n";
     static GameManager.States State => GameManager.instance.GetState();
-
-    public CollectablesTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        Host.Boot();
-        Host.Run(NewGame);
-    }
-    public void Dispose() => Directory.Delete(dir, true);
 
     [Fact]
     public void J18_TreasureFoundShowsItsNoticeAndStaysUnlockedAfterLoad()

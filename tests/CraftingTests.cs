@@ -4,19 +4,9 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class CraftingTests : IDisposable
+public class CraftingTests : GameTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
-    const string NewGame = "key E\nwait 6.5\nclick Slot0\nwait 6.5\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n";
     const string CraftTab = "key Tab\nkey Tab\nwait 0.5\n";
-
-    public CraftingTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        Host.Boot();
-        Host.Run(NewGame);
-    }
-    public void Dispose() => Directory.Delete(dir, true);
 
     [Fact]
     public void J8_CookingNeedsAFireThenCooksAtTheCampfire()

@@ -9,18 +9,8 @@ using UnityEngine.SceneManagement;
 using UnityStandardAssets.Utility;
 using Xunit;
 
-public class CutsceneTests : IDisposable
+public class CutsceneTests : HostTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
-    const string Opening = "key E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n";
-
-    public CutsceneTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        Host.Boot();
-    }
-    public void Dispose() => Directory.Delete(dir, true);
-
     static GameManager.States State => GameManager.instance.GetState();
 
     [Fact]

@@ -5,26 +5,15 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class DialogueTests : IDisposable
+public class DialogueTests : HostTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
-    const string Opening = "wait 6.5\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n";
-    const string NewGame = "key E\nwait 6.5\nclick Slot0\n" + Opening;
-
-    public DialogueTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        Host.Boot();
-    }
-    public void Dispose() => Directory.Delete(dir, true);
-
     static string Firmina => SaveLoadManager.GetVariable("firmina", "");
     static GameManager.States State => GameManager.instance.GetState();
 
     [Fact]
     public void J10_TalkToFirminaInSpanishTypedAdvancedAndItsEndActions()
     {
-        Host.Run("key Escape\nclick Spanish\nwait 7\nclick Slot0\n" + Opening);
+        Host.Run("key Escape\nclick Spanish\nwait 7\nclick Slot0\nwait 6.5\n" + Opening);
         var o = Host.Run("goto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1\nscreen\nkey E\nwait 0.1\nscreen\nkey E\nwait 0.1\nscreen");
         Assert.Contains("DialogueBox/Title: Firmina", o);
         Assert.Contains("DialogueBox/Text: ¡Cícera! Qué bueno que llegaste.", o);

@@ -5,24 +5,6 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// What the world tests share: a fresh game in its own save folder, a new game started, the save-quit-load round.
-public abstract class GameTest : IDisposable
-{
-    readonly string dir = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
-    public const string SaveAndLoad = "key Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5\nclick Slot0\nwait 6.5\n";
-
-    protected GameTest()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        Host.Boot();
-        Host.Run("key E\nwait 6.5\nclick Slot0\nwait 6.5\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n");
-    }
-    public void Dispose() => Directory.Delete(dir, true);
-
-    protected static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
-    protected static void Tools() { EquipsManager.instance.EnableEquipment(0); EquipsManager.instance.EnableEquipment(1); }
-}
-
 public class InteractTests : GameTest
 {
     [Fact]

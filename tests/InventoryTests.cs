@@ -3,19 +3,8 @@ using System;
 using System.IO;
 using Xunit;
 
-public class InventoryTests : IDisposable
+public class InventoryTests : GameTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
-    const string NewGame = "key E\nwait 6.5\nclick Slot0\nwait 6.5\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n";
-
-    public InventoryTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        Host.Boot();
-        Host.Run(NewGame);
-    }
-    public void Dispose() => Directory.Delete(dir, true);
-
     [Fact]
     public void J7_MenuShowsItemsEatDrinkDropCloseAndKeptOnLoad()
     {

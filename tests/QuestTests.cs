@@ -4,18 +4,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class QuestTests : IDisposable
+public class QuestTests : HostTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
-    const string NewGame = "key E\nwait 6.5\nclick Slot0\nwait 6.5\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n";
-
-    public QuestTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        Host.Boot();
-    }
-    public void Dispose() => Directory.Delete(dir, true);
-
     static QuestManager.QuestStates State(int id) => QuestManager.instance.GetQuestById(id).state;
     static QuestManager.QuestStates[] Goals(int id) => QuestManager.instance.GetQuestById(id).goalsStates;
     static float TrackerX => QuestTracker.instance.GetComponent<RectTransform>().anchoredPosition.x;

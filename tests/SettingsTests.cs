@@ -4,20 +4,10 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class SettingsTests : IDisposable
+public class SettingsTests : GameTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
-    const string NewGame = "key E\nwait 6.5\nclick Slot0\nwait 6.5\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n";
     const string Open = "key Escape\nwait 1\nclick Settings\nwait 1\n";
     static GameManager.States State => GameManager.instance.GetState();
-
-    public SettingsTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        Host.Boot();
-        Host.Run(NewGame);
-    }
-    public void Dispose() => Directory.Delete(dir, true);
 
     [Fact]
     public void J17_EachTabChangesItsSettingsKeptForTheNextStart()

@@ -7,18 +7,9 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class StartTests : IDisposable
+public class StartTests : HostTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
     const string ToSlots = "key E\nwait 6.5\n";
-    const string NewGame = ToSlots + "click Slot0\nwait 6.5\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n";
-
-    public StartTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        Host.Boot();
-    }
-    public void Dispose() => Directory.Delete(dir, true);
 
     [Fact]
     public void J1_PressStartThenLanguageThenSlotsInThatLanguage()
