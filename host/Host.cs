@@ -62,7 +62,7 @@ public static class Host
             switch (cmd)
             {
                 case "key": InputFeed.Press(Key(a[0])); Engine.Step(); break;
-                case "hold": { var k = Key(a[0]); InputFeed.Hold(k); Engine.Run(F(1)); InputFeed.Release(k); Engine.Step(); break; }
+                case "hold": { var ks = a[0].Split('+').Select(Key).ToList(); ks.ForEach(InputFeed.Hold); Engine.Run(F(1)); ks.ForEach(InputFeed.Release); Engine.Step(); break; }
                 case "mouse": InputFeed.MouseMove(F(0), F(1)); Engine.Step(); break;
                 case "scroll": InputFeed.Scroll(F(0)); Engine.Step(); break;
                 // pointer events come in a frame's update, after the Start of what has just appeared

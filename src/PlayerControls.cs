@@ -369,7 +369,8 @@ public class PlayerControls : MonoBehaviour
                 }
                 else
                 {
-                    tempSpeed = acceleration * maximumRunSpeed;
+                    tempSpeed = Mathf.Max(acceleration * maximumRunSpeed, CalculateSpeed(Mathf.Abs(trueAngle)));
+                    running = true;
                 }
 
                 initialVelocity *= tempSpeed;

@@ -56,12 +56,15 @@ public class StartTests : HostTest
     {
         Host.Run(NewGame);
         var p = PlayerControls.instance.transform;
+        var z0 = p.position.z;
         var o = Host.Run("hold W 2");
         Assert.True(p.position.z > 2f);
         Assert.Contains("[Audio] Sfx: footstep_ground", o);
         var z = p.position.z;
         Host.Run("wait 0.5");
         Assert.Equal(z, p.position.z, 2);
+        Assert.Contains("footstep_ground", Host.Run("hold LeftShift+W 2"));
+        Assert.True(p.position.z - z > (z - z0) * 1.2f); // running goes clearly farther than the walk above
         Host.Run("hold D 1");
         Assert.InRange(p.eulerAngles.y, 45f, 135f);
         float yaw = Camera.main.transform.eulerAngles.y;
