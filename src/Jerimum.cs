@@ -36,7 +36,7 @@ public class Jerimum : CollectableITEM
         int numberOfPiecesToDestroy = maxTotal - total;
         for (int i = 0; i < numberOfPiecesToDestroy; i++)
         {
-            int removeIndex = pieces.Count - 1 - i;
+            int removeIndex = pieces.Count - 1;
             pieces[removeIndex].gameObject.SetActive(false);
             pieces.RemoveAt(removeIndex);
         }

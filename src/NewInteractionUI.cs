@@ -40,11 +40,23 @@ public class NewInteractionUI : MonoBehaviour
         if (isShowing && playing && wasPlaying &&
             (Input.GetKeyDown(KeyCode.E) || InputController.HasJoystick() && InputController.GetKeyDown(InputController.A_BUTTON)))
         {
-            HideActions();
             InteractBox.instance.ActionCall(currentAction);
         }
 
+        // Out of play (an action, a dialogue, a menu) only the group fades: the prompt keeps its state, so
+        // InteractBox.Refresh works it out again at the end of an action.
+        if (isShowing && playing != wasPlaying)
+        {
+            Fade(playing);
+        }
+
         wasPlaying = playing;
+    }
+
+    void Fade(bool show)
+    {
+        group.DOKill();
+        group.DOFade(show ? 1f : 0f, appearTime);
     }
 
     public void SetAction(int action, int iconIndex = (int)GameHudInteractionCatalog.HudInteractionIndexes.COLLECT)
@@ -64,8 +76,7 @@ public class NewInteractionUI : MonoBehaviour
         if (!isShowing)
         {
             isShowing = true;
-            group.DOKill();
-            group.DOFade(1f, appearTime);
+            Fade(GameManager.instance.GetState() == GameManager.States.Playing);
         }
     }
 
@@ -74,8 +85,7 @@ public class NewInteractionUI : MonoBehaviour
         if (isShowing)
         {
             isShowing = false;
-            group.DOKill();
-            group.DOFade(0f, appearTime);
+            Fade(false);
         }
     }
 

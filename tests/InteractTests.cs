@@ -25,6 +25,14 @@ public class InteractTests : GameTest
         Assert.True(milho.consumed);
         Host.Run("wait 61\ngoto Milho\nkey E\nwait 1.5");
         Assert.Equal(4, Inventory.GetItemQuantity(1001));
+        // the patch's last piece, then E again at once: the prompt was worked out again, so the feedback line
+        o = Host.Run("goto Jerimum\nkey E\nwait 1.5\nkey E\nwait 1.5\nkey E\nwait 1.5\nkey E\nwait 0.3\nscreen");
+        Assert.Contains("FeedbackBox/Text: It isn't ripe yet.", o);
+        Assert.Equal(3, Inventory.GetItemQuantity(1004));
+        // a patch fully taken is gone after a load, with no Load from a Start the destroyed patch shouldn't get
+        o = Host.Run("key E\nwait 0.5\n" + SaveAndLoad + SaveAndLoad);
+        Assert.DoesNotContain("Exception", o);
+        Assert.Null(GameObject.Find("Jerimum"));
     }
 
     // Each reason not to act says its own line, takes nothing and gives the play back.

@@ -71,7 +71,7 @@ namespace UnityEngine.StandIn
             time += 0.02 * timeScale; unscaledTime += 0.02;
             InputFeed.BeginFrame();
             for (int i = 0, n = behaviours.Count; i < n; i++)
-                if (behaviours[i] is var mb && !mb.started && mb.onEnabled && !mb.m_destroyed)
+                if (behaviours[i] is var mb && !mb.started && mb.onEnabled && !mb.m_destroyed && !Doomed(mb))
                 { mb.started = true; if (Call(mb, "Start") is IEnumerator e) StartRoutine(mb, e, null); }
             if (timeScale > 0f)
             {
@@ -217,6 +217,8 @@ namespace UnityEngine.StandIn
         }
 
         internal static void DestroyLater(Object o, float t) { if (o.m_asset) { Debug.LogError("Destroying assets is not permitted to avoid data loss."); return; } doomed.Add((o, time + Math.Max(0f, t))); }
+        // Destroyed (itself, its object or a parent) by the end of this frame: Unity gives it no Start.
+        static bool Doomed(Component c) => doomed.Exists(d => d.at <= time + 1e-6 && (ReferenceEquals(d.o, c) || d.o is GameObject g && c.transform.IsChildOf(g.tr)));
         static void FlushDestroy()
         {
             for (int guard = 0; guard < 100; guard++)
