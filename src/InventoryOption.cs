@@ -14,7 +14,7 @@ public class InventoryOption : MonoBehaviour, IPointerEnterHandler, IPointerClic
     {
         interactionId = pInteractionId;
         optionIndex = pOptionIndex;
-        GetComponentInChildren<Text>().text = OptionSelector.actions[TranslationManager.language - 1][interactionId - 1];
+        GetComponentInChildren<Text>(true).text = OptionSelector.actions[TranslationManager.language - 1][interactionId - 1];
         gameObject.SetActive(true);
     }
 

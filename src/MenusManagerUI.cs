@@ -208,7 +208,7 @@ public class MenusManagerUI : MonoBehaviour
         if (isOnFireCamp)
         {
             isOnFireCamp = false;
-            ShowOnlyCooking(false);
+            InteractBox.instance.GetSelectedItem().SendMessage("ShowInteractionOnMenuClosed");
         }
 
         SoundManager.instance.PlaySFX(SoundManager.FxIndexes.CLOSE_MENU);

@@ -24,6 +24,8 @@ public class CraftingTests : GameTest
         Assert.Contains("CraftedPopup/Text: Made: /  Couscous", o);
         Assert.Equal(new[] { 0, 1 }, new[] { Inventory.GetItemQuantity(1001), Inventory.GetItemQuantity(2003) });
         Assert.Equal(GameManager.States.Playing, GameManager.instance.GetState());
+        Host.Run("key E\nwait 0.5");
+        Assert.Equal(GameManager.States.CRAFT_MENU, GameManager.instance.GetState());
     }
 
     // A recipe's drops come back to the inventory; one ingredient short refuses the whole recipe.

@@ -8,7 +8,9 @@ public class InventoryTests : GameTest
     [Fact]
     public void J7_MenuShowsItemsEatDrinkDropCloseAndKeptOnLoad()
     {
-        var o = Host.Run("goto Ground1001_0\ngoto Ground1001_1\ngoto Ground2001_5\nkey Tab\nwait 1\nhover Slot0\nclick Slot0\nscreen");
+        // the beans' single option first: the corn's hidden options show again
+        var o = Host.Run("goto Ground1001_0\ngoto Ground1001_1\ngoto Ground2001_5\ngoto Ground1002_3\nkey Tab\nwait 1\nhover Slot2\nclick Slot2\nkey Escape\nhover Slot0\nclick Slot0\nscreen");
+        Assert.DoesNotContain("Exception", o);
         Assert.Contains("state: INVENTORY_MENU", o);
         Assert.Contains("Slot0/Milho(Clone)/Quantity: x2", o);
         Assert.Contains("Slot1/PoteAgua(Clone)/Quantity: x1", o);
@@ -26,7 +28,7 @@ public class InventoryTests : GameTest
         Assert.Equal(new[] { 0, 0, 1 }, new[] { Inventory.GetItemQuantity(2001), Inventory.GetItemQuantity(1001), Inventory.GetItemQuantity(2002) });
         Assert.Contains("state: Playing", o);
         o = Host.Run("key Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5\nclick Slot0\nwait 6.5\nkey Tab\nwait 1\nscreen");
-        Assert.Contains("Slot0/Pote(Clone)/Quantity: x1", o);
+        Assert.Contains("Slot1/Pote(Clone)/Quantity: x1", o);
     }
 
     // A food with two stats gives the one not yet full; with both full it is refused and nothing changes.
