@@ -79,7 +79,6 @@ public class GameManager : MonoBehaviour
     {
         InteractionsTranslations.Initialize();        
         InputController.Initialize();
-        if (!SaveLoadManager.instance.IsAutoSaveEnabled()) SaveLoadManager.instance.EnableAutoSaving();
 
         if (!SaveLoadManager.IsCurrentGameNew())
         {

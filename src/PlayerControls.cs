@@ -193,6 +193,8 @@ public class PlayerControls : MonoBehaviour
 
     void Start()
     {
+        // the game scene's start: the auto-save begins
+        if (!SaveLoadManager.instance.IsAutoSaveEnabled()) SaveLoadManager.instance.EnableAutoSaving();
         initialMaximumRunSpeed = maximumRunSpeed;
         if (playerBalance != null)
         {

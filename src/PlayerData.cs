@@ -130,6 +130,12 @@ public class PlayerData : MonoBehaviour
             float minHealth = Mathf.Min(hunger, hydration);
             postProcessingController.SetSaturationPercentage(minHealth / lowSaturationThreshold);
 
+            // before her first prayer she comes back at the scene's shrine, as the console's die does
+            if ((hunger == 0f || hydration == 0f) && SaveSpot.currentSaveSpot == null)
+            {
+                SaveSpot.currentSaveSpot = FindObjectOfType<SaveSpot>();
+            }
+
             if(hunger == 0f)
             {
                 

@@ -473,7 +473,7 @@ public class SaveLoadManager : MonoBehaviour //any methods common to all saving 
         formatter.Serialize(file, currentData);//formatted
         file.Close();
 
-        PlayerPrefs.SetString("CurrentSlotCopy", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        PlayerPrefs.SetString("CurrentSlotCopy", PlayerPrefs.GetString("Slot" + slot));
         PlayerPrefs.Save();
         Debug.Log("Copied save!");
     }

@@ -24,8 +24,9 @@ public class SandstormTests : IDisposable
     [Fact]
     public void J24_WalkIntoTheStormWithTheCameraBehind()
     {
-        var o = Host.Run("key E\nwait 6.5\nkey F11\nclick Sandstorm\nclick Slot0\nwait 6.5\nhold W 2\nscreen");
+        var o = Host.Run("key E\nwait 6.5\nkey F11\nclick Sandstorm\nclick Slot0\nwait 6.5\nhold W 2\nscreen\nwait 31");
         Assert.Contains("scene Sandstorm", o);
+        Assert.DoesNotContain("Exception", o); // no auto-save outside the game scene
         Assert.Matches(@"Coordinates: x: 0 / y: 0 / z: 1\.9\d+ ", o);
         var p = GameObject.Find("Player").transform;
         var cam = Camera.main.transform;

@@ -45,11 +45,13 @@ public class SavingTests : GameTest
     [Fact]
     public void YInThePauseCopiesTheSaveToPasteInAnotherSlot()
     {
-        Host.Run("hold W 1\nkey Escape\nwait 1\nkey Y\nkey Escape\nwait 1");
+        Host.Run("hold W 1\nkey Escape\nwait 1\nclick Save\nkey Y\nkey Escape\nwait 1");
         Assert.True(File.Exists(Sav("savecopy.sav")));
-        Assert.Equal("Game", PlayerPrefs.GetString("CurrentSlotCopy"));
+        Assert.Equal(PlayerPrefs.GetString("Slot0"), PlayerPrefs.GetString("CurrentSlotCopy"));
         var z = Pos.z;
-        Host.Run("hold W 1\n" + Quit + "hover Slot2\nkey V\nclick Slot2\nwait 6.5");
+        var o = Host.Run("hold W 1\n" + Quit + "hover Slot2\nkey V\nscreen\nclick Slot2\nwait 6.5");
+        Assert.DoesNotContain("Exception", o);
+        Assert.Matches(@"Slot2/Info: \d\d/\d\d/\d{4}", o);
         Assert.Equal(z, Pos.z, 1);
     }
 

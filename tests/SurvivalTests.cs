@@ -56,15 +56,21 @@ public class SurvivalTests : GameTest
     [Fact]
     public void J14_DyingOfThirstRespawnsAtTheLastShrine()
     {
+        // before any prayer: back at the scene's shrine
+        P.SetHydration(0.1f);
+        var o = Host.Run("wait 4.5\nwait 8.5\nkey E\nwait 1");
+        Assert.DoesNotContain("Exception", o);
+        Assert.Equal(new Vector3(8, 0, -5.5f), PlayerControls.instance.transform.position);
+        Assert.Equal(GameManager.States.Playing, GameManager.instance.GetState());
         Tools();
         Host.Run("goto Oratorio\nkey E\nwait 4\ngoto Milho");
         P.SetHydration(0.1f);
-        var o = Host.Run("wait 4.5\nscreen");
+        o = Host.Run("wait 4.5\nscreen");
         Assert.Contains("DeathScreen/Title: You passed out", o);
         Assert.Contains("DeathScreen/Cause: You fainted from thirst.", o);
         Assert.Equal(new Vector3(8, 0, -5.5f), PlayerControls.instance.transform.position);
         Assert.Equal(new[] { 50f, 50f }, new[] { P.hunger, P.hydration });
-        Assert.Equal(75, SaveLoadManager.GetKnifeFill());
+        Assert.Equal(50, SaveLoadManager.GetKnifeFill()); // worn by each of the two deaths
         Assert.True(SaveLoadManager.GetHasPrayed());
         o = Host.Run("wait 8.5\nscreen");
         Assert.DoesNotContain("DeathScreen", o);
