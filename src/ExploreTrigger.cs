@@ -38,7 +38,10 @@ public class ExploreTrigger : MonoBehaviour
         if(isByTrigger && other.tag == "Player")
         {
             Debug.Log("entered area");
-            GameEvents.SendQuestTrigger(areaName);
+            if (isLocation)
+                GameEvents.TriggerPlace(int.Parse(areaName), false);
+            else
+                GameEvents.SendQuestTrigger(areaName);
         }
     }
 }

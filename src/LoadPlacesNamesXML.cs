@@ -21,6 +21,30 @@ public class LoadPlacesNamesXML : MonoBehaviour
         LoadPlaces();
     }
 
+    private void OnEnable()
+    {
+        GameEvents.OnTriggerPlace += ShowPlaceFound;
+    }
+
+    private void OnDisable()
+    {
+        GameEvents.OnTriggerPlace -= ShowPlaceFound;
+    }
+
+    /// <summary>
+    /// Shows the place's name and aridity, unless it was already found; places marked save stay found in the save.
+    /// </summary>
+    private void ShowPlaceFound(int placeId, bool triggerWithoutCheck)
+    {
+        if (!triggerWithoutCheck && SaveLoadManager.GetPlaceFoundStatus(placeId))
+            return;
+
+        PlaceData place = GetPlaceById(placeId);
+        EffectsManager.instance.ShowPlaceFoundUI(place.names[TranslationManager.language], place.aridityLevel);
+        if (place.save)
+            SaveLoadManager.SetPlaceFoundStatus(placeId);
+    }
+
     public void LoadPlaces()
     {
         TextAsset placesFile = Resources.Load(placesXMLPath) as TextAsset;

@@ -1,4 +1,4 @@
-// Quests in the game scene: the explore trigger of the mountains ("Serra"); the tracker, the quest log's colours and the
+// Quests in the game scene: the explore trigger of the mountains ("Serra") and the places' zones; the tracker, the quest log's colours and the
 // reward panel with its animation and confirm button as QuestTracker, QuestMenu and NotificationSystem use them.
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -11,6 +11,10 @@ public static partial class GameScene
         var serra = B.Go("Serra", new Vector3(30, 0, 30));
         serra.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 1, 0), "size", new Vector3(6, 2, 6));
         serra.Add<ExploreTrigger>("areaName", "Serra", "isByTrigger", true);
+        // the places of places.xml (ExploreTrigger as a location shows the place's name): the mountains here, the village and Canudos
+        serra.Add<ExploreTrigger>("areaName", "2", "isByTrigger", true, "isLocation", true);
+        foreach (var (name, id, pos) in new[] { ("Vila", "1", new Vector3(0, 0, -20)), ("Canudos", "3", new Vector3(30, 0, -40)) })
+            Zone(name, pos, false, size: 6).Add<ExploreTrigger>("areaName", id, "isByTrigger", true, "isLocation", true);
 
         // The tracker: its info under the cloak (hidden outside play); done goals stay listed as done (their 7 s fade-out
         // isn't stopped when the tracked quest changes, and would take the next quest's first goal line with it).
