@@ -41,7 +41,7 @@ public class Mandioca : CollectableITEM
             }
             else
             {
-                DialogueSystem.instance.SayFeedback(GetFeedbackText(), string.Empty, false);
+                DialogueSystem.instance.SayFeedback(GetFeedbackText(), "Jogador", false);
             }
         }
     }

@@ -81,7 +81,7 @@ public class Milho : CollectableITEM
             }
             else
             {
-                DialogueSystem.instance.SayFeedback(GetFeedbackText(), string.Empty, false);
+                DialogueSystem.instance.SayFeedback(GetFeedbackText(), "Jogador", false);
             }
         }
     }
