@@ -53,7 +53,7 @@ public class CraftingTests : GameTest
         var trap = UnityEngine.Object.FindObjectOfType<Trap>().transform.position;
         Host.Run("key E\nwait 1\nkey Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5\nclick Slot0\nwait 6.5");
         Assert.Equal(fire, UnityEngine.Object.FindObjectOfType<Firecamp>().transform.position);
-        Assert.Equal(trap, UnityEngine.Object.FindObjectOfType<Trap>().transform.position);
+        Assert.InRange(Vector3.Distance(trap, UnityEngine.Object.FindObjectOfType<Trap>().transform.position), 0f, 0.1f); // once it has caught, the trap shakes
         Host.Run("goto Fogueira(Clone)\nwait 0.5");
         Assert.True(MenusManagerUI.instance.IsCookingEnabled());
         Host.Run("wait 16");

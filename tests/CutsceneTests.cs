@@ -59,7 +59,7 @@ public class CutsceneTests : HostTest
     }
 
     // Pictures with a dialogue each: the dialogue's end shows the next picture; after the last the state set for the end
-    // and the script after it (a tutorial); a second call while playing is refused. A cutscene ending in END_GAME loads
+    // and the script after it (a tutorial, two seconds on); a second call while playing is refused. A cutscene ending in END_GAME loads
     // the Cinematic scene.
     [Fact]
     public void PictureCutscenesWithDialogueEndInTheirState()
@@ -74,7 +74,7 @@ public class CutsceneTests : HostTest
         o = Host.Run("key E\nwait 5\nscreen");
         Assert.Equal("b", cm.canvas.sprite.name);
         Assert.Contains("DialogueBox/Text: So peaceful.", o);
-        o = Host.Run("key E\nwait 6\nscreen");
+        o = Host.Run("key E\nwait 8\nscreen");
         Assert.Equal(GameManager.States.TUTORIAL_UI, State);
         Assert.Contains("Tutorial1/Text", o);
         Assert.False(cm.canvas.enabled);

@@ -10,11 +10,15 @@ public class DialogueTests : HostTest
     static string Firmina => SaveLoadManager.GetVariable("firmina", "");
     static GameManager.States State => GameManager.instance.GetState();
 
+    // Cicera's line over the opening of a new game (CallDialogue) is said once, not again after a load; Firmina's talk in
+    // the chosen language, typed and advanced, with its end actions; her next line ends with the interaction tutorial.
     [Fact]
     public void J10_TalkToFirminaInSpanishTypedAdvancedAndItsEndActions()
     {
-        Host.Run("key Escape\nclick Spanish\nwait 7\nclick Slot0\nwait 6.5\n" + Opening);
-        var o = Host.Run("goto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1\nscreen\nkey E\nwait 0.1\nscreen\nkey E\nwait 0.1\nscreen");
+        var o = Host.Run("key Escape\nclick Spanish\nwait 7\nclick Slot0\nwait 6.5\n" + Opening.Replace("wait 3.5\n", "wait 3.5\nscreen\n"));
+        Assert.Contains("FeedbackBox/Text: Debo buscar agua.", o);
+        Assert.Equal(GameManager.States.Playing, State);
+        o = Host.Run("goto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1\nscreen\nkey E\nwait 0.1\nscreen\nkey E\nwait 0.1\nscreen");
         Assert.Contains("DialogueBox/Title: Firmina", o);
         Assert.Contains("DialogueBox/Text: ¡Cícera! Qué bueno que llegaste.", o);
         Assert.Contains("DialogueBox/Title: Cícera", o);
@@ -29,14 +33,19 @@ public class DialogueTests : HostTest
         Assert.Equal(QuestManager.QuestStates.awake, QuestManager.instance.GetQuestById(1).state);
         // after saving and loading she goes on with her next line, which can't be skipped all at once: Escape leaves it, E closes it
         Host.Run("wait 8\nkey Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5\nclick Slot0\nwait 6.5");
-        o = Host.Run("goto Roda\ngoto Firmina\nkey E\nwait 1.5\nkey Escape\nwait 0.5\nscreen\nkey E\nwait 1");
+        o = Host.Run("screen\ngoto Roda\ngoto Firmina\nkey E\nwait 1.5\nkey Escape\nwait 0.5\nscreen\nkey E\nwait 1");
         Assert.Contains("DialogueBox/Text: El pozo está junto a la charca.", o);
+        Assert.DoesNotContain("Debo buscar agua.", o);
+        Assert.Equal(GameManager.States.Playing, State);
+        Assert.Contains("Tutorial1/Text: Pulsa E para interactuar.", Host.Run("wait 1.5\nscreen"));
+        Assert.Equal(GameManager.States.TUTORIAL_UI, State);
+        Host.Run("key E\nwait 0.5");
         Assert.Equal(GameManager.States.Playing, State);
     }
 
     // Firmina's variable picks her dialogue, and with "3" only a cuscuz in the inventory makes her speak (without one
     // nothing starts and the prompt is gone until Cicera comes back); end actions give items, set the variable, start a
-    // quest and run scripts.
+    // quest and run scripts (the present's; after her last line she takes her place and follows Cicera).
     [Fact]
     public void VariablesAndInventoryChooseTheDialogueAndItsActionsApply()
     {
@@ -56,6 +65,9 @@ public class DialogueTests : HostTest
         Assert.Contains("DialogueBox/Text: That couscous smells good!", o);
         Assert.Equal("4", Firmina);
         Assert.InRange(PlayerData.instance.GetHunger(), 59f, 60f);
+        o = Host.Run("wait 1\nclick Continue\nwait 1\ngoto Roda\ngoto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1");
+        Assert.Contains("DialogueBox/Text: Good luck, Cícera.", o);
+        Assert.Equal(new Vector3(2, 0, 2), GameObject.Find("Firmina").transform.position);
     }
 
     // A low stat: Cicera says so in the feedback box (E closes it), then thinks it in her bubble, which fades by itself;

@@ -46,9 +46,7 @@ public class QuestTests : HostTest
     [Fact]
     public void GoalsCountOnlyInTurnAndTheRewardPanelWaitsForItsAnimation()
     {
-        Host.Run(NewGame);
-        LoadScriptXML.instance.DoActions("depois_casa");
-        Host.Run("wait 8");
+        Host.Run(NewGame + "goto CasaTiao\nkey E\nwait 1\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 13");
         GameEvents.SendQuestTrigger("Cocho");
         Host.Run("goto Serra\nwait 0.5");
         Assert.Equal(new[] { QuestManager.QuestStates.done, QuestManager.QuestStates.awake, QuestManager.QuestStates.awake }, Goals(3));

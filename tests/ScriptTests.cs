@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Xml;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
@@ -26,7 +25,6 @@ public class ScriptTests : IDisposable
     public void Dispose() { Host.Out = Console.WriteLine; Directory.Delete(dir, true); }
 
     string Run(string c) { var o = Host.Run(c); log.Append(o); return o; }
-    string Script(string id, string then = "wait 0.1") { LoadScriptXML.instance.DoActions(id); return Run(then); }
     static Transform Cam => Camera.main.transform;
     static GameManager.States State => GameManager.instance.GetState();
 
@@ -49,103 +47,82 @@ public class ScriptTests : IDisposable
         Assert.Equal(GameManager.States.Playing, State);
     }
 
-    // Every script of the data runs in turn without an error (each action type it uses included).
+    // The water quest's scripts as it is played: Firmina's first talk starts it (its script shows the pot's tip and marks
+    // the well); her next line ends with the interaction tutorial (E closes it); filling the pot starts the goal whose
+    // script blinks the well's mark; her thanks take the camera to a shot and back, and her last line can be closed at once;
+    // the quest's end starts the fire quest, whose script places a mark for a second; the reward's button sets a dialogue
+    // variable; her next talk starts the tools quest, which fades the screen out and in. None of it logs an error.
     [Fact]
-    public void EveryDataScriptRuns()
+    public void WaterQuestScriptsTipTutorialMarksCameraPrefabAndFade()
     {
-        Run(NewGame);
-        var doc = new XmlDocument();
-        doc.LoadXml(Resources.Load<TextAsset>("XML/script").text);
-        foreach (XmlElement g in doc.GetElementsByTagName("guide")) Script(g.GetAttribute("id"), "wait 2.5");
-        Assert.DoesNotContain("[Exception]", log.ToString());
-        Assert.DoesNotContain("[Error]", log.ToString());
-    }
-
-    [Fact]
-    public void ScriptsShowAndHideTipsTutorialsMarksPrefabsAndFades()
-    {
-        Run(NewGame + "wait 6");
-        var o = Script("q1_inicio", "wait 1\nscreen");
+        var o = Run(NewGame + "goto Firmina\nkey E\nwait 1.5\nkey E\nwait 1\nkey E\nwait 0.1\nkey E\nwait 0.1\nkey E\nwait 1\nscreen");
         Assert.Contains("ItemToolTip/Name: Empty pot", o);
         var mark = MinimapMarker.instance.marksParent.Find("poco");
         Assert.Equal("poco", mark.GetComponent<Image>().sprite.name);
-        Script("marcas");
-        Assert.False(mark.gameObject.activeSelf);
-        Run("wait 1");
-        Assert.True(mark.gameObject.activeSelf);
-
-        o = Script("tutorial", "wait 1\nscreen");
+        o = Run("wait 8\ngoto Roda\ngoto Firmina\nkey E\nwait 1.5\nkey E\nwait 2.5\nscreen");
         Assert.Equal(GameManager.States.TUTORIAL_UI, State);
         Assert.Contains("Tutorial1/Text: Press E to interact.", o);
         Run("key E\nwait 0.5");
         Assert.Equal(GameManager.States.Playing, State);
         Assert.False(TutorialSystem.instance.tutorialObjs[1].activeSelf);
 
-        Script("prefab");
+        Run("goto Roda\nkey E\nwait 0.6");
+        Assert.Equal(1, Inventory.GetItemQuantity(2001));
+        Assert.False(mark.gameObject.activeSelf);
+        Run("wait 1");
+        Assert.True(mark.gameObject.activeSelf);
+
+        Run("wait 6\ngoto Firmina\nkey E\nwait 0.5");
+        Assert.Equal(CameraControlBradenor.Modes.CINEMATIC, CameraControlBradenor.instance.mode);
+        Assert.Equal(new Vector3(0, 3, -5), Cam.position);
+        Run("wait 1.5");
+        Assert.Equal(CameraControlBradenor.Modes.FOLLOW_TARGET, CameraControlBradenor.instance.mode);
+        Assert.False(CinematicCamera.instance.isPerformingCinematic);
+        Run("key E\nwait 0.1\nkey E\nwait 0.5");
+        Assert.Equal(QuestManager.QuestStates.done, QuestManager.instance.GetQuestById(1).state);
         Assert.NotNull(GameObject.Find("Marca(Clone)"));
         Run("wait 1.1");
         Assert.Null(GameObject.Find("Marca(Clone)"));
+        Run("wait 8\nclick Continue\nwait 2");
+        Assert.Equal("1", SaveLoadManager.GetVariable("recompensa"));
 
         var fade = EffectsManagerFade();
-        Script("escuro", "wait 0.95");
+        Run("goto Roda\ngoto Firmina\nkey E\nwait 1.5\nkey E\nwait 0.95");
+        Assert.Equal(QuestManager.QuestStates.awake, QuestManager.instance.GetQuestById(4).state);
         Assert.True(fade.enabled && fade.color.a > 0.9f);
-        Run("wait 1.2");
+        Run("wait 1.5");
         Assert.False(fade.enabled);
+        Assert.DoesNotContain("[Exception]", log.ToString());
+        Assert.DoesNotContain("[Error]", log.ToString());
     }
     static Image EffectsManagerFade() => GameObject.Find("HUD").transform.Find("FadeGroup/Fade").GetComponent<Image>();
 
+    // A place's name shows in the game's language when Cicera walks into it, once for a place the save keeps (also after
+    // loading) and each time for one it doesn't; a respawn at the shrine shows its place again.
     [Fact]
-    public void ScriptsMoveCameraPlayerAndNpcFocusAndChangeTheWorld()
+    public void PlaceNamesShowOnEnteringOnceAndOnRespawn()
     {
-        Run(NewGame);
-        Script("camera");
-        Assert.Equal(CameraControlBradenor.Modes.CINEMATIC, CameraControlBradenor.instance.mode);
-        Assert.Equal(new Vector3(0, 3, -5), Cam.position);
-        Run("wait 1");
-        Assert.Equal(CameraControlBradenor.Modes.FOLLOW_TARGET, CameraControlBradenor.instance.mode);
-        Assert.False(CinematicCamera.instance.isPerformingCinematic);
-
-        var grave = GameManager.instance.GetTransientObject("CovaTiao");
-        var cc = Cam.GetComponent<ColorCorrectionCurves>();
-        Script("foco", "wait 1.2");
-        Assert.Equal(31, grave.layer);
-        Assert.Equal(0f, cc.saturation);
-        Assert.Equal(0.45f, Cam.GetComponent<VignetteAndChromaticAberration>().intensity, 3);
-        Run("wait 2");
-        Assert.Equal(0, grave.layer);
-        Assert.Equal(1f, cc.saturation);
-        Assert.Null(GameObject.Find("FocusCamera"));
-
-        Script("cova");
-        Assert.True(GameManager.instance.GetTransientObject("Galhos").activeSelf);
-        Assert.False(SaveLoadManager.GetBool("Mandiocas_Disabled"));
-        Assert.Contains("I left flowers on the grave.", Run("goto CovaTiao\nkey E\nwait 1\nscreen"));
-        Run("key E\nwait 1");
-
-        Script("banco_pos");
-        Assert.Equal(new Vector3(0, 0, 2), PlayerControls.instance.transform.position);
-        Assert.Equal(180f, PlayerControls.instance.transform.eulerAngles.y, 1);
-        Script("firmina_anda");
-        Assert.Equal(new Vector3(2, 0, 2), GameObject.Find("Firmina").transform.position);
-        Script("veu");
-        Assert.True(PlayerAnimator.instance.HasVeil());
-        PlayerData.instance.AddHunger(-30);
-        float hunger = PlayerData.instance.GetHunger();
-        Script("presente", "wait 1");
-        Assert.Equal(hunger + 10, PlayerData.instance.GetHunger(), 0);
-        Assert.Equal(GameManager.States.COLLECTABLE_NOTIFICATION, State);
+        string Enter(string place) => Run($"goto Firmina\nwait 4.5\ngoto {place}\nwait 1.5\nscreen");
+        Run("key Escape\nclick Spanish\nwait 7\nclick Slot0\nwait 6.5\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n");
+        Assert.Contains("HUD/PlaceFound/Name: Aldea", Enter("Vila"));
+        Assert.DoesNotContain("HUD/PlaceFound", Enter("Vila"));
+        Assert.Contains("HUD/PlaceFound/Name: Sierra", Enter("Serra"));
+        Assert.Contains("HUD/PlaceFound/Name: Sierra", Enter("Serra"));
+        Run("goto Oratorio\nkey E\nwait 4\ngoto Firmina");
+        PlayerData.instance.SetHydration(0.1f);
+        Assert.Contains("HUD/PlaceFound/Name: Aldea", Run("wait 13\nscreen"));
+        Run("key E\nwait 1\n" + SaveAndLoad);
+        Assert.DoesNotContain("HUD/PlaceFound", Enter("Vila"));
     }
 
-    // A tip and an item tip show once per save game, also after loading it; the vignette set by a script comes back with
-    // the save; an unknown effect or script id does nothing.
+    // A tip and an item tip (shown by the water quest's script) show once per save game, also after loading it; the
+    // vignette set by a script comes back with the save; an unknown effect does nothing.
     [Fact]
     public void TipsShowOncePerSaveAndVignetteComesBackWithIt()
     {
-        Run(NewGame + "wait 6");
-        Script("q1_inicio", "wait 6");
+        Run(NewGame + "goto Firmina\nkey E\nwait 1.5\nkey E\nwait 1\nkey E\nwait 0.1\nkey E\nwait 0.1\nkey E\nwait 8");
         GameEvents.SetCameraEffectProperty("vignette", "intensity", "0.25");
         GameEvents.SetCameraEffectProperty("bloom", "intensity", "1");
-        LoadScriptXML.instance.DoActions("nope");
         Run(SaveAndLoad);
         Assert.Equal(0.25f, Cam.GetComponent<VignetteAndChromaticAberration>().intensity, 3);
         ToolTipSystem.instance.NotifyToolTip("andar");

@@ -93,31 +93,39 @@ public class WorldObjectsTests : GameTest
         Assert.False(On("UltimoEstandarte/Bloqueio"));
     }
 
-    // The bench's dialogue, its light after the veil; Tião's house plays its cutscene, starts quest 3 and stays done;
-    // the grave's observation and the one the script "cova" leaves; the droppings; the bell rings once until stopped.
+    // Tião's house plays its cutscene, whose script gives the veil and lights the benches, starts quest 3 and stays done;
+    // the bench's dialogue puts Cicera in her place and puts its light out; after the mountains the camera focuses on the
+    // grave; its observation completes the goal, whose script leaves it another observation and opens the branches, and the
+    // next goal's script saves the game (quitting without saving keeps it); the droppings; the bell rings once until stopped.
     [Fact]
     public void BenchHouseGraveDroppingsAndBell()
     {
-        var o = Host.Run("goto Banco\nkey E\nwait 3\nscreen\nkey E\nwait 3\nscreen");
-        Assert.Contains("DialogueBox/Text: So peaceful.", o);
-        Assert.Contains("player: Player at (0.00, 0.00, 2.00) facing 180", o);
-        LoadScriptXML.instance.DoActions("veu");
-        Host.Run("wait 0.1");
-        Assert.True(On("Banco/Luz"));
-        Host.Run("key E\nwait 3\nkey E\nwait 3");
-        Assert.False(On("Banco/Luz"));
-
-        o = Host.Run("goto CasaTiao\nkey E\nwait 1\nscreen\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 5");
+        var o = Host.Run("goto CasaTiao\nkey E\nwait 1\nscreen\nkey E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 5");
         Assert.Contains("state: Cutscene", o);
         Assert.Equal(QuestManager.QuestStates.awake, QuestManager.instance.GetQuestById(3).state);
         Assert.False(Find<TiaoHouse>("CasaTiao").IsInteractable());
+        Assert.True(PlayerAnimator.instance.HasVeil());
+        Assert.True(On("Banco/Luz"));
+        o = Host.Run("wait 8\ngoto Banco\nkey E\nwait 3\nscreen\nkey E\nwait 3\nscreen");
+        Assert.Contains("DialogueBox/Text: So peaceful.", o);
+        Assert.Contains("player: Player at (0.00, 0.00, 2.00) facing 180", o);
+        Assert.False(On("Banco/Luz"));
 
+        var grave = GameManager.instance.GetTransientObject("CovaTiao");
+        var cc = Camera.main.GetComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>();
+        Host.Run("goto Serra\nwait 1.2");
+        Assert.Equal(31, grave.layer);
+        Assert.Equal(0f, cc.saturation);
+        Host.Run("wait 2");
+        Assert.Equal(0, grave.layer);
+        Assert.Equal(1f, cc.saturation);
         Assert.Contains("FeedbackBox/Text: Here lies Tião.", Host.Run("goto CovaTiao\nkey E\nwait 0.5\nscreen\nkey E\nwait 0.5"));
-        LoadScriptXML.instance.DoActions("cova");
         Assert.True(On("Galhos"));
-        Host.Run(GameTest.SaveAndLoad);
+        Assert.False(SaveLoadManager.GetBool("Mandiocas_Disabled"));
+        Host.Run("key Escape\nwait 1\nclick Quit\nwait 1\nclick Yes\nwait 5\nclick Slot0\nwait 6.5");
         Assert.False(Find<TiaoHouse>("CasaTiao").IsInteractable());
         Assert.True(On("CasaTiao/Porta"));
+        Assert.True(On("Galhos"));
         Assert.Contains("FeedbackBox/Text: I left flowers on the grave.", Host.Run("goto CovaTiao\nkey E\nwait 0.5\nscreen\nkey E\nwait 0.5"));
 
         o = Host.Run("goto CocoDeBode\nwait 0.5\ngoto Sino\nwait 0.5\ngoto SinoParar\nwait 60");

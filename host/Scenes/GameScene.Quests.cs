@@ -1,5 +1,5 @@
 // Quests in the game scene: the explore trigger of the mountains ("Serra") and the places' zones; the tracker, the quest log's colours and the
-// reward panel with its animation and confirm button as QuestTracker, QuestMenu and NotificationSystem use them.
+// reward panel with its animation and confirm button as QuestTracker, QuestMenu and NotificationSystem use them (the button also sets a dialogue variable).
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -36,6 +36,8 @@ public static partial class GameScene
         var b = cont.AddComponent<Button>();
         b.targetGraphic = cont.AddComponent<Image>();
         b.onClick.AddListener(() => NotificationSystem.instance.ClickButton(true));
+        var seen = cont.Add<ChangeDialogueVariable>("m_variableName", "recompensa"); // its second listener: the dialogue variable of a reward seen
+        b.onClick.AddListener(() => seen.ChangeVariable("1"));
 
         // the quest log's title colours: normal, tracked, completed
         Menus.GetComponentInChildren<QuestMenu>(true).Set("normalFontColor", (Color32)Color.white, "trackedFontColor", (Color32)Color.yellow, "completeQuestColor", (Color32)Color.gray);

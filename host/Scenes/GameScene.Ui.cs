@@ -153,7 +153,7 @@ public static partial class GameScene
         Player.AddComponent<CiceraThoughts>();
     }
 
-    // The picture cutscenes: per language (pt, en, es) the opening, Tião's house and the ending (7 pictures: the 7th ends the game).
+    // The picture cutscenes: per language (pt, en, es) the opening (then script "inicio"), Tião's house (script "veu") and the ending (7 pictures: the 7th ends the game).
     static void Cutscenes()
     {
         var c = B.Canvas("Cutscenes").transform;
@@ -162,6 +162,7 @@ public static partial class GameScene
         T(buttons.transform, "Continue", "E ▶");
         var finalFade = I(c, "FinalFade"); finalFade.color = new Color(0, 0, 0, 0);
         string[] kinds = { "Opening", "TiaoHouse", "Ending" };
+        var line = B.Go("FalaAgua", c).Add<CallDialogue>("dialogueId", 50, "timeToStart", 5f); // said once, over the opening of a new game (its second picture)
         foreach (var lang in new[] { "pt", "en", "es" })
             for (int k = 0; k < 3; k++)
             {
@@ -173,7 +174,7 @@ public static partial class GameScene
                     I(pic.transform, "Image", $"Cutscenes/{kinds[k]}/{i + 1}");
                     T(pic.transform, "Caption", $"{kinds[k]} {i + 1}/{n}");
                 }
-                g.Add<Cutscene>("m_isEndGameCutscene", k == 2, "audioBG", B.Clip("Audio/Music/" + kinds[k]), "m_scriptBeforeFadeOut", k == 0 ? "inicio" : "",
+                g.Add<Cutscene>("m_isEndGameCutscene", k == 2, "audioBG", B.Clip("Audio/Music/" + kinds[k]), "m_scriptBeforeFadeOut", k == 0 ? "inicio" : k == 1 ? "veu" : "",
                     "audioListPt", B.Clips($"Audio/Cutscenes/{kinds[k]}_pt_", n), "audioListEn", B.Clips($"Audio/Cutscenes/{kinds[k]}_en_", n));
             }
         var fadeGroup = Hud.Find("FadeGroup");
