@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class GameManager : MonoBehaviour
 {
@@ -90,11 +91,13 @@ public class GameManager : MonoBehaviour
     private void OnEnable()
     {
         GameEvents.OnSetSaveData += SetSaveData;
+        GameEvents.EndGameEvent += EndGame;
     }
 
     private void OnDisable()
     {
         GameEvents.OnSetSaveData -= SetSaveData;
+        GameEvents.EndGameEvent -= EndGame;
     }
 
     public Camera GetCameraUI()
@@ -191,6 +194,11 @@ public class GameManager : MonoBehaviour
         }
 
         return null;
+    }
+
+    void EndGame()
+    {
+        SceneManager.LoadScene("Cinematic");
     }
 
     public void GameOver()

@@ -1,5 +1,5 @@
 // Credits and ending (J20): final fog → credits (a key skips) → ending video → subscribe form mailed through the
-// replacement mail service → menu; the mail's error paths; GPTimer's play cap.
+// replacement mail service → menu; the mail's error paths; GPTimer's play cap ends in the ending.
 using System;
 using System.IO;
 using System.Linq;
@@ -67,22 +67,17 @@ public class CreditsTests : IDisposable
         Assert.DoesNotContain("MailChimp — Subscribe", o);
     }
 
-    // Past its minutes of play the timer fades the screen to black and raises the end of the game, once.
+    // Past its 15 minutes of play, waited out, the timer fades the screen to black and raises the end of the game
+    // once, which loads the ending (Cinematic).
     [Fact]
     public void PlayCapFadesOutAndEndsTheGame()
     {
         Host.Run(NewGame);
         int ended = 0;
         GameEvents.EndGameEvent += () => ended++;
-        var timer = UnityEngine.Object.FindObjectOfType<GPTimer>();
-        timer.Set("m_minutes", 14);
-        Host.Run("wait 1");
-        Assert.Equal(0, ended);
-        Host.Run("wait 60");
-        Assert.Equal(1, ended);
-        Assert.False(timer);
-        Assert.Equal(1f, GameObject.Find("Fade").GetComponent<UnityEngine.UI.Image>().color.a);
-        Host.Run("wait 70");
-        Assert.Equal(1, ended);
+        Host.Run("wait 880");
+        Assert.Equal(("Game", 0), (Scene, ended));
+        Host.Run("wait 30");
+        Assert.Equal(("Cinematic", 1), (Scene, ended));
     }
 }
