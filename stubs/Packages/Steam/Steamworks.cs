@@ -1,7 +1,9 @@
-// Stand-in of Steamworks.NET (Steamworks): a local Steam with no sign-in service; achievements are kept in memory and logged,
+// Stand-in of Steamworks.NET (Steamworks): a local Steam with no sign-in service; achievements are logged and kept in
+// steam_achievements.txt under Application.persistentDataPath (one name a line, read at Init, written at StoreStats),
 // callbacks are queued and delivered by SteamAPI.RunCallbacks.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace Steamworks
@@ -49,7 +51,7 @@ namespace Steamworks
         internal static void Log(string msg) => Debug.Log("[Steam] " + msg);
         internal static void Reset() { handlers.Clear(); pending.Clear(); SteamUserStats.Reset(); }
 
-        public static bool Init() { Log("started (local stand-in, no sign-in)"); return true; }
+        public static bool Init() { SteamUserStats.Load(); Log("started (local stand-in, no sign-in)"); return true; }
         public static void Shutdown() { }
         // Delivers the queued callbacks; handlers whose owner Object was destroyed are dropped.
         public static void RunCallbacks()
@@ -80,7 +82,9 @@ namespace Steamworks
     {
         static readonly HashSet<string> achieved = new();
         static readonly List<string> unstored = new();
+        static string FilePath => Path.Combine(Application.persistentDataPath, "steam_achievements.txt");
         internal static void Reset() { achieved.Clear(); unstored.Clear(); }
+        internal static void Load() { if (File.Exists(FilePath)) achieved.UnionWith(File.ReadAllLines(FilePath)); }
 
         public static bool RequestCurrentStats()
         {
@@ -103,6 +107,7 @@ namespace Steamworks
         public static string GetAchievementDisplayAttribute(string pchName, string pchKey) => pchKey == "name" ? pchName : "";
         public static bool StoreStats()
         {
+            File.WriteAllLines(FilePath, achieved);
             SteamAPI.Log("stats stored (" + achieved.Count + " achievements: " + string.Join(", ", achieved) + ")");
             SteamAPI.Post(new UserStatsStored_t { m_nGameID = SteamAPI.AppId, m_eResult = EResult.k_EResultOK });
             foreach (var a in unstored) SteamAPI.Post(new UserAchievementStored_t { m_nGameID = SteamAPI.AppId, m_rgchAchievementName = a });
