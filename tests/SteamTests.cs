@@ -13,20 +13,24 @@ public class SteamTests : IDisposable
     public void Dispose() { if (Directory.Exists(dir)) Directory.Delete(dir, true); }
     static bool Got(string a) { Steamworks.SteamUserStats.GetAchievement(a, out bool b); return b; }
 
-    // Three knife uses (corn, beans, the basket) and the grave before a save; after a new start and the load, three more
-    // knife uses make the six of KNIFE_ON_FIRE.
+    // Three knife uses (corn, beans, the basket), the grave and the pumpkin's hoe use before a save; after a new start the
+    // grave is still unlocked, and after the load three more knife uses make the six of KNIFE_ON_FIRE, cassava and the
+    // cacimba the three hoe uses of HOE_ON_FIRE.
     [Fact]
     public void J21_GraveAndKnifeUsesCountAcrossASaveAndANewStart()
     {
         Host.Run(NewGame + "goto Firmina\nkey E\nwait 1\nkey Escape\nwait 2\ngoto Milho\nkey E\nwait 2\ngoto PeFeijao\nkey E\nwait 2\n" +
-            "goto Canastra\nkey E\nwait 2\nkey E\nwait 2\nkey E\nwait 2\nkey E\nwait 3\nclick Continue\nwait 2\ngoto CovaTiao\nkey E\nwait 2\nkey E\nwait 1\n" + Quit);
+            "goto Canastra\nkey E\nwait 2\nkey E\nwait 2\nkey E\nwait 2\nkey E\nwait 3\nclick Continue\nwait 2\ngoto CovaTiao\nkey E\nwait 2\nkey E\nwait 1\ngoto PeJerimum\nkey E\nwait 3\n" + Quit);
         Assert.True(Got("TIAO_GRAVE"));
         Assert.Equal(3, SaveLoadManager.GetInt("knife_on_fire"));
         Host.Boot();
         Host.Run(Start + "goto Mandacaru\nkey E\nwait 4\ngoto CoroaDeFrade\nkey E\nwait 2");
+        Assert.True(Got("TIAO_GRAVE"));
         Assert.False(Got("KNIFE_ON_FIRE"));
-        Host.Run("goto Catingueira\nkey E\nwait 4");
-        Assert.True(Got("KNIFE_ON_FIRE"));
+        Host.Run("goto Catingueira\nkey E\nwait 4\ngoto Mandioca\nkey E\nwait 3");
+        Assert.True(Got("KNIFE_ON_FIRE") && !Got("HOE_ON_FIRE"));
+        Host.Run("goto Cacimba\nkey E\nwait 1");
+        Assert.True(Got("HOE_ON_FIRE"));
     }
 
     // A source counts once (benches once in each phase, before and after the veil); a new game starts from zero.

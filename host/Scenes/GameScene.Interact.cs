@@ -24,6 +24,8 @@ public static partial class GameScene
         md.piecesPlace = B.Go("Fruits", md.transform).transform;
         Parts(md.piecesPlace, 3);
         Harvest<CoroaDeFrade>("CoroaDeFrade", 24, 5, 1006, Tool.Knife, A.ACTION_CUT, "interaction_icon", 0).Set(respawn).piece = Parts(null, 1, "Crown")[0];
+        Harvest<CoroaDeFrade>("PeJerimum", 44, 3, 1004, Tool.Hoe, A.ACTION_DIG, "interaction_icon", 1, "steamAridaAchievmentKey", CoroaDeFrade.SteamAridaAchievmentKey.JERIMUM)
+            .Set(respawn).piece = Parts(null, 1, "Pumpkin")[0]; // the hoe's JERIMUM use (HOE_ON_FIRE)
         Harvest<PeVagem>("PeVagem", 28, 6, 1007, Tool.NONE, A.ACTION_COLLECTGROUND).Set(respawn).Set(PieceFields(true));
         Harvest<JoaoBarro>("JoaoBarro", 32, 7, 1008, Tool.NONE, A.COLLECT_ABOVE, "interaction_icon", 11).Set(respawn).piece = Parts(null, 1, "Nest")[0];
         Item<StonePile>("StonePile", new Vector3(36, 0, 12), 8, Act.COLLECT);
