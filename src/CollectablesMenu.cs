@@ -226,7 +226,7 @@ public class CollectablesMenu : MonoBehaviour
             // fades out.
             if (!collectablesStatus[currentSelected.id]) {
                 //hide detail
-                if (showingDetails) {
+                if (showingDetails || detailedGroup.gameObject.activeSelf) {
                     HideDetails();
                 }
                 return;
@@ -327,7 +327,7 @@ public class CollectablesMenu : MonoBehaviour
         if (!slots.ContainsKey(id))
         {
             Debug.Log("Slot " + id + " not present in the dictionary.");
-            id = 0;
+            id = 1;
         }
         Debug.Log("Hightlighting " + id);
         if (currentSelected != null) {

@@ -29,7 +29,7 @@ public class CollectablesTests : GameTest
     }
 
     // The 4x4 grid wraps (up from the first slot is the last of its column, left is the last column); a locked slot
-    // hides the details; a treasure found while another's notice is up is noticed after it.
+    // hides the details, even before they have faded in; a treasure found while another's notice is up is noticed after it.
     [Fact]
     public void GridWrapsAndTreasuresAreNoticedInTurn()
     {
@@ -40,12 +40,13 @@ public class CollectablesTests : GameTest
         Assert.Contains("Name: Old coin", o.Substring(0, o.IndexOf("key D")));
         Assert.Contains("Name: Chapbook", o.Substring(o.IndexOf("key D")));
         Assert.Equal(GameManager.States.Playing, State);
-        o = Host.Run("key C\nwait 1\nscreen\nkey W\nwait 0.5\nscreen\nkey A\nwait 0.5\nscreen\nkey S\nwait 0.5\nscreen");
+        o = Host.Run("key C\nwait 1\nscreen\nkey W\nwait 0.5\nscreen\nkey A\nwait 0.5\nscreen\nkey S\nwait 0.5\nscreen\nkey W\nwait 0.1\nkey S\nwait 0.5\nscreen");
         var shots = o.Split("-- screen");
         Assert.DoesNotContain("Detail/Name", shots[1]);
         Assert.Contains("Detail/Name: Old coin", shots[2]);
         Assert.Contains("Detail/Name: Chapbook", shots[3]);
         Assert.DoesNotContain("Detail/Name", shots[4]);
         Assert.Contains("Amount: 2", shots[4]);
+        Assert.DoesNotContain("Detail/Name", shots[5]);
     }
 }
