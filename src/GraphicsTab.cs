@@ -241,6 +241,7 @@ public class GraphicsTab : SettingsTab
             }
             else
             {
+                changeToMaxResolution = false;
                 GameEvents.ChangeResolution();
             }
         }

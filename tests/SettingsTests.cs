@@ -74,7 +74,8 @@ public class SettingsTests : GameTest
         Assert.Equal(1, QualitySettings.vSyncCount);
     }
 
-    // The mouse: tabs, toggles (language ones as a group), arrows; reset asks first (Escape keeps everything).
+    // The mouse: tabs, toggles (language ones as a group), arrows; reset asks first (Escape keeps everything); after a
+    // reset at the highest resolution, a lower one applied stays when the settings open again.
     [Fact]
     public void MouseChangesRowsAndResetAsksFirst()
     {
@@ -93,5 +94,10 @@ public class SettingsTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("InvAxisX"));
         Assert.Equal(0, PlayerPrefs.GetInt("DisableShadows"));
         Assert.Equal(GameManager.States.SETTINGS_MENU, State);
+        Assert.Equal(1920, Screen.width);
+        Host.Run("key Delete\nwait 1\nkey E\nwait 1\nclick LeftArrow\nwait 0.5\nkey Space\nwait 3\nkey E\nwait 1");
+        Assert.Equal(1600, Screen.width);
+        Host.Run("key Escape\nwait 1\nclick Settings\nwait 1\nclick GraphicsTab\nwait 1");
+        Assert.Equal(1600, Screen.width);
     }
 }
