@@ -24,11 +24,12 @@ public class LastQuestPoemUI : MonoBehaviour {
     public struct Phrase
     {
         public List<string> values;
-        public Phrase(string pt, string en)
+        public Phrase(string pt, string en, string es)
         {
             values = new List<string>();
             values.Add(pt);
             values.Add(en);
+            values.Add(es);
         }
     }
 
@@ -65,15 +66,17 @@ public class LastQuestPoemUI : MonoBehaviour {
         XmlNodeList items = xmlDoc.GetElementsByTagName("phrases");
         foreach (XmlNode item in items){
             foreach (XmlNode element in item.ChildNodes) {
-                string pt = "", en = "";
+                string pt = "", en = "", es = "";
                 foreach (XmlNode itemTranslation in element) {
                     string valueToAdd = itemTranslation.InnerText.ToString();
                     if (itemTranslation.Name == "pt")
                         pt = valueToAdd;
                     else if (itemTranslation.Name == "en")
                         en = valueToAdd;
+                    else if (itemTranslation.Name == "es")
+                        es = valueToAdd;
                 }
-                Phrase phraseToAdd = new Phrase(pt, en);
+                Phrase phraseToAdd = new Phrase(pt, en, es);
                 phrasesValues.Add(phraseToAdd);
             }
         }

@@ -79,6 +79,7 @@ public class WorldObjectsTests : GameTest
         Assert.False(On("Armadilha(Clone)"));
     }
 
+    // Each banner shows its phrase of the poem in the language chosen (the fourth in Spanish).
     [Fact]
     public void BannersOpenThePoemAndTheFourthCallsTheFinalScript()
     {
@@ -86,9 +87,11 @@ public class WorldObjectsTests : GameTest
         Assert.Contains("Poem/Phrase2: from the people's faith, a song,", o);
         Assert.DoesNotContain("Phrase3", o);
         Assert.False(Find<Collider>("Estandarte1/Bloqueio").enabled);
-        o = Host.Run("goto Estandarte4\nkey E\nwait 2\ngoto UltimoEstandarte\nkey E\nwait 0.5\nscreen\nkey E\nwait 1");
+        o = Host.Run("key Escape\nwait 1\nclick Settings\nwait 1\nclick LanguagesTab\nclick 3\nwait 0.5\nkey Escape\nwait 1\nclick Continue\nwait 1\n" +
+            "goto Estandarte4\nkey E\nwait 2\ngoto UltimoEstandarte\nkey E\nwait 0.5\nscreen\nkey E\nwait 1");
+        Assert.Contains("Poem/Phrase3: y de Canudos, el corazón.", o);
         Assert.Contains("QuestFinalCinematicTrigger TriggerCinematic", o);
-        Assert.Contains("FeedbackBox/Text: The poem is complete.", o);
+        Assert.Contains("FeedbackBox/Text: El poema está completo.", o);
         Assert.Equal(4, QuestFinalCinematicTrigger.Instance.openedStandards);
         Assert.False(On("UltimoEstandarte/Bloqueio"));
     }
