@@ -30,6 +30,7 @@ public class SettingsScroll : MonoBehaviour, IDragHandler, IBeginDragHandler, IE
     public void OnBeginDrag(PointerEventData eventData) {
         if (eventData.button == PointerEventData.InputButton.Left) {
             m_SettingsTab.DisableSlotsMouseOver(true);
+            previousMousePosition = Input.mousePosition;
         }
     }
 
@@ -52,7 +53,7 @@ public class SettingsScroll : MonoBehaviour, IDragHandler, IBeginDragHandler, IE
         int slotAmount = m_SettingsTab.GetAmountSlots();
         float dPos = diff / slotAmount; //5
 
-        int currIndex = Mathf.FloorToInt(Mathf.Abs(m_Rect.anchoredPosition.y)) / Mathf.FloorToInt(Mathf.Abs(dPos)); // 20/5 = 4
+        int currIndex = Mathf.FloorToInt(Mathf.Abs(m_Rect.anchoredPosition.y) / Mathf.Abs(dPos)); // 20/5 = 4
 
         currIndex = Mathf.Clamp(currIndex, 0, slotAmount - 1);
 
