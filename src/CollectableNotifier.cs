@@ -121,8 +121,9 @@ public class CollectableNotifier : MonoBehaviour
     }
 
     private void PunchScaleButton(Transform btn) {
-        // Killing first restarts the punch on a repeated click, and killed tweens skip OnComplete,
-        // so quick repeated clicks give one confirmation.
+        // Completing without callbacks puts the scale back and killing restarts the punch on a
+        // repeated click, and neither runs OnComplete, so quick repeated clicks give one confirmation.
+        btn.DOComplete();
         btn.DOKill();
         btn.transform.DOPunchScale(new Vector3(scale, scale, scale), scaleDuration).OnComplete(() => {
             ClickButtonConfirmation();
@@ -220,7 +221,7 @@ public class CollectableNotifier : MonoBehaviour
     }
 
 	private void StartNotification () {
-        if (isNotificating) {return;}
+        if (isNotificating || panel.activeSelf) {return;}
 		if (notificationsQ.Count > 0) {
             DisplayNotification();
 		} else {

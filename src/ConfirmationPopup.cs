@@ -94,6 +94,7 @@ public class ConfirmationPopup : MonoBehaviour
 
     private void PunchScaleButton(Transform btn)
     {
+        btn.DOComplete();
         btn.DOKill();
         btn.transform.DOPunchScale(new Vector3(scale, scale, scale), scaleDuration, 10, 1f)
           .OnComplete(() =>

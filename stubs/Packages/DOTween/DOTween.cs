@@ -59,6 +59,12 @@ namespace DG.Tweening
             foreach (var t in tweens.ToArray()) if (Has(t, targetOrId)) { t.Kill(complete); n++; }
             return n;
         }
+        public static int Complete(object targetOrId, bool withCallbacks = false)
+        {
+            int n = 0;
+            foreach (var t in tweens.ToArray()) if (Has(t, targetOrId) && t.loops >= 0) { t.backwards = false; t.Set(t.Full, withCallbacks); n++; }
+            return n;
+        }
         public static int KillAll(bool complete = false)
         {
             int n = 0;

@@ -7,6 +7,7 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+        public static int DOComplete(this Component target, bool withCallbacks = false) => DOTween.Complete(target, withCallbacks);
 
         public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
             => DOTween.To(() => t.position, x => t.position = x, endValue, duration).SetTarget(t);
