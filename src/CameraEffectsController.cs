@@ -11,6 +11,7 @@ using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using System.Reflection;
 using System;
+using System.Globalization;
 using DG.Tweening;
 
 public class CameraEffectsController : MonoBehaviour
@@ -171,12 +172,12 @@ public class CameraEffectsController : MonoBehaviour
 
     private void SetProperty(string effect, string property, string value)
     {
-        // Only the "vignette" effect name is handled; the value is parsed with float.Parse under
-        // the current culture, and other names are ignored.
+        // Only the "vignette" effect name is handled; the value is parsed with float.Parse in the
+        // invariant culture (the scripts write dot decimals), and other names are ignored.
         switch(effect)
         {
             case vignette:
-                SetVignetteProperty(property, float.Parse(value));
+                SetVignetteProperty(property, float.Parse(value, CultureInfo.InvariantCulture));
                 break;
         }
     }
@@ -232,13 +233,17 @@ public class CameraEffectsController : MonoBehaviour
     {
         if (focusCamera != null && focusCameraObjs != null)
         {
+            // A focus that arrives before the last one was undone keeps that one's baseline.
+            if (currentObjFocused == string.Empty)
+            {
+                previousSaturation = colorCorrection.saturation;
+                previousVignette = vignetteAndChromaticAberration.intensity;
+            }
             currentObjFocused = objName;
             focusCamera.SetActive(true);
             focusCameraObjs.FocusObject(objName);
             // Colour correction is turned on here and turned off only when an unfocus finishes.
             colorCorrection.enabled = true;
-            previousSaturation = colorCorrection.saturation;
-            previousVignette = vignetteAndChromaticAberration.intensity;
 
             CalculateVignetteSpeed();
             focusDir = -1;

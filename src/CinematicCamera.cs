@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using System.Xml;
+using System.Globalization;
 using UnityEngine.SceneManagement;
 
 public class CinematicCamera : MonoBehaviour
@@ -324,6 +325,10 @@ public class CinematicCamera : MonoBehaviour
             isPerformingCinematic = true;
             
             currentCinematic = cinematicsBook[id];
+            // Each play dequeues from its own copies, so the book keeps the cinematic for the next one.
+            currentCinematic.actions = new Queue<CinematicActions>(currentCinematic.actions);
+            currentCinematic.sequencePoints = new Queue<Vector3>(currentCinematic.sequencePoints);
+            currentCinematic.sequenceDurations = new Queue<float>(currentCinematic.sequenceDurations);
             CheckNextAction();
         }
         else if (!id.Equals(string.Empty))
@@ -441,31 +446,31 @@ public class CinematicCamera : MonoBehaviour
                 {
                     case "wait":
                         cinematicData.actions.Enqueue(CinematicActions.wait);
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value, CultureInfo.InvariantCulture));
                         break;
                     case "lookAtVector":
                         cinematicData.actions.Enqueue(CinematicActions.lookAt);
 
                         Vector3 valuesLookAtVector;
-                        valuesLookAtVector.x = float.Parse(el.Attributes["x"].Value);
-                        valuesLookAtVector.y = float.Parse(el.Attributes["y"].Value);
-                        valuesLookAtVector.z = float.Parse(el.Attributes["z"].Value);
+                        valuesLookAtVector.x = float.Parse(el.Attributes["x"].Value, CultureInfo.InvariantCulture);
+                        valuesLookAtVector.y = float.Parse(el.Attributes["y"].Value, CultureInfo.InvariantCulture);
+                        valuesLookAtVector.z = float.Parse(el.Attributes["z"].Value, CultureInfo.InvariantCulture);
 
                         cinematicData.sequencePoints.Enqueue(valuesLookAtVector);
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value, CultureInfo.InvariantCulture));
                         break;
                     case "lookAtIndex":
                         cinematicData.actions.Enqueue(CinematicActions.lookAt);
                         cinematicData.sequencePoints.Enqueue(cinematicPoints[int.Parse(el.Attributes["index"].Value)]);
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value, CultureInfo.InvariantCulture));
                         break;
                     case "setPositionVector":
                         cinematicData.actions.Enqueue(CinematicActions.setPosition);
 
                         Vector3 valueSetPosition;
-                        valueSetPosition.x = float.Parse(el.Attributes["x"].Value);
-                        valueSetPosition.y = float.Parse(el.Attributes["y"].Value);
-                        valueSetPosition.z = float.Parse(el.Attributes["z"].Value);
+                        valueSetPosition.x = float.Parse(el.Attributes["x"].Value, CultureInfo.InvariantCulture);
+                        valueSetPosition.y = float.Parse(el.Attributes["y"].Value, CultureInfo.InvariantCulture);
+                        valueSetPosition.z = float.Parse(el.Attributes["z"].Value, CultureInfo.InvariantCulture);
                         cinematicData.sequencePoints.Enqueue(valueSetPosition);
                         break;
                     case "setPositionIndex":
@@ -474,90 +479,90 @@ public class CinematicCamera : MonoBehaviour
                         break;
                     case "moveToVector":
                         Vector3 valuesMoveToVector;
-                        valuesMoveToVector.x = float.Parse(el.Attributes["x"].Value);
-                        valuesMoveToVector.y = float.Parse(el.Attributes["y"].Value);
-                        valuesMoveToVector.z = float.Parse(el.Attributes["z"].Value);
+                        valuesMoveToVector.x = float.Parse(el.Attributes["x"].Value, CultureInfo.InvariantCulture);
+                        valuesMoveToVector.y = float.Parse(el.Attributes["y"].Value, CultureInfo.InvariantCulture);
+                        valuesMoveToVector.z = float.Parse(el.Attributes["z"].Value, CultureInfo.InvariantCulture);
 
                         cinematicData.actions.Enqueue(CinematicActions.moveTo);
                         cinematicData.sequencePoints.Enqueue(valuesMoveToVector);
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value, CultureInfo.InvariantCulture));
 
                         break;
                     case "moveToIndex":                        
                         cinematicData.actions.Enqueue(CinematicActions.moveTo);
                         cinematicData.sequencePoints.Enqueue(cinematicPoints[int.Parse(el.Attributes["index"].Value)]);
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value, CultureInfo.InvariantCulture));
 
                         break;
                     case "moveToLookingAtVector"://moveToLookingAt
                         Vector3 valuesMoveToLookingAtVector;
-                        valuesMoveToLookingAtVector.x = float.Parse(el.Attributes["x"].Value);
-                        valuesMoveToLookingAtVector.y = float.Parse(el.Attributes["y"].Value);
-                        valuesMoveToLookingAtVector.z = float.Parse(el.Attributes["z"].Value);
+                        valuesMoveToLookingAtVector.x = float.Parse(el.Attributes["x"].Value, CultureInfo.InvariantCulture);
+                        valuesMoveToLookingAtVector.y = float.Parse(el.Attributes["y"].Value, CultureInfo.InvariantCulture);
+                        valuesMoveToLookingAtVector.z = float.Parse(el.Attributes["z"].Value, CultureInfo.InvariantCulture);
 
                         cinematicData.actions.Enqueue(CinematicActions.moveToLookingAt);
                         cinematicData.sequencePoints.Enqueue(valuesMoveToLookingAtVector);
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value));
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["lookDuration"].Value));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value, CultureInfo.InvariantCulture));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["lookDuration"].Value, CultureInfo.InvariantCulture));
 
                         break;
                     case "moveToLookingAtIndex":
                         cinematicData.actions.Enqueue(CinematicActions.moveToLookingAt);
                         cinematicData.sequencePoints.Enqueue(cinematicPoints[int.Parse(el.Attributes["index"].Value)]);
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value));
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["lookDuration"].Value));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value, CultureInfo.InvariantCulture));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["lookDuration"].Value, CultureInfo.InvariantCulture));
 
                         break;
                     case "rotateAroundVV":
                         Vector3 valuesRotateAroundVVPoint;
-                        valuesRotateAroundVVPoint.x = float.Parse(el.Attributes["x"].Value);
-                        valuesRotateAroundVVPoint.y = float.Parse(el.Attributes["y"].Value);
-                        valuesRotateAroundVVPoint.z = float.Parse(el.Attributes["z"].Value);
+                        valuesRotateAroundVVPoint.x = float.Parse(el.Attributes["x"].Value, CultureInfo.InvariantCulture);
+                        valuesRotateAroundVVPoint.y = float.Parse(el.Attributes["y"].Value, CultureInfo.InvariantCulture);
+                        valuesRotateAroundVVPoint.z = float.Parse(el.Attributes["z"].Value, CultureInfo.InvariantCulture);
                        
                         Vector3 valuesRotateAroundVVAxis;
-                        valuesRotateAroundVVAxis.x = float.Parse(el.Attributes["axisX"].Value);
-                        valuesRotateAroundVVAxis.y = float.Parse(el.Attributes["axisY"].Value);
-                        valuesRotateAroundVVAxis.z = float.Parse(el.Attributes["axisZ"].Value);
+                        valuesRotateAroundVVAxis.x = float.Parse(el.Attributes["axisX"].Value, CultureInfo.InvariantCulture);
+                        valuesRotateAroundVVAxis.y = float.Parse(el.Attributes["axisY"].Value, CultureInfo.InvariantCulture);
+                        valuesRotateAroundVVAxis.z = float.Parse(el.Attributes["axisZ"].Value, CultureInfo.InvariantCulture);
 
                         cinematicData.actions.Enqueue(CinematicActions.rotateAround);
                         cinematicData.sequencePoints.Enqueue(valuesRotateAroundVVPoint);
                         cinematicData.sequencePoints.Enqueue(valuesRotateAroundVVAxis);
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value));
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["speed"].Value));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value, CultureInfo.InvariantCulture));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["speed"].Value, CultureInfo.InvariantCulture));
 
                         break;
                     case "rotateAroundII":
                         cinematicData.actions.Enqueue(CinematicActions.rotateAround);
                         cinematicData.sequencePoints.Enqueue(cinematicPoints[int.Parse(el.Attributes["index"].Value)]);
-                        cinematicData.sequencePoints.Enqueue(cinematicPoints[int.Parse(el.Attributes["axisIndex"].Value)]);
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value));
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["speed"].Value));
+                        cinematicData.sequencePoints.Enqueue(definedAxis[int.Parse(el.Attributes["axisIndex"].Value)]);
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value, CultureInfo.InvariantCulture));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["speed"].Value, CultureInfo.InvariantCulture));
 
                         break;
                     case "rotateAroundIV":
                         //index antes
                         Vector3 valuesRotateAroundIVAxis;
-                        valuesRotateAroundIVAxis.x = float.Parse(el.Attributes["axisX"].Value);
-                        valuesRotateAroundIVAxis.y = float.Parse(el.Attributes["axisY"].Value);
-                        valuesRotateAroundIVAxis.z = float.Parse(el.Attributes["axisZ"].Value);
+                        valuesRotateAroundIVAxis.x = float.Parse(el.Attributes["axisX"].Value, CultureInfo.InvariantCulture);
+                        valuesRotateAroundIVAxis.y = float.Parse(el.Attributes["axisY"].Value, CultureInfo.InvariantCulture);
+                        valuesRotateAroundIVAxis.z = float.Parse(el.Attributes["axisZ"].Value, CultureInfo.InvariantCulture);
 
                         cinematicData.actions.Enqueue(CinematicActions.rotateAround);
                         cinematicData.sequencePoints.Enqueue(cinematicPoints[int.Parse(el.Attributes["index"].Value)]);
                         cinematicData.sequencePoints.Enqueue(valuesRotateAroundIVAxis);
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value));
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["speed"].Value));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value, CultureInfo.InvariantCulture));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["speed"].Value, CultureInfo.InvariantCulture));
                         break;
                     case "rotateAroundVI":
                         Vector3 valuesRotateAroundVIPoint;
-                        valuesRotateAroundVIPoint.x = float.Parse(el.Attributes["x"].Value);
-                        valuesRotateAroundVIPoint.y = float.Parse(el.Attributes["y"].Value);
-                        valuesRotateAroundVIPoint.z = float.Parse(el.Attributes["z"].Value);
+                        valuesRotateAroundVIPoint.x = float.Parse(el.Attributes["x"].Value, CultureInfo.InvariantCulture);
+                        valuesRotateAroundVIPoint.y = float.Parse(el.Attributes["y"].Value, CultureInfo.InvariantCulture);
+                        valuesRotateAroundVIPoint.z = float.Parse(el.Attributes["z"].Value, CultureInfo.InvariantCulture);
 
                         cinematicData.actions.Enqueue(CinematicActions.rotateAround);
                         cinematicData.sequencePoints.Enqueue(valuesRotateAroundVIPoint);
-                        cinematicData.sequencePoints.Enqueue(cinematicPoints[int.Parse(el.Attributes["axisIndex"].Value)]);
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value));
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["speed"].Value));
+                        cinematicData.sequencePoints.Enqueue(definedAxis[int.Parse(el.Attributes["axisIndex"].Value)]);
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value, CultureInfo.InvariantCulture));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["speed"].Value, CultureInfo.InvariantCulture));
                         break;
                     case "rotateAroundPlayer":
                         //Pode vir como zero para todas as opcoes
@@ -565,9 +570,9 @@ public class CinematicCamera : MonoBehaviour
 
                         cinematicData.actions.Enqueue(CinematicActions.rotateAroundPlayer);
                         cinematicData.sequencePoints.Enqueue(valuesRotateAroundPlayer);
-                        cinematicData.sequencePoints.Enqueue(new Vector3(float.Parse(el.Attributes["axisX"].Value), float.Parse(el.Attributes["axisY"].Value), float.Parse(el.Attributes["axisZ"].Value)));
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value));
-                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["speed"].Value));                        
+                        cinematicData.sequencePoints.Enqueue(new Vector3(float.Parse(el.Attributes["axisX"].Value, CultureInfo.InvariantCulture), float.Parse(el.Attributes["axisY"].Value, CultureInfo.InvariantCulture), float.Parse(el.Attributes["axisZ"].Value, CultureInfo.InvariantCulture)));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["duration"].Value, CultureInfo.InvariantCulture));
+                        cinematicData.sequenceDurations.Enqueue(float.Parse(el.Attributes["speed"].Value, CultureInfo.InvariantCulture));                        
                         break;
                 }
             }

@@ -12,6 +12,8 @@ public class FocusCameraObjects : MonoBehaviour
 
     public void FocusObject(string objName)
     {
+        // A part still focused gets its own layer back first, so that layer is the one kept.
+        UnfocusObject(objName);
         focusedParts = GameObject.Find(objName).GetComponentsInChildren<Transform>(true);
         previousLayers = new int[focusedParts.Length];
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Xml;
 using UnityEngine.UI;
+using System.Globalization;
 
 
 public class LoadScriptXML : MonoBehaviour
@@ -291,10 +292,10 @@ public class LoadScriptXML : MonoBehaviour
                 
                 case "camera_pos_dialogue":
                     string[] pos = action.Attributes["position"].Value.Split(new char[] { '|' });
-                    string[] focusPos = action.Attributes["position"].Value.Split(new char[] { '|' });
+                    string[] focusPos = action.Attributes["focus"].Value.Split(new char[] { '|' });
 
-                    Vector3 pos2 = new Vector3(float.Parse(pos[0]), float.Parse(pos[1]), float.Parse(pos[2]));
-                    Vector3 focus = new Vector3(float.Parse(focusPos[0]), float.Parse(focusPos[1]), float.Parse(focusPos[2]));
+                    Vector3 pos2 = new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture), float.Parse(pos[2], CultureInfo.InvariantCulture));
+                    Vector3 focus = new Vector3(float.Parse(focusPos[0], CultureInfo.InvariantCulture), float.Parse(focusPos[1], CultureInfo.InvariantCulture), float.Parse(focusPos[2], CultureInfo.InvariantCulture));
 
                     CameraControlBradenor.instance.SetPosition(pos2);
                     CameraControlBradenor.instance.LookAt(focus);
@@ -318,8 +319,8 @@ public class LoadScriptXML : MonoBehaviour
                     if (action.Attributes["id"].Value != string.Empty && action.Attributes["positionAndRotation"].Value != string.Empty)
                     {
                         string[] values = action.Attributes["positionAndRotation"].Value.Split(new char[] { '|' });
-                        Vector3 position = new Vector3(float.Parse(values[0]), float.Parse(values[1]), float.Parse(values[2]));
-                        float rotationY = float.Parse(values[3]);
+                        Vector3 position = new Vector3(float.Parse(values[0], CultureInfo.InvariantCulture), float.Parse(values[1], CultureInfo.InvariantCulture), float.Parse(values[2], CultureInfo.InvariantCulture));
+                        float rotationY = float.Parse(values[3], CultureInfo.InvariantCulture);
                         GameEvents.ChangeNPCPosition(action.Attributes["id"].Value, position, rotationY);
                     }
                     break;
@@ -371,8 +372,8 @@ public class LoadScriptXML : MonoBehaviour
                     if (action.Attributes["positionAndRotationY"].Value != string.Empty)
                     {
                         string[] values = action.Attributes["positionAndRotationY"].Value.Split(new char[] { '|' });
-                        Vector3 position = new Vector3(float.Parse(values[0]), float.Parse(values[1]), float.Parse(values[2]));
-                        float rotationY = float.Parse(values[3]);
+                        Vector3 position = new Vector3(float.Parse(values[0], CultureInfo.InvariantCulture), float.Parse(values[1], CultureInfo.InvariantCulture), float.Parse(values[2], CultureInfo.InvariantCulture));
+                        float rotationY = float.Parse(values[3], CultureInfo.InvariantCulture);
                         GameEvents.SetPlayerPos(position, rotationY);
                     }
                     break;
@@ -401,12 +402,12 @@ public class LoadScriptXML : MonoBehaviour
                 case "add_to_stat":
                     if (action.Attributes["hunger"] != null && action.Attributes["hunger"].Value != string.Empty)
                     {
-                        PlayerData.instance.AddHunger(float.Parse(action.Attributes["hunger"].Value), true);
+                        PlayerData.instance.AddHunger(float.Parse(action.Attributes["hunger"].Value, CultureInfo.InvariantCulture), true);
                     }
                     
                     if (action.Attributes["thirst"] != null && action.Attributes["thirst"].Value != string.Empty)
                     {
-                        PlayerData.instance.AddHydration(float.Parse(action.Attributes["thirst"].Value), true);
+                        PlayerData.instance.AddHydration(float.Parse(action.Attributes["thirst"].Value, CultureInfo.InvariantCulture), true);
                     }
                     break;
                 

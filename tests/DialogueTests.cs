@@ -1,6 +1,7 @@
 // Dialogues (J10) through the host: talking to Firmina in the chosen language, her interactions chosen by variables and
 // the inventory, and Cicera's remark and thought on a low stat.
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -45,7 +46,8 @@ public class DialogueTests : HostTest
 
     // Firmina's variable picks her dialogue, and with "3" only a cuscuz in the inventory makes her speak (without one
     // nothing starts and the prompt is gone until Cicera comes back); end actions give items, set the variable, start a
-    // quest and run scripts (the present's; after her last line she takes her place and follows Cicera).
+    // quest and run scripts (the present's; after her last line she takes her place and follows Cicera, also where
+    // numbers take a decimal comma).
     [Fact]
     public void VariablesAndInventoryChooseTheDialogueAndItsActionsApply()
     {
@@ -65,9 +67,12 @@ public class DialogueTests : HostTest
         Assert.Contains("DialogueBox/Text: That couscous smells good!", o);
         Assert.Equal("4", Firmina);
         Assert.InRange(PlayerData.instance.GetHunger(), 59f, 60f);
-        o = Host.Run("wait 1\nclick Continue\nwait 1\ngoto Roda\ngoto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1");
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
+        try { o = Host.Run("wait 1\nclick Continue\nwait 1\ngoto Roda\ngoto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1"); }
+        finally { CultureInfo.CurrentCulture = culture; }
         Assert.Contains("DialogueBox/Text: Good luck, Cícera.", o);
-        Assert.Equal(new Vector3(2, 0, 2), GameObject.Find("Firmina").transform.position);
+        Assert.Equal(new Vector3(2, 0, 2.5f), GameObject.Find("Firmina").transform.position);
     }
 
     // A low stat: Cicera says so in the feedback box (E closes it), then thinks it in her bubble, which fades by itself;

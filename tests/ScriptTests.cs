@@ -1,6 +1,7 @@
 // Scripts and cinematics (J11) through the host: the data's scripts (LoadScriptXML), the camera cinematics, camera
 // effects, tips, tutorials, map marks, the scenery zones; what of them a save keeps.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -27,7 +28,15 @@ public class ScriptTests : IDisposable
     string Run(string c) { var o = Host.Run(c); log.Append(o); return o; }
     static Transform Cam => Camera.main.transform;
     static GameManager.States State => GameManager.instance.GetState();
+    // Runs a step on a system whose numbers take a decimal comma.
+    static void CommaDecimals(Action step)
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
+        try { step(); } finally { CultureInfo.CurrentCulture = culture; }
+    }
 
+    // The opening's script shows the walking tip; the viewpoint plays the panorama, which plays again when started again.
     [Fact]
     public void J11_OpeningScriptThenPanoramaViewpointAndHeatZone()
     {
@@ -42,6 +51,12 @@ public class ScriptTests : IDisposable
         Assert.Equal(CameraControlBradenor.Modes.FOLLOW_TARGET, CameraControlBradenor.instance.mode);
         Assert.Equal(GameManager.States.Playing, State);
         Assert.InRange(Vector3.Distance(Cam.position, PlayerControls.instance.transform.position), 2f, 6f);
+        GameEvents.StartCinematic("panorama");
+        Run("wait 1.5");
+        Assert.True(CinematicCamera.instance.isPerformingCinematic);
+        Assert.True(Cam.position.y > 5f);
+        Run("wait 6");
+        Assert.Equal(GameManager.States.Playing, State);
         o = Run("goto HotZone\nwait 1\nscreen\nkey E\nwait 1");
         Assert.Contains("FeedbackBox/Text: It's so hot here.", o);
         Assert.Equal(GameManager.States.Playing, State);
@@ -49,9 +64,10 @@ public class ScriptTests : IDisposable
 
     // The water quest's scripts as it is played: Firmina's first talk starts it (its script shows the pot's tip and marks
     // the well); her next line ends with the interaction tutorial (E closes it); filling the pot starts the goal whose
-    // script blinks the well's mark; her thanks take the camera to a shot and back, and her last line can be closed at once;
-    // the quest's end starts the fire quest, whose script places a mark for a second; the reward's button sets a dialogue
-    // variable; her next talk starts the tools quest, which fades the screen out and in. None of it logs an error.
+    // script blinks the well's mark; her thanks take the camera to a shot of her and back (also where numbers take a
+    // decimal comma), and her last line can be closed at once; the quest's end starts the fire quest, whose script places
+    // a mark for a second; the reward's button sets a dialogue variable; her next talk starts the tools quest, which fades
+    // the screen out and in. None of it logs an error.
     [Fact]
     public void WaterQuestScriptsTipTutorialMarksCameraPrefabAndFade()
     {
@@ -72,9 +88,10 @@ public class ScriptTests : IDisposable
         Run("wait 1");
         Assert.True(mark.gameObject.activeSelf);
 
-        Run("wait 6\ngoto Firmina\nkey E\nwait 0.5");
+        CommaDecimals(() => Run("wait 6\ngoto Firmina\nkey E\nwait 0.5"));
         Assert.Equal(CameraControlBradenor.Modes.CINEMATIC, CameraControlBradenor.instance.mode);
         Assert.Equal(new Vector3(0, 3, -5), Cam.position);
+        Assert.InRange(Vector3.Angle(Cam.forward, new Vector3(-6, 1.5f, 6) - Cam.position), 0f, 0.5f);
         Run("wait 1.5");
         Assert.Equal(CameraControlBradenor.Modes.FOLLOW_TARGET, CameraControlBradenor.instance.mode);
         Assert.False(CinematicCamera.instance.isPerformingCinematic);
@@ -116,12 +133,13 @@ public class ScriptTests : IDisposable
     }
 
     // A tip and an item tip (shown by the water quest's script) show once per save game, also after loading it; the
-    // vignette set by a script comes back with the save; an unknown effect does nothing.
+    // vignette set by a script (also where numbers take a decimal comma) comes back with the save; an unknown effect
+    // does nothing.
     [Fact]
     public void TipsShowOncePerSaveAndVignetteComesBackWithIt()
     {
         Run(NewGame + "goto Firmina\nkey E\nwait 1.5\nkey E\nwait 1\nkey E\nwait 0.1\nkey E\nwait 0.1\nkey E\nwait 8");
-        GameEvents.SetCameraEffectProperty("vignette", "intensity", "0.25");
+        CommaDecimals(() => GameEvents.SetCameraEffectProperty("vignette", "intensity", "0.25"));
         GameEvents.SetCameraEffectProperty("bloom", "intensity", "1");
         Run(SaveAndLoad);
         Assert.Equal(0.25f, Cam.GetComponent<VignetteAndChromaticAberration>().intensity, 3);

@@ -95,8 +95,9 @@ public class WorldObjectsTests : GameTest
 
     // Tião's house plays its cutscene, whose script gives the veil and lights the benches, starts quest 3 and stays done;
     // the bench's dialogue puts Cicera in her place and puts its light out; after the mountains the camera focuses on the
-    // grave; its observation completes the goal, whose script leaves it another observation and opens the branches, and the
-    // next goal's script saves the game (quitting without saving keeps it); the droppings; the bell rings once until stopped.
+    // grave (a second focus on it before the first is undone changes nothing); its observation completes the goal, whose
+    // script leaves it another observation and opens the branches, and the next goal's script saves the game (quitting
+    // without saving keeps it); the droppings; the bell rings once until stopped.
     [Fact]
     public void BenchHouseGraveDroppingsAndBell()
     {
@@ -116,6 +117,7 @@ public class WorldObjectsTests : GameTest
         Host.Run("goto Serra\nwait 1.2");
         Assert.Equal(31, grave.layer);
         Assert.Equal(0f, cc.saturation);
+        GameEvents.CameraFocusObj("CovaTiao", true);
         Host.Run("wait 2");
         Assert.Equal(0, grave.layer);
         Assert.Equal(1f, cc.saturation);
