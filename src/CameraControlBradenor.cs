@@ -280,7 +280,7 @@ public class CameraControlBradenor : MonoBehaviour
         // in the inspector.
         if (target == null)
         {
-            target = GameObject.Find("CameraTarget").transform;
+            target = GameObject.Find("CameraTarget")?.transform;
         }
 
         if (target == null)
@@ -1027,7 +1027,7 @@ public class CameraControlBradenor : MonoBehaviour
         // The saved yaw sets the Y Euler angle. The next follow step re-aims the camera at the
         // target.
         transform.position = SaveLoadManager.GetCameraPosition();
-        transform.rotation = Quaternion.Euler(new Vector3(transform.rotation.x, SaveLoadManager.GetCameraYRotation(), transform.rotation.z));
+        transform.rotation = Quaternion.Euler(new Vector3(transform.eulerAngles.x, SaveLoadManager.GetCameraYRotation(), transform.eulerAngles.z));
     }
 
     #endregion

@@ -39,22 +39,22 @@ public class CameraToolUI : TooltipleHoverDisplayableContainer
     {
         string filePath = Path.Combine(Application.persistentDataPath, "camera_settings.json");
         
-        string json = "CameraSmooth " + this.CameraSmooth.isOn +
-"SmoothMaxSpeed " + this.SmoothMaxSpeed.text +
-"AngleToStartRotate " + this.AngleToStartRotate.text +
-"BaseDistance " + this.BaseDistance.text +
-"TargetZThreshold " + this.TargetZThreshold.text +
-"TargetOffsetY " + this.TargetOffsetY.text +
-"GroundAndWallMinDist " + this.GroundAndWallMinDist.text +
-"RayDist " + this.RayDist.text +
-"SQRTHOrbitSmoothRotating " + this.SQRTHOrbitSmoothRotating.text +
-"SQRTVOrbitSmoothRotating " + this.SQRTVOrbitSmoothRotating.text +
-"SQRTVApproximationSmooth " + this.SQRTVApproximationSmooth.text +
-"VerticalVariationSpeed " + this.VerticalVariationSpeed.text +
-"XSmooth " + this.XSmooth.text +
-"YSmooth " + this.YSmooth.text +
-"HorizontalSpeed " + this.HorizontalSpeed.text +
-"VerticalSpeed " + this.VerticalSpeed.text;
+        string json = "{ \"CameraSmooth\": \"" + this.CameraSmooth.isOn +
+"\", \"SmoothMaxSpeed\": \"" + this.SmoothMaxSpeed.text +
+"\", \"AngleToStartRotate\": \"" + this.AngleToStartRotate.text +
+"\", \"BaseDistance\": \"" + this.BaseDistance.text +
+"\", \"TargetZThreshold\": \"" + this.TargetZThreshold.text +
+"\", \"TargetOffsetY\": \"" + this.TargetOffsetY.text +
+"\", \"GroundAndWallMinDist\": \"" + this.GroundAndWallMinDist.text +
+"\", \"RayDist\": \"" + this.RayDist.text +
+"\", \"SQRTHOrbitSmoothRotating\": \"" + this.SQRTHOrbitSmoothRotating.text +
+"\", \"SQRTVOrbitSmoothRotating\": \"" + this.SQRTVOrbitSmoothRotating.text +
+"\", \"SQRTVApproximationSmooth\": \"" + this.SQRTVApproximationSmooth.text +
+"\", \"VerticalVariationSpeed\": \"" + this.VerticalVariationSpeed.text +
+"\", \"XSmooth\": \"" + this.XSmooth.text +
+"\", \"YSmooth\": \"" + this.YSmooth.text +
+"\", \"HorizontalSpeed\": \"" + this.HorizontalSpeed.text +
+"\", \"VerticalSpeed\": \"" + this.VerticalSpeed.text + "\" }";
               
         File.WriteAllText(filePath, json);
         Debug.Log("Save camera_settings path: " + filePath);

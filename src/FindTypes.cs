@@ -62,7 +62,7 @@ public class FindTypes : MonoBehaviour
                     {
                         string[] objName = gameObjects[iObj].name.Split('_');
                         string name;
-                        if(objName[0] == "pe")
+                        if(objName[0] == "pe" && objName.Length > 2)
                         {
                             name = objName[0] + objName[1] + objName[2];
                         }

@@ -235,7 +235,7 @@ public class GodConsole : MonoBehaviour
 
         if(m_linesPrinted.Count > 8)
         {
-            m_linesPrinted.Clear();
+            m_linesPrinted.RemoveRange(0, m_linesPrinted.Count - 1);
         }
 
         m_consoleOutput.text = string.Empty;

@@ -51,6 +51,15 @@ public static class GradientHelper
             }
         }
 
+        // A gradient holds at most eight keys: past that, eight of the times, spread from first to last, are kept.
+        if (colorTimes.Count > 8)
+        {
+            colorTimes.Sort();
+            var allTimes = colorTimes.ToArray();
+            colorTimes.Clear();
+            for (var i = 0; i < 8; i++) colorTimes.Add(allTimes[i * (allTimes.Length - 1) / 7]);
+        }
+
         var colorKeys = new GradientColorKey[colorTimes.Count];
         var alphaKeys = new GradientAlphaKey[colorTimes.Count];
         for (var i = 0; i < colorTimes.Count; i++)

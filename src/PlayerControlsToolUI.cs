@@ -31,12 +31,12 @@ public class PlayerControlsToolUI : TooltipleHoverDisplayableContainer
     public void Save()
     {
         var path = Path.Combine(Application.persistentDataPath, "player_control_settings.json");
-        var values = @"Ignite " + Ignite.text +
-                     "IgniteSpeed " + IgniteSpeed.text +
-                     "RotateTorwardSpeed " + RotateTorwardSpeed.text +
-                     "Acceleration " + Acceleration.text +
-                     "AccelerationSpeed " + AccelerationSpeed.text +
-                     "DirectionLerpSpeed " + DirectionLerpSpeed.text;
+        var values = "{ \"Ignite\": \"" + Ignite.text +
+                     "\", \"IgniteSpeed\": \"" + IgniteSpeed.text +
+                     "\", \"RotateTorwardSpeed\": \"" + RotateTorwardSpeed.text +
+                     "\", \"Acceleration\": \"" + Acceleration.text +
+                     "\", \"AccelerationSpeed\": \"" + AccelerationSpeed.text +
+                     "\", \"DirectionLerpSpeed\": \"" + DirectionLerpSpeed.text + "\" }";
 
         File.WriteAllText(path, values);
 

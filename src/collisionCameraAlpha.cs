@@ -3,7 +3,7 @@ using UnityEngine;
 public class collisionCameraAlpha : MonoBehaviour
 {
     public Renderer[] newRenderer;
-    static float t=0;
+    float t=0;
     public float minimum;
     public float maximum= 1;
     public bool onTranstionTest = true;

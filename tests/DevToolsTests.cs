@@ -3,6 +3,7 @@
 // console's commands and history.
 using System;
 using System.IO;
+using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -32,9 +33,9 @@ public class DevToolsTests : IDisposable
         Assert.Contains("CameraTool/ToolTip/Text: BaseDistance", o);
         Assert.Contains("CameraTool/BaseDistance/Text: 6", o);
         Assert.Equal(6f, UnityEngine.Object.FindObjectOfType<CameraControlBradenor>().baseDistance);
-        Assert.Contains("BaseDistance 6TargetZThreshold", Json("camera_settings.json"));
+        Assert.Equal("6", JsonDocument.Parse(Json("camera_settings.json")).RootElement.GetProperty("BaseDistance").GetString());
         Assert.Equal(5f, PlayerControls.instance.igniteSpeed);
-        Assert.Contains("IgniteSpeed 5RotateTorwardSpeed", Json("player_control_settings.json"));
+        Assert.Equal("5", JsonDocument.Parse(Json("player_control_settings.json")).RootElement.GetProperty("IgniteSpeed").GetString());
         Assert.Contains("DevTools/FPS: 20.0 ms (50 fps)", o);
         Assert.True(PlayerControls.instance.isHoldingTorch);
         Assert.True(GameObject.Find("Torch").activeSelf);
@@ -49,7 +50,7 @@ public class DevToolsTests : IDisposable
         Assert.Contains("ShowLog/Text: Hide", o);
     }
 
-    // Each command does its part or is answered; 9 lines clear the output; Up and Down walk the last 9 commands.
+    // Each command does its part or is answered; a 9th line clears the lines before it; Up and Down walk the last 9 commands.
     [Fact]
     public void ConsoleCommandsAnswersAndHistory()
     {
@@ -70,7 +71,7 @@ public class DevToolsTests : IDisposable
             "key UpArrow\nkey UpArrow\nscreen\nkey DownArrow\nkey DownArrow\nscreen");
         Assert.Equal(0, Inventory.GetItemQuantity(1001));
         Assert.Equal(0, LoadCraftXML.instance.CountUnlockedRecipes());
-        Assert.Contains("GodConsole/Output: disableallrecipes / [command <color=#ff00ffff>foo 1</color> not valid!] / [invalid item id <color=#ff00ffff>9999</color>] / " +
+        Assert.Contains("GodConsole/Output: emptyinventory / disableallrecipes / [command <color=#ff00ffff>foo 1</color> not valid!] / [invalid item id <color=#ff00ffff>9999</color>] / " +
             "[missing item quantity!] / [menu id <color=#ff00ffff>3</color> not found.] / [missing variable value!] /", o);
         Assert.Contains("CommandLine/Text: enablemenu 3", o);
         Assert.DoesNotContain("CommandLine/Text: variable x", o.Substring(o.LastIndexOf("-- screen")));
