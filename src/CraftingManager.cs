@@ -265,7 +265,7 @@ public class CraftingManager : MonoBehaviour {
     {
         if (Input.GetMouseButton(0))
         {
-            currentSlotIndex = Mathf.FloorToInt(scrollbar.value * currentAmountRecipes);
+            currentSlotIndex = Mathf.Min(Mathf.FloorToInt((1 - scrollbar.value) * currentAmountRecipes), currentAmountRecipes - 1);
         }
     }
     #endregion

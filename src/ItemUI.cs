@@ -124,7 +124,7 @@ public class ItemUI : MonoBehaviour, IPointerClickHandler
             {
                 case "change_stat":
                 {
-                    float value = float.Parse(actionNode.InnerText);
+                    float value = float.Parse(actionNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                     string statName = actionNode.Attributes["name"].Value;
 
                     if (statName == "Sede")

@@ -70,6 +70,7 @@ public class LoadCraftXML : MonoBehaviour
 		else if (instance != this)
 		{
 			Destroy(gameObject);
+			return;
 		}
 
 		ReadAllXmlData();

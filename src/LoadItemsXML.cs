@@ -21,6 +21,7 @@ public class LoadItemsXML : MonoBehaviour
         else if (instance != this)
         {
             Destroy(gameObject);
+            return;
         }
 
         ReadAllXmlData();

@@ -147,8 +147,8 @@ public class NewChestUI : MonoBehaviour
                 }
 
 
-                // Keyboard keys work with or without a gamepad. W and S act once per press, but
-                // the arrow keys use GetKey, so holding one moves a slot every frame.
+                // Keyboard keys work with or without a gamepad. W, S and the arrow keys act once per
+                // press.
                 if (!hasVerticalCommand)
                 {
                     if (Input.GetKeyDown(KeyCode.E))
@@ -164,11 +164,11 @@ public class NewChestUI : MonoBehaviour
                         SoundManager.instance.PlaySFX(SoundManager.FxIndexes.CLICK, null);
                         Close(true);
                     }
-                    else if (Input.GetKeyDown(KeyCode.W) || Input.GetKey(KeyCode.UpArrow))
+                    else if (Input.GetKeyDown(KeyCode.W) || Input.GetKeyDown(KeyCode.UpArrow))
                     {
                         MoveCursor(Mathf.Max(0, currentSlot - 1), true);
                     }
-                    else if (Input.GetKeyDown(KeyCode.S) || Input.GetKey(KeyCode.DownArrow))
+                    else if (Input.GetKeyDown(KeyCode.S) || Input.GetKeyDown(KeyCode.DownArrow))
                     {
                         MoveCursor(Mathf.Min(openSlots, currentSlot + 1), true);
                     }

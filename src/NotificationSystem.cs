@@ -241,7 +241,6 @@ public class NotificationSystem : MonoBehaviour
 
             // The sign blinks through FadeInSign, FadeOutSign and CheckIfFadeSigAgain until
             // currentStep reaches steps.
-            FadeInSign();
             CheckIfFadeSigAgain();
         }
         //COMPLETED A QUEST

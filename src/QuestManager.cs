@@ -71,10 +71,10 @@ public class QuestManager : MonoBehaviour {
         spritesLoaded = new Dictionary<string, Sprite>();
         for (int i = 0; i < quests.Count; i++) {
             if (quests[i].data.image != string.Empty) {
-                spritesLoaded.Add(quests[i].data.image, Resources.Load<Sprite>(PATH_BIG_IMAGES + quests[i].data.image));
+                spritesLoaded[quests[i].data.image] = Resources.Load<Sprite>(PATH_BIG_IMAGES + quests[i].data.image);
             }
             if (quests[i].data.miniImage != string.Empty) {
-                spritesLoaded.Add(quests[i].data.miniImage, Resources.Load<Sprite>(PATH_MINI_IMAGES + quests[i].data.miniImage));
+                spritesLoaded[quests[i].data.miniImage] = Resources.Load<Sprite>(PATH_MINI_IMAGES + quests[i].data.miniImage);
             }
         }
     }

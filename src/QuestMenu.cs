@@ -192,8 +192,11 @@ public class QuestMenu : MonoBehaviour
     private void LoadQuestList()
     {
         totalShowing = 0;
+        HideSlots();
 
         loadedQuests = QuestManager.instance.GetQuestList();
+        if (tracked != -1)
+            tracked = loadedQuests.FindAll(q => q.state == QuestManager.QuestStates.awake).FindIndex(q => q.data.ID == questSlots[tracked].id);
 
         if (loadedQuests.Count > 0)
         {
@@ -591,7 +594,8 @@ public class QuestMenu : MonoBehaviour
 
         if (foundNextQuest)
         {
-            TrackQuest(slotIndex);
+            if (slotIndex != tracked)
+                TrackQuest(slotIndex);
         }
         else
         {
@@ -714,6 +718,9 @@ public class QuestMenu : MonoBehaviour
 
     public void TrackQuest(int index, bool playSound = true)
     {
+        if (index == -1)
+            return;
+
         QuestManager.QuestStruct quest = QuestManager.instance.GetQuestById(questSlots[index].id);
 
         if (index != tracked)
@@ -760,7 +767,7 @@ public class QuestMenu : MonoBehaviour
                     opening = (tracked != index);
                     int oldTracked = tracked;
 
-                    Untrack(oldTracked);
+                    Untrack(oldTracked, false);
 
                     tracked = index;
                 }

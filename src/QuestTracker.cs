@@ -220,7 +220,7 @@ public class QuestTracker : MonoBehaviour
 
             doingQuestsTransition = true;
             questInfoCGroup.DOFade(0f, timeTransitionQuests).OnComplete(() => {
-                UpdateQuestInfo(questToBeDisplayed);
+                UpdateQuestInfo(data);
             });
         }
         else

@@ -1,5 +1,5 @@
-// Chests and treasures (J6) through the host: the chest panel (take one, take all, close), recipe drops, emptied
-// chests kept empty; the canastra's shakes and the treasures with their notice.
+// Chests and treasures (J6) through the host: the chest panel (a tap of an arrow key moves one slot, take one,
+// take all, close), recipe drops, emptied chests kept empty; the canastra's shakes and the treasures with their notice.
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +8,10 @@ public class ChestTests : GameTest
     [Fact]
     public void J6_ChestTakeOneTakeAllCloseAndEmptiedStaysEmpty()
     {
-        var o = Host.Run("goto Bau\nkey E\nwait 1.5\nscreen\nkey E\nwait 0.5\nkey Space\nwait 1");
+        var o = Host.Run("goto Bau\nkey E\nwait 1.5\nscreen");
+        Host.Run("hold DownArrow 0.1");
+        Assert.Equal(1, NewChestUI.instance.currentSlot);
+        o += Host.Run("hold UpArrow 0.1\nkey E\nwait 0.5\nkey Space\nwait 1");
         Assert.Contains("state: Chest", o);
         Assert.Contains("ChestSlot0/Name: Stone", o);
         Assert.Contains("ChestSlot1/Quantity: 3x", o);

@@ -9,12 +9,18 @@ public class QuestTests : HostTest
     static QuestManager.QuestStates State(int id) => QuestManager.instance.GetQuestById(id).state;
     static QuestManager.QuestStates[] Goals(int id) => QuestManager.instance.GetQuestById(id).goalsStates;
     static float TrackerX => QuestTracker.instance.GetComponent<RectTransform>().anchoredPosition.x;
+    static int TrackedId => QuestMenu.instance.tracked == -1 ? -1 : QuestMenu.instance.questSlots[QuestMenu.instance.tracked].id;
 
     [Fact]
     public void J9_WaterQuestFromBannerToRewardLogTrackerAndReload()
     {
         Host.Run(NewGame);
+        int ends = 0;
+        GameEvents.OnSynchronousNotificationEvent end = () => ends++;
+        GameEvents.OnSynchronousNotificationEnded += end;
         var o = Host.Run("goto Firmina\nkey E\nwait 1.5\nkey Escape\nwait 1\nscreen\nwait 7\nscreen");
+        GameEvents.OnSynchronousNotificationEnded -= end;
+        Assert.Equal(1, ends);
         Assert.Contains("NewQuest/QuestTitle: Water", o);
         Assert.Contains("Info/Goal0/Text: Fill the pot 0/1", o);
         o = Host.Run("goto Roda\nkey E\nwait 8\nscreen");
@@ -29,6 +35,7 @@ public class QuestTests : HostTest
         Assert.True(LoadCraftXML.instance.GetCraftItem(2005).craftEnabled);
         Assert.Contains("QuestSlot0/Title: Fire", o);
         Assert.Contains("QuestSlot1/Title: Water", o);
+        Assert.DoesNotContain("QuestSlot2", o);
         Assert.Contains("MainButton/Label: Untrack", o);
         Host.Run("key Escape\nwait 1\nkey Q\nwait 2");
         Assert.Equal(400f, TrackerX, 1);
@@ -65,12 +72,16 @@ public class QuestTests : HostTest
 
     // An asynchronous goal counts at any time, but the goals after it wait for it; a collect goal with a trigger
     // needs both the items and the trigger (crafting the dish), and tells the player when the items are missing.
+    // Completing a quest tracks the first open one where the list has moved it, and keeps it tracked when it already was.
     [Fact]
     public void AsynchronousGoalAndCollectGoalWithTrigger()
     {
         Host.Run(NewGame);
         QuestManager.instance.AwakeQuest(2);
-        Host.Run("wait 8");
+        QuestManager.instance.AwakeQuest(3);
+        QuestManager.instance.AwakeQuest(4);
+        Host.Run("wait 24");
+        Assert.Equal(4, TrackedId);
         GameEvents.SendQuestTrigger("Armadilha");
         Assert.Equal(new[] { QuestManager.QuestStates.awake, QuestManager.QuestStates.done, QuestManager.QuestStates.awake }, Goals(2));
         Inventory.AddItem(2003, 1);
@@ -86,5 +97,10 @@ public class QuestTests : HostTest
         GameEvents.SendQuestTrigger("Cuscuz");
         Assert.Equal(QuestManager.QuestStates.done, State(2));
         Assert.True(LoadCraftXML.instance.GetCraftItem(2008).craftEnabled);
+        Assert.Equal(3, TrackedId);
+        Assert.Equal(QuestMenu.instance.tracked, SaveLoadManager.GetCurrentTracked());
+        foreach (var t in new[] { "Block", "Cacimba", "Enxada", "Oratorio" }) GameEvents.SendQuestTrigger(t);
+        Assert.Equal(QuestManager.QuestStates.done, State(4));
+        Assert.Equal(3, TrackedId);
     }
 }
