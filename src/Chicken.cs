@@ -97,8 +97,6 @@ public class Chicken : MonoBehaviour
         RollTimeRange();
 
         _currentIdleAnimation = _idleAnimations[Random.Range(0, _idleAnimations.Length)];
-
-        _chickenBehaviourType = ChickenBehaviourType.FLEE;
     }
 
     // Update is called once per frame
@@ -229,24 +227,25 @@ public class Chicken : MonoBehaviour
 
             if (distancePosition < distance)
             {
-                distancePosition = distance;
-
                 if (_canRepeatPosition == false)
                 {
                     if (_positions.Length > 1)
                     {                        
                         if (_currentPosition != i)
                         {
+                            distancePosition = distance;
                             distancePositionIndex = i;
                         }
                     }
                     else
                     {
+                        distancePosition = distance;
                         distancePositionIndex = i;
                     }                    
                 }
                 else
                 {
+                    distancePosition = distance;
                     distancePositionIndex = i;
                 }
             }

@@ -133,9 +133,9 @@ public class InteractableNPCWalker : InteractableNPC
 
     Vector3 GetNextPosition() {
         if (followCustomOrder && customOrder != null && customOrder.Length > 0) {
-            int customOrderIndex = currentPathPosition < customOrder.Length - 1 ? currentPathPosition : 0;
+            int customOrderIndex = currentPathPosition < customOrder.Length ? currentPathPosition : 0;
             currentPathPosition++;
-            if (currentPathPosition > pathPositions.Count - 1) {
+            if (currentPathPosition > customOrder.Length - 1) {
                 currentPathPosition = 0;
             } 
             return pathPositions[customOrder[customOrderIndex]].position;

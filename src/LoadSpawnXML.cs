@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using System.Xml;
 using UnityEngine.UI;
@@ -44,6 +45,7 @@ public class LoadSpawnXML : MonoBehaviour {
         else if (instance != this)
         {
             Destroy(gameObject);
+            return;
         }
 
         AreasManager.instance.Init();
@@ -108,7 +110,7 @@ public class LoadSpawnXML : MonoBehaviour {
             sl.spawnList = l;
             spawnLists.Add(int.Parse(areaInfo.Attributes["id"].Value), sl);
             areasSpawnTimes.Add(int.Parse(areaInfo.Attributes["id"].Value), int.Parse(areaInfo.Attributes["spawnTimeInSeconds"].Value) );
-            areasSpawnRanges.Add(int.Parse(areaInfo.Attributes["id"].Value), float.Parse(areaInfo.Attributes["spawnRangeInUnities"].Value) );
+            areasSpawnRanges.Add(int.Parse(areaInfo.Attributes["id"].Value), float.Parse(areaInfo.Attributes["spawnRangeInUnities"].Value, CultureInfo.InvariantCulture) );
         }
     }
 

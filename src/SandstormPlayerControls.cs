@@ -49,7 +49,7 @@ public class SandstormPlayerControls : MonoBehaviour
 
         forwardMoveDirection.z = Mathf.Clamp01(forwardMoveDirection.z);
 
-        myBody.velocity = forwardMoveDirection;
+        myBody.velocity = new Vector3(forwardMoveDirection.x, myBody.velocity.y, forwardMoveDirection.z);
 
         Vector3 desiredForward = Vector3.RotateTowards(transform.forward, forwardMoveDirection, Time.deltaTime, 0.0f);
         transform.rotation = Quaternion.LookRotation(desiredForward);

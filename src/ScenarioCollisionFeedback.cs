@@ -4,7 +4,7 @@ using UnityEngine;
 public class ScenarioCollisionFeedback : MonoBehaviour
 {
     private float lastTime = 0;
-    private static float timer;
+    private float timer;
     public float minTime = 4, maxTime = 8;
 
     void Start() {

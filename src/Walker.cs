@@ -123,7 +123,7 @@ public class Walker: MonoBehaviour {
 	    if(followCustomOrder && customOrder != null && customOrder.Length > 0){
 	        int pos = (currentPathPosition < customOrder.Length) ? currentPathPosition : 0;
 	        currentPathPosition++;
-		    if(currentPathPosition > pathPositions.Count-1){
+		    if(currentPathPosition > customOrder.Length-1){
     			currentPathPosition = 0;
 			}
 			return pathPositions[customOrder[pos]].position;
