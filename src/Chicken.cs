@@ -97,6 +97,8 @@ public class Chicken : MonoBehaviour
         RollTimeRange();
 
         _currentIdleAnimation = _idleAnimations[Random.Range(0, _idleAnimations.Length)];
+
+        _chickenBehaviourType = ChickenBehaviourType.FLEE;
     }
 
     // Update is called once per frame

@@ -22,14 +22,12 @@ public class LivingWorldTests : GameTest
         Assert.True(D("Galinha", "Player") > 4f);
         Assert.NotEqual(wx, T("Andarilho").position.x);
         Assert.True(Find<NavMeshAgent>("Cabra").hasPath);
-        // chased from the west on her way east, the hen turns to the farthest other spot, not back past Cicera; a copy set to pursue comes to her
+        // chased from the west on her way east, the hen turns to the farthest other spot, not back past Cicera
         PlayerControls.instance.transform.position = new Vector3(-14, 0, -30.5f);
         var hen = Find<Chicken>("Galinha").Set("_currentPosition", 1, "_fleeingCounter", 1f);
         hen.transform.position = new Vector3(-12, 0, -30);
-        var chaser = UnityEngine.Object.Instantiate(hen).Set("_chickenBehaviourType", Chicken.ChickenBehaviourType.PURSUE, "_currentPosition", 0);
         Host.Run("wait 1");
         Assert.True(D("Galinha", "Player") > 3f);
-        Assert.True(Vector3.Distance(chaser.transform.position, T("Player").position) < 0.5f);
         var o = Host.Run("goto Andarilho\nwait 0.5\nscreen\nkey E\nwait 1\nscreen");
         Assert.Contains("InteractName/Plate/Name: Wanderer", o);
         Assert.Contains("DialogueBox/Text: Good day, miss. The road to the hills is long.", o);

@@ -25,7 +25,7 @@ public static partial class GameScene
         var hen = B.Go("Galinha", new Vector3(-12, 0, -30));
         var henSpots = B.Go("GalinhaSpots", hen.transform);
         foreach (var p in new[] { new Vector3(-16, 0, -30), new Vector3(-8, 0, -30), new Vector3(-12, 0, -26), new Vector3(-12, 0, -36) }) B.Go("Spot", p, henSpots.transform);
-        hen.Add<Chicken>("_chickenBehaviourType", Chicken.ChickenBehaviourType.FLEE, "_positions", henSpots.transform.Cast<Transform>().ToArray(), "_mNavMeshAgent", hen.Add<NavMeshAgent>("speed", 1.5f), "_mAnimation", hen.AddComponent<Animation>(),
+        hen.Add<Chicken>("_positions", henSpots.transform.Cast<Transform>().ToArray(), "_mNavMeshAgent", hen.Add<NavMeshAgent>("speed", 1.5f), "_mAnimation", hen.AddComponent<Animation>(),
             "_changePositionWithTime", true, "_selectRandomNewPosition", true, "_waitUntilReachDestination", true, "_minTimeToChangePosition", 3f, "_maxTimeToChangePosition", 6f,
             "_fleeBehaviourData", new Chicken.FleeBehaviourData { objectToAvoid = Player.transform, distanceToStartFleeing = 4, fleeSpeedMultiplier = 2 },
             "_pursueBehaviourData", new Chicken.PursueBehaviourData { target = Player.transform, rangeToStartPursuing = 3, pursuingSpeedMultiplier = 1.5f },
