@@ -229,24 +229,25 @@ public class Chicken : MonoBehaviour
 
             if (distancePosition < distance)
             {
-                distancePosition = distance;
-
                 if (_canRepeatPosition == false)
                 {
                     if (_positions.Length > 1)
                     {                        
                         if (_currentPosition != i)
                         {
+                            distancePosition = distance;
                             distancePositionIndex = i;
                         }
                     }
                     else
                     {
+                        distancePosition = distance;
                         distancePositionIndex = i;
                     }                    
                 }
                 else
                 {
+                    distancePosition = distance;
                     distancePositionIndex = i;
                 }
             }
