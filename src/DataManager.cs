@@ -6,6 +6,7 @@
  * "h:m:s" and "name,value/name,value".
  */
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class DataManager {
@@ -78,11 +79,11 @@ public class DataManager {
 
             string[] data = str.Split(',');
 
-            fadigue = float.Parse(data[0]);
+            fadigue = float.Parse(data[0], CultureInfo.InvariantCulture);
 
-            hunger = float.Parse(data[1]);
+            hunger = float.Parse(data[1], CultureInfo.InvariantCulture);
             
-            hydration = float.Parse(data[2]);   
+            hydration = float.Parse(data[2], CultureInfo.InvariantCulture);   
         }
     }
 
@@ -129,11 +130,11 @@ public class DataManager {
             
             day = int.Parse(data[2]);
 
-            distWalked = float.Parse(data[3]);
+            distWalked = float.Parse(data[3], CultureInfo.InvariantCulture);
 
             string[] playerPos = data[1].Split('x');
 
-            playerPosition = new Vector3(float.Parse(playerPos[0]), float.Parse(playerPos[1]), float.Parse(playerPos[2]));  
+            playerPosition = new Vector3(float.Parse(playerPos[0], CultureInfo.InvariantCulture), float.Parse(playerPos[1], CultureInfo.InvariantCulture), float.Parse(playerPos[2], CultureInfo.InvariantCulture));  
         }
     }
 
@@ -158,7 +159,7 @@ public class DataManager {
         hydration = pHydration;
 
         // fadigue is not a parameter, so whatever value the static field already holds is written.
-        string newString = fadigue + "," + hunger + "," + hydration;
+        string newString = fadigue.ToString(CultureInfo.InvariantCulture) + "," + hunger.ToString(CultureInfo.InvariantCulture) + "," + hydration.ToString(CultureInfo.InvariantCulture);
 
         Debug.Log(newString);
 
@@ -205,11 +206,11 @@ public class DataManager {
 
         // The saved position is rounded to one decimal, for example 1.26 becomes "1.3", while
         // playerPosition keeps the full value.
-        string newString = currentScene + ',' + playerPosition.x.ToString("F1") + 'x'+ playerPosition.y.ToString("F1") + 'x' + playerPosition.z.ToString("F1"); 
+        string newString = currentScene + ',' + playerPosition.x.ToString("F1", CultureInfo.InvariantCulture) + 'x'+ playerPosition.y.ToString("F1", CultureInfo.InvariantCulture) + 'x' + playerPosition.z.ToString("F1", CultureInfo.InvariantCulture); 
 
         newString = newString + ',' + day;
 
-        newString = newString + ',' + distWalked;
+        newString = newString + ',' + distWalked.ToString(CultureInfo.InvariantCulture);
 
         Debug.Log(newString);
 

@@ -669,7 +669,7 @@ public class GameEvents
     }
     public static void GameEnded()
     {
-        OnGameEnded();
+        if (OnGameEnded != null) OnGameEnded();
     }
 
     public delegate void OnStartCinematicEvent(string cinematicName);

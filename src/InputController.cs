@@ -55,7 +55,7 @@ public static class InputController
             platform = MAC_PLATFORM;
         }
         else if(Application.platform == RuntimePlatform.LinuxPlayer){
-            platform = MAC_PLATFORM;
+            platform = LINUX_PLATFORM;
         }
 
 

@@ -478,7 +478,6 @@ public class PlayerControls : MonoBehaviour
 
     public void SetControlOnOff(bool value)
     {
-        controlsOn = value;
         if (!value)
         {
             if (!doingAction)
@@ -487,6 +486,7 @@ public class PlayerControls : MonoBehaviour
             }
             tempSpeed = 0;
         }
+        controlsOn = value;
     }
 
     public void Stop(bool controlsOff = false)
@@ -806,6 +806,7 @@ public class PlayerControls : MonoBehaviour
     {
         myAnim.SetInteger("action", 0);
         doingAction = false;
+        ActionType endedAction = currentAction;
         currentAction = ActionType.NONE;
         if(GameManager.instance.GetState() != GameManager.States.COLLECTABLE_NOTIFICATION)
         {
@@ -813,7 +814,7 @@ public class PlayerControls : MonoBehaviour
             GameManager.instance.SetState(state);
         }
 
-        GameEvents.EndAction(currentAction);
+        GameEvents.EndAction(endedAction);
     }
 
     public void SetEquipesVisiblity(bool value) 

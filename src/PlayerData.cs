@@ -100,8 +100,8 @@ public class PlayerData : MonoBehaviour
     {
         if (statEnabled && GameManager.instance.GetState() == GameManager.States.Playing)
         {
-            float hungerNecessity = hungerModifiers[(int)currentEnviroment] * hungerDecrease * Clock.instance.timeSpeed * Time.deltaTime / 60f;
-            float thirstNecessity = thirstModifiers[(int)currentEnviroment] * hydrationDecrease * Clock.instance.timeSpeed * Time.deltaTime / 60f;
+            float hungerNecessity = hungerModifiers[Mathf.Min((int)currentEnviroment, hungerModifiers.Length - 1)] * hungerDecrease * Clock.instance.timeSpeed * Time.deltaTime / 60f;
+            float thirstNecessity = thirstModifiers[Mathf.Min((int)currentEnviroment, thirstModifiers.Length - 1)] * hydrationDecrease * Clock.instance.timeSpeed * Time.deltaTime / 60f;
 
             if(hunger <= tiredStatThreshold)
             {

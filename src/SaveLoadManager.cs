@@ -488,6 +488,7 @@ public class SaveLoadManager : MonoBehaviour //any methods common to all saving 
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file;
 
+            formatter.Binder = new SaveBinder();
             file = new FileStream(path, FileMode.Open);
             GameData data = formatter.Deserialize(file) as GameData;
             file.Close();
@@ -517,6 +518,7 @@ public class SaveLoadManager : MonoBehaviour //any methods common to all saving 
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file;
 
+            formatter.Binder = new SaveBinder();
             file = new FileStream(tmppath, FileMode.Open);
             GameData data = formatter.Deserialize(file) as GameData;
             file.Close();
@@ -555,6 +557,7 @@ public class SaveLoadManager : MonoBehaviour //any methods common to all saving 
             BinaryFormatter formatter = new BinaryFormatter();
             FileStream file;
 
+            formatter.Binder = new SaveBinder();
             file = new FileStream(Application.persistentDataPath + "/data" + slot + ".sav", FileMode.Open);
             currentData = formatter.Deserialize(file) as GameData;
             file.Close();
@@ -565,6 +568,31 @@ public class SaveLoadManager : MonoBehaviour //any methods common to all saving 
             Debug.Log("Save not found from slot " + slot);
         }
 
+    }
+
+    // a save file holds only the game's own types and the lists, dictionaries and arrays of them: any other type in it is refused
+    class SaveBinder : System.Runtime.Serialization.SerializationBinder
+    {
+        static readonly string[] collections = { "System.Collections.Generic.List`1", "System.Collections.Generic.Dictionary`2", "System.Collections.Generic.KeyValuePair`2",
+            "System.Collections.Generic.GenericEqualityComparer`1", "System.Collections.Generic.EnumEqualityComparer`1", "System.Collections.Generic.ObjectEqualityComparer`1" };
+
+        public override System.Type BindToType(string assemblyName, string typeName)
+        {
+            System.Type type = System.Type.GetType(typeName + ", " + assemblyName);
+            if (!IsSaveType(type))
+            {
+                throw new System.Runtime.Serialization.SerializationException("Unexpected type in save: " + typeName);
+            }
+            return type;
+        }
+
+        static bool IsSaveType(System.Type type)
+        {
+            if (type == null) return false;
+            if (type.IsArray) return IsSaveType(type.GetElementType());
+            if (type.IsGenericType) return System.Array.IndexOf(collections, type.GetGenericTypeDefinition().FullName) >= 0 && System.Array.TrueForAll(type.GetGenericArguments(), IsSaveType);
+            return type.IsPrimitive || type == typeof(string) || type.Assembly == typeof(GameData).Assembly;
+        }
     }
     #endregion
 

@@ -37,6 +37,8 @@ public class SurvivalTests : GameTest
         float l1 = Loss();
         P.SetCurrentEnviroment(PlayerData.EnviromentModifiers.ARIDITY_LEVEL_3);
         Assert.Equal(1.308f / 0.515f, Loss() / l1, 1);
+        P.SetCurrentEnviroment(PlayerData.EnviromentModifiers.ARIDITY_LEVEL_4); // the fourth level loses as the third
+        Assert.Equal(1.308f / 0.515f, Loss() / l1, 1);
         var grading = ((UnityEngine.Rendering.PostProcessing.PostProcessVolume)UnityEngine.Object.FindObjectOfType(typeof(UnityEngine.Rendering.PostProcessing.PostProcessVolume)))
             .profile.GetSetting<UnityEngine.Rendering.PostProcessing.ColorGrading>();
         Assert.InRange(grading.saturation.value, -10.1f, -10f);
