@@ -167,7 +167,7 @@ public class ChestInteractable : InteractableITEM
 
   public override void ChangeState()
   {
-    SetInteractable(false);
+    if (drops.Count == 0) SetInteractable(false);
   }
 
   //SET ACTIONS ON INTERFACE

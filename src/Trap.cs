@@ -30,7 +30,7 @@ public class Trap : PlacementObject {
         timeRadomTrap = Random.Range(1, minuteForCaugh);
         typeUnavailability = 17;
 
-        if (loaded)
+        if (loaded && HasCreateData())
         {
             Load();
         }
@@ -114,7 +114,7 @@ public class Trap : PlacementObject {
                 {
                     caught = true;
                     SteamArida.TrapWorked();
-                    drop = Random.Range(0, (items.Count - 1));
+                    drop = Random.Range(0, items.Count);
                     preyCaught = items[drop];
                     SetItemID(preyCaught);
                     Reshake();
@@ -164,6 +164,7 @@ public class Trap : PlacementObject {
         if (caught)
         {
             drop = myData.preyId;
+            SetItemID(items[drop]);
             Reshake();
         }
         placementID = myData.placementId;

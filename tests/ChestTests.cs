@@ -28,7 +28,8 @@ public class ChestTests : GameTest
         Assert.Null(GameObject.Find("Cacua/Pano"));
     }
 
-    // With no room an item stays in the chest, a recipe can still be taken; closing gives the play back with the rest inside.
+    // With no room an item stays in the chest, a recipe can still be taken; closing gives the play back with the rest inside,
+    // and the chest can be opened again, after a load too.
     [Fact]
     public void FullInventoryLeavesTheItemsButTakesTheRecipe()
     {
@@ -41,6 +42,10 @@ public class ChestTests : GameTest
         Assert.Equal(0, Inventory.GetItemQuantity(1009));
         Assert.True(LoadCraftXML.instance.GetCraftItem(2006).craftEnabled);
         Assert.Equal(GameManager.States.Playing, GameManager.instance.GetState());
+        Assert.True(Find<ChestInteractable>("Bau").IsInteractable());
+        Host.Run(GameTest.SaveAndLoad);
+        Assert.Equal(2, Find<ChestInteractable>("Bau").drops.Count);
+        Assert.Contains("state: Chest", Host.Run("goto Bau\nkey E\nwait 1.5\nscreen"));
     }
 
     [Fact]

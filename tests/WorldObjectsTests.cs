@@ -55,7 +55,8 @@ public class WorldObjectsTests : GameTest
         Assert.Equal(GameManager.States.Playing, GameManager.instance.GetState());
     }
 
-    // The trough waits while the cow eats and empties when it has its milk; a trap catches its prey in time and gives it.
+    // The trough waits while the cow eats and empties when it has its milk; a trap catches its prey in time, keeps it
+    // through a load and gives it.
     [Fact]
     public void CowGivesMilkAfterAnHourAndTrapCatchesPrey()
     {
@@ -74,7 +75,7 @@ public class WorldObjectsTests : GameTest
         var trap = Find<Trap>("Armadilha(Clone)");
         for (int i = 0; i < 30 && !trap.caught; i++) Host.Run("wait 5");
         Assert.True(trap.caught);
-        Host.Run("goto Cerca\ngoto Armadilha(Clone)\nkey E\nwait 2");
+        Host.Run(GameTest.SaveAndLoad + "goto Cerca\ngoto Armadilha(Clone)\nkey E\nwait 2");
         Assert.Equal(1, Inventory.GetItemQuantity(1011));
         Assert.False(On("Armadilha(Clone)"));
     }

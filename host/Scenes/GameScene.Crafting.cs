@@ -44,7 +44,7 @@ public static partial class GameScene
             f.myASource.clip = B.Clip("Audio/Sfx/fogueira");
             f.myASource.loop = true;
         }
-        else p.Set("items", new System.Collections.Generic.List<int> { 1011 }, "fillMod", 1f, "lifeSpam", 60, "amountCollected", 1, "itemId", 1011, "feedbackIDDefault", 17);
+        else p.Set("items", new System.Collections.Generic.List<int> { 1011 }, "fillMod", 1f, "lifeSpam", 60, "amountCollected", 1, "feedbackIDDefault", 17);
         B.Prefab(g);
         return p;
     }
