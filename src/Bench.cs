@@ -8,14 +8,16 @@ public class Bench : InteractableITEM
   [SerializeField] private Collider m_collider;
   [SerializeField] private string m_playerPositionScript;
 
-  private void OnEnable()
+  protected override void OnEnable()
   {
+    base.OnEnable();
     GameEvents.OnEndAction += StartDialogue;
     GameEvents.OnExitDialogue += EnableCollider;
   }
 
-  private void OnDisable()
+  protected override void OnDisable()
   {
+    base.OnDisable();
     GameEvents.OnEndAction -= StartDialogue;
     GameEvents.OnExitDialogue -= EnableCollider;
   }

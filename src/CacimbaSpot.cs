@@ -107,14 +107,16 @@ public class CacimbaSpot : InteractableITEM
         }
     }
 
-    private void OnEnable()
+    protected override void OnEnable()
     {
+        base.OnEnable();
         GameEvents.OnCollectedItem += Dig;
         GameEvents.OnFadeEnded += EndDigging;
     }
 
-    private void OnDisable()
+    protected override void OnDisable()
     {
+        base.OnDisable();
         GameEvents.OnCollectedItem -= Dig;
         GameEvents.OnFadeEnded -= EndDigging;
     }
@@ -152,15 +154,13 @@ public class CacimbaSpot : InteractableITEM
                 InteractBox.instance.SelectNextInteractable();
 
                 InteractBox.instance.RefreshInteractionUI(0, 0, false);
-
-                GameEvents.Interact("Cacimba");
             }
         }
     }
 
     private IEnumerator WaitForFadeEnd()
     {
-        isOpen = false;
+        isOpen = true;
 
         AtivarFonte();
 

@@ -176,13 +176,15 @@ public class ChestInteractable : InteractableITEM
     NewInteractionUI.instance.SetAction(GetEnabledInteraction(), (int)GameHudInteractionCatalog.HudInteractionIndexes.SEARCH);
   }
 
-  private void OnEnable()
+  protected override void OnEnable()
   {
+    base.OnEnable();
     GameEvents.OnOpenChest += DoOpenChest;
   }
 
-  private void OnDisable()
+  protected override void OnDisable()
   {
+    base.OnDisable();
     GameEvents.OnOpenChest -= DoOpenChest;
   }
 

@@ -95,9 +95,9 @@ public class Trap : PlacementObject {
         GameEvents.OnTrapMinutePass += OnHourChanged;
     }
 
-    protected override void Disable()
+    protected override void OnDisable()
     {
-        base.Disable();
+        base.OnDisable();
         GameEvents.OnTrapMinutePass -= OnHourChanged;
     }
 

@@ -56,7 +56,7 @@ public class WorldObjectsTests : GameTest
     }
 
     // The trough waits while the cow eats and empties when it has its milk; a trap catches its prey in time, keeps it
-    // through a load and gives it.
+    // through a load and gives it, and is gone for good.
     [Fact]
     public void CowGivesMilkAfterAnHourAndTrapCatchesPrey()
     {
@@ -78,6 +78,12 @@ public class WorldObjectsTests : GameTest
         Host.Run(GameTest.SaveAndLoad + "goto Cerca\ngoto Armadilha(Clone)\nkey E\nwait 2");
         Assert.Equal(1, Inventory.GetItemQuantity(1011));
         Assert.False(On("Armadilha(Clone)"));
+        // a trap taken in stays out of the save while another one waits
+        Inventory.AddItem(1010);
+        Inventory.AddItem(1008);
+        PlacementEventManager.instance.PlaceObject(2006);
+        Host.Run("wait 0.5\nkey E\nwait 20");
+        Assert.Single(SaveLoadManager.GetTrapsData());
     }
 
     [Fact]
