@@ -57,6 +57,7 @@ public class CollectableITEM : InteractableITEM, IRespawnable
     [SerializeField] protected float opacity = 1f;
     [SerializeField] protected float fadeSpeed = 2f;
     private bool startToDelay = false;
+    private float delayLeft;
     protected bool fadingOut = false;
     #endregion
 
@@ -216,10 +217,10 @@ public class CollectableITEM : InteractableITEM, IRespawnable
 
     private void DelayTime()
     {
-        delayToDisappear -= Time.deltaTime * fadeSpeed;
-        if (delayToDisappear <= 0)
+        delayLeft -= Time.deltaTime * fadeSpeed;
+        if (delayLeft <= 0)
         {
-            delayToDisappear = 0;
+            delayLeft = 0;
             startToDelay = false;
             fadingOut = true;
         }
@@ -474,6 +475,7 @@ public class CollectableITEM : InteractableITEM, IRespawnable
 
     public virtual void StartFade()
     {
+        delayLeft = delayToDisappear;
         startToDelay = true;
     }
 

@@ -13,12 +13,14 @@ public class Firecamp : PlacementObject
     public ParticleSystem fireParticle;
 
     float maxLife;
+    float maxVolume;
 
     private PlacementEventManager.FirecampData myData;
 
     void Awake()
     {
         maxLife = life;
+        maxVolume = myASource.volume;
 
         SetInteractable(false);
     }
@@ -40,7 +42,7 @@ public class Firecamp : PlacementObject
         Assemble();
 
         total = 1;
-        if (loaded)
+        if (loaded && HasCreateData())
         {
             Load();
         }
@@ -149,7 +151,7 @@ public class Firecamp : PlacementObject
     void DecreaseLife()
     {
         life--;
-        myASource.volume = myASource.volume * (life / maxLife);
+        myASource.volume = maxVolume * (life / maxLife);
         var main = fireParticle.main;
         main.startSize = life * .1f;
         main.startLifetime = life * .1f;
