@@ -211,7 +211,8 @@ public class Trap : PlacementObject {
     {
         if (caught)
         {
-            available = true;
+            available = Inventory.CountEmptySlots() >= requiredEmptySlots;
+            typeUnavailability = TYPE_UNAVAILABILITY_NOINVENTORYSPACE;
         }
         else
         {

@@ -56,7 +56,7 @@ public class WorldObjectsTests : GameTest
     }
 
     // The trough waits while the cow eats and empties when it has its milk; a trap catches its prey in time, keeps it
-    // through a load and gives it, and is gone for good.
+    // through a load and gives it when there is room, and is gone for good.
     [Fact]
     public void CowGivesMilkAfterAnHourAndTrapCatchesPrey()
     {
@@ -75,7 +75,14 @@ public class WorldObjectsTests : GameTest
         var trap = Find<Trap>("Armadilha(Clone)");
         for (int i = 0; i < 30 && !trap.caught; i++) Host.Run("wait 5");
         Assert.True(trap.caught);
-        Host.Run(GameTest.SaveAndLoad + "goto Cerca\ngoto Armadilha(Clone)\nkey E\nwait 2");
+        Host.Run(GameTest.SaveAndLoad);
+        // with no room the prey stays in the trap
+        Inventory.AddItem(1006);
+        Inventory.NUM_ROWS = Inventory.NUM_COLUMNS = 1;
+        Assert.Contains("I have no room left.", Host.Run("goto Cerca\ngoto Armadilha(Clone)\nkey E\nwait 0.5\nscreen\nkey E\nwait 0.5"));
+        Assert.True(On("Armadilha(Clone)"));
+        (Inventory.NUM_ROWS, Inventory.NUM_COLUMNS) = (4, 6);
+        Host.Run("goto Cerca\ngoto Armadilha(Clone)\nkey E\nwait 2");
         Assert.Equal(1, Inventory.GetItemQuantity(1011));
         Assert.False(On("Armadilha(Clone)"));
         // a trap taken in stays out of the save while another one waits
