@@ -154,6 +154,8 @@ public class CacimbaSpot : InteractableITEM
                 InteractBox.instance.SelectNextInteractable();
 
                 InteractBox.instance.RefreshInteractionUI(0, 0, false);
+
+                GameEvents.Interact("Cacimba");
             }
         }
     }
