@@ -107,14 +107,16 @@ public class CacimbaSpot : InteractableITEM
         }
     }
 
-    private void OnEnable()
+    protected override void OnEnable()
     {
+        base.OnEnable();
         GameEvents.OnCollectedItem += Dig;
         GameEvents.OnFadeEnded += EndDigging;
     }
 
-    private void OnDisable()
+    protected override void OnDisable()
     {
+        base.OnDisable();
         GameEvents.OnCollectedItem -= Dig;
         GameEvents.OnFadeEnded -= EndDigging;
     }
@@ -160,7 +162,7 @@ public class CacimbaSpot : InteractableITEM
 
     private IEnumerator WaitForFadeEnd()
     {
-        isOpen = false;
+        isOpen = true;
 
         AtivarFonte();
 

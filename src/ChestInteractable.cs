@@ -167,7 +167,7 @@ public class ChestInteractable : InteractableITEM
 
   public override void ChangeState()
   {
-    SetInteractable(false);
+    if (drops.Count == 0) SetInteractable(false);
   }
 
   //SET ACTIONS ON INTERFACE
@@ -176,13 +176,15 @@ public class ChestInteractable : InteractableITEM
     NewInteractionUI.instance.SetAction(GetEnabledInteraction(), (int)GameHudInteractionCatalog.HudInteractionIndexes.SEARCH);
   }
 
-  private void OnEnable()
+  protected override void OnEnable()
   {
+    base.OnEnable();
     GameEvents.OnOpenChest += DoOpenChest;
   }
 
-  private void OnDisable()
+  protected override void OnDisable()
   {
+    base.OnDisable();
     GameEvents.OnOpenChest -= DoOpenChest;
   }
 
