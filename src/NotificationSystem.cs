@@ -241,6 +241,7 @@ public class NotificationSystem : MonoBehaviour
 
             // The sign blinks through FadeInSign, FadeOutSign and CheckIfFadeSigAgain until
             // currentStep reaches steps.
+            FadeInSign();
             CheckIfFadeSigAgain();
         }
         //COMPLETED A QUEST

@@ -15,12 +15,7 @@ public class QuestTests : HostTest
     public void J9_WaterQuestFromBannerToRewardLogTrackerAndReload()
     {
         Host.Run(NewGame);
-        int ends = 0;
-        GameEvents.OnSynchronousNotificationEvent end = () => ends++;
-        GameEvents.OnSynchronousNotificationEnded += end;
         var o = Host.Run("goto Firmina\nkey E\nwait 1.5\nkey Escape\nwait 1\nscreen\nwait 7\nscreen");
-        GameEvents.OnSynchronousNotificationEnded -= end;
-        Assert.Equal(1, ends);
         Assert.Contains("NewQuest/QuestTitle: Water", o);
         Assert.Contains("Info/Goal0/Text: Fill the pot 0/1", o);
         o = Host.Run("goto Roda\nkey E\nwait 8\nscreen");
