@@ -28,6 +28,7 @@ public class CallDialogue : MonoBehaviour
         }
         else
         {
+            waitingToSay = false;
             StartCoroutine(WaitAndBegin());
         }
     }
@@ -83,7 +84,7 @@ public class CallDialogue : MonoBehaviour
                 EffectsManager.instance.ShowVignette();
             }
 
-            DialogueSystem.instance.SayFeedback(LoadInteractionsXML.instance.GetTranslatedFeedback(dialogueId), string.Empty, true);
+            DialogueSystem.instance.SayFeedback(LoadInteractionsXML.instance.GetTranslatedFeedback(dialogueId), string.Empty, GameManager.instance.GetState() == GameManager.States.Cutscene);
         }
         else
         {

@@ -43,6 +43,19 @@ public class DialogueTests : HostTest
         Assert.Equal(GameManager.States.Playing, State);
     }
 
+    // The opening's pictures passed as soon as they come, so play begins before Cicera's line: it comes once, in play, and
+    // E gives play back.
+    [Fact]
+    public void OpeningPassedQuicklyCiceraSaysHerLineOnceInPlay()
+    {
+        var o = Host.Run("key E\nwait 6.5\nclick Slot0\nwait 3\n" + string.Concat(System.Linq.Enumerable.Repeat("key E\nwait 0.3\n", 10)) + "wait 2\nscreen");
+        Assert.Contains("FeedbackBox/Text: I must fetch water.", o);
+        Host.Run("key E\nwait 0.5\nkey E\nwait 1");
+        Assert.Equal(GameManager.States.Playing, State);
+        Assert.DoesNotContain("FeedbackBox", Host.Run("wait 6\nscreen"));
+        Assert.Equal(GameManager.States.Playing, State);
+    }
+
     // Firmina's variable picks her dialogue, and with "3" only a cuscuz in the inventory makes her speak (without one
     // nothing starts and the prompt is gone until Cicera comes back); end actions give items, set the variable, start a
     // quest and run scripts (the present's; after her last line she takes her place and follows Cicera).
