@@ -59,6 +59,9 @@ public class ThoughtsBox : MonoBehaviour
 	
 	public void ThinkLoud(string message)
 	{
+		m_waitingToHide = false;
+		m_timePassed = 0;
+		m_canvasGroup.DOKill();
 		m_text.text = message;
 		m_Rect.sizeDelta = new Vector2(m_text.preferredWidth + m_paddingX, m_Rect.sizeDelta.y);
 
@@ -68,6 +71,9 @@ public class ThoughtsBox : MonoBehaviour
 
 	public void ThinkLoud(DialogueSystem.Message message)
 	{
+		m_waitingToHide = false;
+		m_timePassed = 0;
+		m_canvasGroup.DOKill();
 		m_text.text = message.phrase;
 		m_Rect.sizeDelta = new Vector2(m_text.preferredWidth + m_paddingX, m_Rect.sizeDelta.y);
 

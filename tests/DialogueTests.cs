@@ -83,8 +83,8 @@ public class DialogueTests : HostTest
         Assert.Equal(new Vector3(2, 0, 2), GameObject.Find("Firmina").transform.position);
     }
 
-    // A low stat: Cicera says so in the feedback box (E closes it), then thinks it in her bubble, which fades by itself;
-    // both only once per save, also after saving and loading.
+    // A low stat: Cicera says so in the feedback box (E closes it), then thinks it in her bubble, which fades by itself
+    // (a new thought meanwhile gets its own time); both only once per save, also after saving and loading.
     [Fact]
     public void LowStatRemarkAndThoughtOncePerSave()
     {
@@ -93,7 +93,9 @@ public class DialogueTests : HostTest
         PlayerData.instance.AddHunger(-10);
         Assert.Contains("FeedbackBox/Text: I'm hungry.", Host.Run("wait 1.5\nscreen"));
         Assert.Contains("ThoughtBox/Text: I'm hungry.", Host.Run("key E\nwait 0.5\nscreen"));
-        Assert.DoesNotContain("ThoughtBox", Host.Run("wait 4\nscreen"));
+        // the spines' cry while that thought waits to fade has a time of its own
+        Assert.Contains("ThoughtBox/Text: Ouch! Thorns!", Host.Run("wait 0.9\ngoto XiqueXique\nwait 2\nscreen"));
+        Assert.DoesNotContain("ThoughtBox", Host.Run("goto Firmina\nwait 4\nscreen"));
         Assert.Equal(GameManager.States.Playing, State);
         Host.Run("wait 10\nkey Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5\nclick Slot0\nwait 6.5");
         PlayerData.instance.SetHunger(30);
