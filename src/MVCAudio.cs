@@ -54,6 +54,11 @@ public class AudioController : MonoBehaviour
 
     void Awake()
     {
+        if (instance != null && instance != this)
+        {
+            Destroy(this);
+            return;
+        }
         instance = this;
         DontDestroyOnLoad(gameObject);
     }
@@ -125,8 +130,9 @@ public class AudioController : MonoBehaviour
             }
         }
         PlaySfx(name, volume: volume);
+        float end = Time.time + instance.effects.Where(x => x.name == name).Sum(x => x.length);
 
-        while (instance.globalAudioSource.isPlaying)
+        while (instance.globalAudioSource.isPlaying && Time.time < end)
         {
             yield return new WaitForSeconds(0.5f);
         }

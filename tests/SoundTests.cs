@@ -51,11 +51,13 @@ public class SoundTests : IDisposable
     }
 
     // Forced silence (the death sound) mutes every other source and holds random effects back while it sounds, then gives the
-    // volumes back; an effect that is not in the list is reported.
+    // volumes back, also while music loops on the same source (the opening's, right after it); an effect that is not in the
+    // list is reported.
     [Fact]
     public void ForcedSilenceMutesOthersThenRestoresThem()
     {
-        Host.Run(ToCutscene + Cutscene + "wait 12");
+        Host.Run(ToCutscene + Cutscene);
+        Assert.True(Source("GlobalAudio").isPlaying && Source("GlobalAudio").loop);
         var theme = SoundManager.instance.audioSource;
         float v = theme.volume;
         var o = Capture(() => { AudioController.PlaySfxForceSilence("tela_morte"); Engine.Step(); AudioController.PlayRandomSfx("cacua"); AudioController.PlaySfx("nao_existe"); });
