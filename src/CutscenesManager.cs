@@ -97,7 +97,7 @@ public class CutscenesManager : MonoBehaviour
 		} else
 		{
 			bg.color = Color.clear;
-			DOTween.To(() => bg.color, x => bg.color = x, Color.black, fadeTime).OnComplete(Play);
+			DOTween.To(() => bg.color, x => bg.color = x, Color.black, fadeTime).SetTarget(bg).OnComplete(Play);
 		}
 	}
 
@@ -142,7 +142,7 @@ public class CutscenesManager : MonoBehaviour
 			return;
 		}
 		imageStock = new List<Sprite>();
-		bg.DOKill(true);
+		bg.DOKill();
 		if (endScriptBeforeHide != string.Empty)
 		{
 			LoadScriptXML.instance.DoActions(endScriptBeforeHide);

@@ -59,8 +59,8 @@ public class CutsceneTests : HostTest
     }
 
     // Pictures with a dialogue each: the dialogue's end shows the next picture; after the last the state set for the end
-    // and the script after it (a tutorial, two seconds on); a second call while playing is refused. A cutscene ending in END_GAME loads
-    // the Cinematic scene.
+    // and the script after it (a tutorial, two seconds on); a second call while playing is refused; one skipped at once ends.
+    // A cutscene ending in END_GAME loads the Cinematic scene.
     [Fact]
     public void PictureCutscenesWithDialogueEndInTheirState()
     {
@@ -79,6 +79,14 @@ public class CutsceneTests : HostTest
         Assert.Contains("Tutorial1/Text", o);
         Assert.False(cm.canvas.enabled);
         Host.Run("key E\nwait 0.5");
+        Assert.Equal(GameManager.States.Playing, State);
+        // skipped while the background still darkens: it ends there, no picture comes up after
+        cm.StartCutscene(new List<string> { "d" });
+        Host.Run("wait 0.5");
+        cm.ForceSkip();
+        o = Host.Run("wait 3");
+        Assert.DoesNotContain("Exception", o);
+        Assert.False(cm.canvas.enabled);
         Assert.Equal(GameManager.States.Playing, State);
 
         cm.StartCutscene(new List<string> { "c" }, null, true, GameManager.States.END_GAME);
