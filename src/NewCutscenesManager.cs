@@ -57,7 +57,7 @@ public class NewCutscenesManager : MonoBehaviour
 		else
 		{
 			m_previousState = GameManager.States.Playing;
-			m_fadeCanvasGroup.DOFade(0f, 0.5f).OnComplete(SetPlayingState);
+			m_fadeCanvasGroup.DOFade(0f, 0.5f).OnComplete(() => { m_fadeImage.enabled = false; GameManager.instance.SetState(m_previousState); });
 		}
 	}
 
