@@ -37,6 +37,7 @@ public class AutoTypeCustom : MonoBehaviour {
     public void Stop()
     {
         textContainer.text = "";
+        typing = false;
     }
 
     private void FixedUpdate()

@@ -30,6 +30,7 @@ public class CustomAudioSource : MonoBehaviour
     private void UpdateVolume()
     {
         previousVolume = defaultVolume * SoundManager.instance.GetFXVolume();
+        if (!m_isMute) m_isChangingVolume = true;
     }
 
     private void Update()

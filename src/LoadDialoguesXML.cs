@@ -220,7 +220,8 @@ public class LoadDialoguesXML : MonoBehaviour
                             foreach (XmlNode condition in conditionNode)
                             {
                                 //Verificar a condição e atribuiri em doScripts
-                                doScripts = VerifyCondition(condition) && doScripts;
+                                if (condition.NodeType != XmlNodeType.Comment)
+                                    doScripts = VerifyCondition(condition) && doScripts;
                             }
                         }
                         else if (scriptTag.Name == "actions" && doScripts == true)

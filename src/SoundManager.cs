@@ -225,7 +225,7 @@ public class SoundManager : MonoBehaviour
             case RandomFxIndexes.ROCKS: return GetRandom(rocks);
             case RandomFxIndexes.TWIGS: return GetRandom(twigs);
             case RandomFxIndexes.MOV_AB_LEVE: return GetRandom(mov_Ab_Leve);
-            case RandomFxIndexes.MOV_TURN: return GetRandom(twigs);
+            case RandomFxIndexes.MOV_TURN: return GetRandom(mov_turn);
             case RandomFxIndexes.DRINK: return GetRandom(drink);
             case RandomFxIndexes.EAT: return GetRandom(eat);
             case RandomFxIndexes.CRAFTING_PLACEMENT: return GetRandom(craftingPlacement);
