@@ -72,6 +72,9 @@ public class StreamVideo : MonoBehaviour
         //Wait until video is prepared
         while (!m_videoPlayer.isPrepared) {
             yield return m_waitTime;
+
+        //Break out of the while loop after 1 second wait
+            break;
         }
         m_image.texture = m_videoPlayer.texture;
 
