@@ -44,6 +44,19 @@ public class DialogueTests : HostTest
         Assert.Equal(GameManager.States.Playing, State);
     }
 
+    // The opening's pictures passed as soon as they come, so play begins before Cicera's line: it comes once, in play, and
+    // E gives play back.
+    [Fact]
+    public void OpeningPassedQuicklyCiceraSaysHerLineOnceInPlay()
+    {
+        var o = Host.Run("key E\nwait 6.5\nclick Slot0\nwait 3\n" + string.Concat(System.Linq.Enumerable.Repeat("key E\nwait 0.3\n", 10)) + "wait 2\nscreen");
+        Assert.Contains("FeedbackBox/Text: I must fetch water.", o);
+        Host.Run("key E\nwait 0.5\nkey E\nwait 1");
+        Assert.Equal(GameManager.States.Playing, State);
+        Assert.DoesNotContain("FeedbackBox", Host.Run("wait 6\nscreen"));
+        Assert.Equal(GameManager.States.Playing, State);
+    }
+
     // Firmina's variable picks her dialogue, and with "3" only a cuscuz in the inventory makes her speak (without one
     // nothing starts and the prompt is gone until Cicera comes back); end actions give items, set the variable, start a
     // quest and run scripts (the present's; after her last line she takes her place and follows Cicera, also where
@@ -75,8 +88,8 @@ public class DialogueTests : HostTest
         Assert.Equal(new Vector3(2, 0, 2.5f), GameObject.Find("Firmina").transform.position);
     }
 
-    // A low stat: Cicera says so in the feedback box (E closes it), then thinks it in her bubble, which fades by itself;
-    // both only once per save, also after saving and loading.
+    // A low stat: Cicera says so in the feedback box (E closes it), then thinks it in her bubble, which fades by itself
+    // (a new thought meanwhile gets its own time); both only once per save, also after saving and loading.
     [Fact]
     public void LowStatRemarkAndThoughtOncePerSave()
     {
@@ -85,7 +98,9 @@ public class DialogueTests : HostTest
         PlayerData.instance.AddHunger(-10);
         Assert.Contains("FeedbackBox/Text: I'm hungry.", Host.Run("wait 1.5\nscreen"));
         Assert.Contains("ThoughtBox/Text: I'm hungry.", Host.Run("key E\nwait 0.5\nscreen"));
-        Assert.DoesNotContain("ThoughtBox", Host.Run("wait 4\nscreen"));
+        // the spines' cry while that thought waits to fade has a time of its own
+        Assert.Contains("ThoughtBox/Text: Ouch! Thorns!", Host.Run("wait 0.9\ngoto XiqueXique\nwait 2\nscreen"));
+        Assert.DoesNotContain("ThoughtBox", Host.Run("goto Firmina\nwait 4\nscreen"));
         Assert.Equal(GameManager.States.Playing, State);
         Host.Run("wait 10\nkey Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5\nclick Slot0\nwait 6.5");
         PlayerData.instance.SetHunger(30);
