@@ -1,7 +1,6 @@
 // Dialogues (J10) through the host: talking to Firmina in the chosen language, her interactions chosen by variables and
 // the inventory, and Cicera's remark and thought on a low stat.
 using System;
-using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -80,10 +79,7 @@ public class DialogueTests : HostTest
         Assert.Contains("DialogueBox/Text: That couscous smells good!", o);
         Assert.Equal("4", Firmina);
         Assert.InRange(PlayerData.instance.GetHunger(), 59f, 60f);
-        var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
-        try { o = Host.Run("wait 1\nclick Continue\nwait 1\ngoto Roda\ngoto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1"); }
-        finally { CultureInfo.CurrentCulture = culture; }
+        CommaDecimals(() => o = Host.Run("wait 1\nclick Continue\nwait 1\ngoto Roda\ngoto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1"));
         Assert.Contains("DialogueBox/Text: Good luck, Cícera.", o);
         Assert.Equal(new Vector3(2, 0, 2.5f), GameObject.Find("Firmina").transform.position);
     }

@@ -1,5 +1,6 @@
 // What the tests share: a fresh game in its own save folder (HostTest), with a new game started (GameTest).
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -17,6 +18,13 @@ public abstract class HostTest : IDisposable
     public void Dispose() => Directory.Delete(dir, true);
 
     protected static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
+    // Runs a step on a system whose numbers take a decimal comma.
+    public static void CommaDecimals(Action step)
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
+        try { step(); } finally { CultureInfo.CurrentCulture = culture; }
+    }
     protected static void Tools() { EquipsManager.instance.EnableEquipment(0); EquipsManager.instance.EnableEquipment(1); }
 }
 

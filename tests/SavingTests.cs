@@ -2,7 +2,6 @@
 // the autosave; Y in the pause copies the save; the PlayerPrefs save (SaveManager, SceneLoader, DataManager,
 // UserManager); the save testers (TesteSave, EraseData, ClearTesterSave).
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -62,9 +61,8 @@ public class SavingTests : GameTest
     {
         GameScene.PrefsSave.SetActive(true);
         PlayerData.instance.SetHunger(70);
-        var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("pt-BR"); // a comma-decimal culture: the sections keep the point and read back the same
-        try
+        // with a decimal comma the sections keep the point and read back the same
+        CommaDecimals(() =>
         {
             Host.Run("hold W 1\nwait 60");
             Assert.Matches(@"^0,6\d\.\d+,\d+\.\d+$", PlayerPrefs.GetString("PlayerData0"));
@@ -73,8 +71,7 @@ public class SavingTests : GameTest
             DataManager.Load();
             Assert.Equal(saved, DataManager.hunger);
             Assert.Equal(z, DataManager.playerPosition.z, 1);
-        }
-        finally { CultureInfo.CurrentCulture = culture; }
+        });
         float h = DataManager.hunger;
         var t = new System.TimeSpan(DataManager.hours, DataManager.minutes, DataManager.seconds);
         Host.Run(QuitAndLoad);

@@ -1,7 +1,6 @@
 // Scripts and cinematics (J11) through the host: the data's scripts (LoadScriptXML), the camera cinematics, camera
 // effects, tips, tutorials, map marks, the scenery zones; what of them a save keeps.
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -28,13 +27,6 @@ public class ScriptTests : IDisposable
     string Run(string c) { var o = Host.Run(c); log.Append(o); return o; }
     static Transform Cam => Camera.main.transform;
     static GameManager.States State => GameManager.instance.GetState();
-    // Runs a step on a system whose numbers take a decimal comma.
-    static void CommaDecimals(Action step)
-    {
-        var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
-        try { step(); } finally { CultureInfo.CurrentCulture = culture; }
-    }
 
     // The opening's script shows the walking tip; the viewpoint plays the panorama, which plays again when started again.
     [Fact]
@@ -88,7 +80,7 @@ public class ScriptTests : IDisposable
         Run("wait 1");
         Assert.True(mark.gameObject.activeSelf);
 
-        CommaDecimals(() => Run("wait 6\ngoto Firmina\nkey E\nwait 0.5"));
+        HostTest.CommaDecimals(() => Run("wait 6\ngoto Firmina\nkey E\nwait 0.5"));
         Assert.Equal(CameraControlBradenor.Modes.CINEMATIC, CameraControlBradenor.instance.mode);
         Assert.Equal(new Vector3(0, 3, -5), Cam.position);
         Assert.InRange(Vector3.Angle(Cam.forward, new Vector3(-6, 1.5f, 6) - Cam.position), 0f, 0.5f);
@@ -139,7 +131,7 @@ public class ScriptTests : IDisposable
     public void TipsShowOncePerSaveAndVignetteComesBackWithIt()
     {
         Run(NewGame + "goto Firmina\nkey E\nwait 1.5\nkey E\nwait 1\nkey E\nwait 0.1\nkey E\nwait 0.1\nkey E\nwait 8");
-        CommaDecimals(() => GameEvents.SetCameraEffectProperty("vignette", "intensity", "0.25"));
+        HostTest.CommaDecimals(() => GameEvents.SetCameraEffectProperty("vignette", "intensity", "0.25"));
         GameEvents.SetCameraEffectProperty("bloom", "intensity", "1");
         Run(SaveAndLoad);
         Assert.Equal(0.25f, Cam.GetComponent<VignetteAndChromaticAberration>().intensity, 3);
