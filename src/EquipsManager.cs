@@ -29,8 +29,8 @@ public class EquipsManager : MonoBehaviour
         {
             uiEnabled = SaveLoadManager.GetEquipsEnabled();
             enables = SaveLoadManager.GetEquipsEnables();
-            lifetimes[0] = SaveLoadManager.GetHoeFill();
-            lifetimes[1] = SaveLoadManager.GetKnifeFill();
+            lifetimes[(int)Equipments.Hoe] = SaveLoadManager.GetHoeFill();
+            lifetimes[(int)Equipments.Knife] = SaveLoadManager.GetKnifeFill();
         }
     }
 
@@ -53,8 +53,8 @@ public class EquipsManager : MonoBehaviour
     {
         SaveLoadManager.SetEquipsEnabled(uiEnabled);
         SaveLoadManager.SetEquipsEnables(enables);
-        SaveLoadManager.SetHoeFill(lifetimes[0]);
-        SaveLoadManager.SetKnifeFill(lifetimes[1]);
+        SaveLoadManager.SetHoeFill(lifetimes[(int)Equipments.Hoe]);
+        SaveLoadManager.SetKnifeFill(lifetimes[(int)Equipments.Knife]);
     }
 
     public bool IsEquipEnabled(int equip)
@@ -69,12 +69,12 @@ public class EquipsManager : MonoBehaviour
 
     public bool IsBothEquipsFullHealth()
     {
-        return (!enables[0] || lifetimes[0] == MAX_LIFETIME) && (!enables[1] || lifetimes[1] == MAX_LIFETIME);
+        return (!enables[(int)Equipments.Hoe] || lifetimes[(int)Equipments.Hoe] == MAX_LIFETIME) && (!enables[(int)Equipments.Knife] || lifetimes[(int)Equipments.Knife] == MAX_LIFETIME);
     }
 
     public bool IsEquipAbleToGrind()
     {
-        return (enables[0] || enables[1]) && !IsBothEquipsFullHealth();
+        return (enables[(int)Equipments.Hoe] || enables[(int)Equipments.Knife]) && !IsBothEquipsFullHealth();
     }
 
     public void EnableEquipment(int toolNumber)
@@ -101,8 +101,8 @@ public class EquipsManager : MonoBehaviour
 
     public void IncreaseLifetime()
     {
-        lifetimes[0] = MAX_LIFETIME;
-        lifetimes[1] = MAX_LIFETIME;
+        lifetimes[(int)Equipments.Hoe] = MAX_LIFETIME;
+        lifetimes[(int)Equipments.Knife] = MAX_LIFETIME;
         UpdateUI();
     }
 

@@ -82,7 +82,7 @@ public class MenusManagerUI : MonoBehaviour
 
         if (state == GameManager.States.Playing)
         {
-            if (((hasJoystick && InputController.GetKeyDown(XBoxControllers.Back)) || Input.GetKeyDown(KeyCode.Tab)) && HasAvailableInterface())
+            if (((hasJoystick && InputController.GetKeyDown(XBoxControllers.Back)) || Input.GetKeyDown(KeyCode.Tab)) && SelectAvailableInterface())
             {
                 ShowCurrentInterface();
             }
@@ -105,7 +105,7 @@ public class MenusManagerUI : MonoBehaviour
     }
 
     // Moves the current tab to an enabled one; false when the story enabled none yet.
-    private bool HasAvailableInterface()
+    private bool SelectAvailableInterface()
     {
         for (int i = 0; i < availableMenus.Length; i++)
         {
