@@ -129,7 +129,7 @@ public static class Host
         if (pc.utilsGroundPlacer != null) pc.utilsGroundPlacer.Place();
     }
 
-    static string V(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00}, {2:0.00})", v.x, v.y, v.z);
+    static string Format(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00}, {2:0.00})", v.x, v.y, v.z);
     static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 
     public static void Screen()
@@ -138,7 +138,7 @@ public static class Host
         if (GameManager.instance != null) Out("state: " + GameManager.instance.GetState());
         var pc = PlayerControls.instance;
         string Yaw(Transform t) => t.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture);
-        if (pc != null) Out($"player: {pc.name} at {V(pc.transform.position)} facing {Yaw(pc.transform)}" + (Camera.main != null ? ", camera facing " + Yaw(Camera.main.transform) : ""));
+        if (pc != null) Out($"player: {pc.name} at {Format(pc.transform.position)} facing {Yaw(pc.transform)}" + (Camera.main != null ? ", camera facing " + Yaw(Camera.main.transform) : ""));
         foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>())
             if (t.enabled && t.text.Trim() != "" && t.color.a > 0f && Visible(t.gameObject, false))
                 Out($"text {Path(t.transform)}: {t.text.Replace("\n", " / ")}");

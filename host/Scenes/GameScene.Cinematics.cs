@@ -1,4 +1,4 @@
-// Scripts, cinematics and cutscenes in the game scene (J11, J12): the cinematic points the dialogues' camera shots use
+// Cinematics in the game scene: the cinematic points the dialogues' camera shots use
 // (0 a camera spot, 1 Firmina's head), the zone that plays the panorama cinematic, the scenery zones (heat remark,
 // slow sand, Cicera's alternate animations, her dust), the clouds that stop turning during the Cinemachine shot.
 // The final fog (TriggerFogFinal, "NevoaFinal") is with the banners in GameScene.WorldObjects.cs.
@@ -9,8 +9,8 @@ public static partial class GameScene
 {
     static void BuildCinematics()
     {
-        B.Go("CinematicPoint0", new Vector3(-4, 1.6f, 3)).Add<CinematicPoint>("index", 0);
-        B.Go("CinematicPoint1", new Vector3(-6, 1.5f, 6)).Add<CinematicPoint>("index", 1);
+        Builder.Go("CinematicPoint0", new Vector3(-4, 1.6f, 3)).Add<CinematicPoint>("index", 0);
+        Builder.Go("CinematicPoint1", new Vector3(-6, 1.5f, 6)).Add<CinematicPoint>("index", 1);
 
         Zone("PanoramaTrigger", new Vector3(10, 0, -10), false, size: 0.6f).Add<TriggerPlayerAnimation>("cinematicId", "panorama", "triggerAnimation", false);
         Zone("HotZone", new Vector3(20, 0, -20)).Add<SayFeedbackTrigger>("feedbackId", 52);
@@ -18,9 +18,9 @@ public static partial class GameScene
         Zone("RockyZone", new Vector3(30, 0, -20)).Add<AnimatorChanger>("booleanName", "changeAnim", "booleanEnterValue", true);
         Zone("DustZone", new Vector3(30, 0, -30), sphere: true).Add<ParticleActivator>("state", true);
         Zone("ClearZone", new Vector3(40, 0, -30), sphere: true).Add<ParticleActivator>("state", false);
-        Player.Add<InteractiveParticle>("particle", new System.Collections.Generic.List<ParticleSystem> { B.Go("Dust", Player.transform).AddComponent<ParticleSystem>() });
+        Player.Add<InteractiveParticle>("particle", new System.Collections.Generic.List<ParticleSystem> { Builder.Go("Dust", Player.transform).AddComponent<ParticleSystem>() });
 
-        var sky = B.Go("Clouds").Add<AutoMoveAndRotate>();
+        var sky = Builder.Go("Clouds").Add<AutoMoveAndRotate>();
         GameObject.Find("Cinemachine").transform.Find("TiaoHouseTimeline").gameObject.Add<SkyRotationDisabler>("autoMoveAndRotate", sky);
     }
 
@@ -28,7 +28,7 @@ public static partial class GameScene
     // is 0.6 m wide: Cicera's interaction box (ahead of her) steps on it before her body does, so it fires once.
     static GameObject Zone(string name, Vector3 pos, bool body = true, bool sphere = false, float size = 4)
     {
-        var g = B.Go(name, pos);
+        var g = Builder.Go(name, pos);
         if (sphere) g.Add<SphereCollider>("isTrigger", true, "center", new Vector3(0, 1, 0), "radius", size / 2);
         else g.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 1, 0), "size", new Vector3(size, 2, size));
         if (body) g.Add<Rigidbody>("isKinematic", true);

@@ -1,4 +1,4 @@
-// The game scene's part of crafting (J8) and the inventory's items (J7): a scenery campfire to cook at,
+// The game scene's part of crafting and the inventory's items: a scenery campfire to cook at,
 // the placement cursor with the placeable campfire and trap (recipes 2005, 2006), Cicera's placing
 // animation, and a few items lying on the ground west of the start (ItemScene: walking into one picks it up).
 using UnityEngine;
@@ -8,13 +8,13 @@ public static partial class GameScene
 {
     static void BuildCrafting()
     {
-        var fire = B.Go("CenarioFirecamp", new Vector3(-14, 0, -4));
+        var fire = Builder.Go("CenarioFirecamp", new Vector3(-14, 0, -4));
         fire.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 0.5f, 0));
         fire.Add<CenarioFirecamp>("id", 2005, "interactNameID", 22, "actionType", InteractableActions.Action.COOK);
 
-        var cursor = B.Go("PlacementCursor");
-        var particles = new[] { B.Go("CraftParticle", cursor.transform).AddComponent<ParticleSystem>() };
-        Managers.GetComponent<PlacementEventManager>().Set("cursor", cursor.Add<PlacementCursor>("cursorModel", B.Go("CursorModel", cursor.transform, false), "craftParticles", particles),
+        var cursor = Builder.Go("PlacementCursor");
+        var particles = new[] { Builder.Go("CraftParticle", cursor.transform).AddComponent<ParticleSystem>() };
+        Managers.GetComponent<PlacementEventManager>().Set("cursor", cursor.Add<PlacementCursor>("cursorModel", Builder.Go("CursorModel", cursor.transform, false), "craftParticles", particles),
             "placementPrefabs", new PlacementObject[] { Placeable<Firecamp>("Fogueira", 2005, 22, InteractableActions.Action.COOK), Placeable<Trap>("Armadilha", 2006, 23, InteractableActions.Action.COLLECT) });
         // placing (action 7): its sound, the craft particle at the cursor, then back to play
         Player.GetComponent<Animator>().AddClip(new AnimClip { Name = "Placement", Length = 1.5f, Parameter = "action", Value = (int)PlayerControls.ActionType.ACTION_PLACEMENT,
@@ -24,7 +24,7 @@ public static partial class GameScene
         int[] ids = { 1001, 1001, 1001, 1002, 1002, 2001, 1010, 1010, 1010, 1009, 1009, 1008, 1011 };
         for (int i = 0; i < ids.Length; i++)
         {
-            var g = B.Go("Ground" + ids[i] + "_" + i, new Vector3(-20 - 4 * (i % 5), 0, -10 - 4 * (i / 5)));
+            var g = Builder.Go("Ground" + ids[i] + "_" + i, new Vector3(-20 - 4 * (i % 5), 0, -10 - 4 * (i / 5)));
             g.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 0.5f, 0));
             g.Add<ItemScene>("id", ids[i]);
         }
@@ -39,13 +39,13 @@ public static partial class GameScene
         var p = g.Add<T>("id", id, "interactNameID", nameId, "actionType", action, "interactCol", col, "rootTransform", g.transform);
         if (p is Firecamp f)
         {
-            var fire = B.Go("Fire", g.transform, false);
+            var fire = Builder.Go("Fire", g.transform, false);
             f.Set("fire", fire, "fireParticle", fire.AddComponent<ParticleSystem>(), "myASource", Scenes.Source(g.transform, "FireSound"), "timeToConsume", 3);
-            f.myASource.clip = B.Clip("Audio/Sfx/fogueira");
+            f.myASource.clip = Builder.Clip("Audio/Sfx/fogueira");
             f.myASource.loop = true;
         }
         else p.Set("items", new System.Collections.Generic.List<int> { 1011 }, "fillMod", 1f, "lifeSpam", 60, "amountCollected", 1, "feedbackIDDefault", 17);
-        B.Prefab(g);
+        Builder.Prefab(g);
         return p;
     }
 }

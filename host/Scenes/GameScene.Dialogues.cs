@@ -6,7 +6,7 @@ public static partial class GameScene
 {
     static void BuildDialogues()
     {
-        var f = B.Go("Firmina", new Vector3(-6, 0, 6));
+        var f = Builder.Go("Firmina", new Vector3(-6, 0, 6));
         f.Add<CapsuleCollider>("center", new Vector3(0, 0.9f, 0), "height", 1.8f, "radius", 0.4f);
         var anim = f.AddComponent<Animator>();
         anim.DefaultState = "Idle";

@@ -14,8 +14,8 @@ public static partial class GameScene
         var pics = I(Hud, "CutscenePictures"); pics.enabled = false;
         var buttons = Panel("Buttons", pics.transform, 0);
         pics.gameObject.Add<CutscenesManager>("canvas", I(pics.transform, "Picture"), "pressA", I(buttons.transform, "PressE"), "buttons", buttons.GetComponent<CanvasGroup>(),
-            "cutsceneTheme", B.Clip("Audio/Music/cutscene"));
-        var tuts = B.Ui("Tutorials", Hud);
+            "cutsceneTheme", Builder.Clip("Audio/Music/cutscene"));
+        var tuts = Builder.Ui("Tutorials", Hud);
         Managers.Add<TutorialSystem>("tutorialObjs", Enumerable.Range(0, 4).Select(i =>
         {
             var t = Panel("Tutorial" + i, tuts.transform, 0, false);
@@ -37,7 +37,7 @@ public static partial class GameScene
         take.gameObject.Add<ChestUIBtn>("myAction", ChestUIBtn.BtnActions.COLLECT, "myImage", take);
         all.gameObject.Add<ChestUIBtn>("myAction", ChestUIBtn.BtnActions.COLLECT_ALL, "myImage", all);
         close.gameObject.Add<ChestUIBtn>("myAction", ChestUIBtn.BtnActions.CLOSE, "myImage", close);
-        B.Go("ChestUI", Hud).Add<NewChestUI>("menu", g, "menuRect", g.GetComponent<RectTransform>(), "menuGroup", g.GetComponent<CanvasGroup>(), "chestSlots", slots,
+        Builder.Go("ChestUI", Hud).Add<NewChestUI>("menu", g, "menuRect", g.GetComponent<RectTransform>(), "menuGroup", g.GetComponent<CanvasGroup>(), "chestSlots", slots,
             "m_chestHighlights", slots.Select(s => I(s.transform, "Highlight")).ToArray(), "m_highlightSpeed", 0.5f,
             "aText", T(take.transform, "Label"), "xText", T(all.transform, "Label"), "bText", T(close.transform, "Label"),
             "m_GetAllItemsButton", all.gameObject, "m_GetItemButton", take.gameObject, "chestName", T(g.transform, "Name"),
@@ -50,12 +50,12 @@ public static partial class GameScene
     static void Treasure()
     {
         var g = Panel("TreasureNotice", Hud, 0);
-        var panel = B.Ui("TreasurePanel", Hud); // outside the notifier's group, which its Awake keeps at alpha 0
+        var panel = Builder.Ui("TreasurePanel", Hud); // outside the notifier's group, which its Awake keeps at alpha 0
         var details = I(panel.transform, "Details"); var detailsIdle = I(details.transform, "Idle");
         var cont = I(panel.transform, "Continue"); var contIdle = I(cont.transform, "Idle");
         var n = g.Add<CollectableNotifier>("m_continueButtonTxt", T(cont.transform, "Label"), "m_showDetailsButtonTxt", T(details.transform, "Label"),
             "titleText", T(panel.transform, "Title"), "collectableName", T(panel.transform, "Name"), "collectableImage", I(panel.transform, "Image"), "panel", panel,
-            "clickSound", SoundManager.FxIndexes.CLICK, "mouseOverSound", SoundManager.FxIndexes.MOUSE_OVER, "xButton", B.Ui("XButton", panel.transform), "backButton", B.Ui("BackButton", panel.transform),
+            "clickSound", SoundManager.FxIndexes.CLICK, "mouseOverSound", SoundManager.FxIndexes.MOUSE_OVER, "xButton", Builder.Ui("XButton", panel.transform), "backButton", Builder.Ui("BackButton", panel.transform),
             "detailsNotHighlighted", detailsIdle, "continueNotHighlighted", contIdle, "detailsHighlightedTransform", details.transform, "continueHighlightedTransform", cont.transform,
             "detailsNotHighlightedTransform", detailsIdle.transform, "continueNotHighlightedTransform", contIdle.transform, "m_animator", panel.AddComponent<Animator>());
         details.gameObject.Add<CollectableNotificationOption>("parentClass", n, "index", 0);
@@ -65,7 +65,7 @@ public static partial class GameScene
     // The death screen over a camera that sees only the player.
     static void Death()
     {
-        var cam = B.Go("PlayerOnlyCamera", MainCamera.transform).AddComponent<Camera>();
+        var cam = Builder.Go("PlayerOnlyCamera", MainCamera.transform).AddComponent<Camera>();
         cam.enabled = false;
         var g = Panel("DeathScreen", Hud, 0);
         g.Add<DeathMenu>("playerOnlyCamera", cam, "title", T(g.transform, "Title"), "deathCauseText", T(g.transform, "Cause"), "animationDeathUI", g.AddComponent<Animator>());
@@ -76,6 +76,6 @@ public static partial class GameScene
     static void Poem()
     {
         var g = Panel("Poem", Hud, 0, false);
-        B.Go("PoemUI", Hud).Add<LastQuestPoemUI>("poemXML", B.Xml("poem"), "panel", g, "phrases", Enumerable.Range(0, 4).Select(i => { var t = T(g.transform, "Phrase" + i); t.enabled = false; return t; }).ToArray());
+        Builder.Go("PoemUI", Hud).Add<LastQuestPoemUI>("poemXML", Builder.Xml("poem"), "panel", g, "phrases", Enumerable.Range(0, 4).Select(i => { var t = T(g.transform, "Phrase" + i); t.enabled = false; return t; }).ToArray());
     }
 }

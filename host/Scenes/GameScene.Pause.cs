@@ -20,7 +20,7 @@ public static partial class GameScene
         var s = ui.transform;
         string[] tabs = { "Controls", "Graphics", "Sounds", "Languages" };
         for (int i = 0; i < 4; i++) { int t = i; s.Find(tabs[i] + "Tab").gameObject.AddComponent<Button>().onClick.AddListener(() => ui.SelectTab(t)); }
-        Transform O(int t, int i) => s.Find(tabs[t]).GetChild(i);
+        Transform Row(int t, int i) => s.Find(tabs[t]).GetChild(i);
         Toggle Toggle(Transform row, string name, UnityAction<Toggle> check)
         {
             var t = row.Find("Toggle").GetComponent<Toggle>();
@@ -38,20 +38,20 @@ public static partial class GameScene
             }
         }
         var controls = s.Find("Controls").GetComponent<ControlsTab>();
-        Toggle(O(0, 0), "invertYToggle", controls.Check);
-        Toggle(O(0, 1), "invertXToggle", controls.Check);
-        Arrows(O(0, 4), controls.MouseClickArrowController);
+        Toggle(Row(0, 0), "invertYToggle", controls.Check);
+        Toggle(Row(0, 1), "invertXToggle", controls.Check);
+        Arrows(Row(0, 4), controls.MouseClickArrowController);
         T(s.Find("Controls/Apply"), "Label", "Space: apply");
         var graphics = s.Find("Graphics").GetComponent<GraphicsTab>();
-        string[] gt = { null, "fullScreenToggle", null, "vSyncToggle", "fpsToggle", "shadowsToggle" };
-        for (int i = 1; i < 6; i++) if (gt[i] != null) Toggle(O(1, i), gt[i], graphics.Check);
+        string[] graphicsToggles = { null, "fullScreenToggle", null, "vSyncToggle", "fpsToggle", "shadowsToggle" };
+        for (int i = 1; i < 6; i++) if (graphicsToggles[i] != null) Toggle(Row(1, i), graphicsToggles[i], graphics.Check);
         // a click is a press and a release: one step
-        Arrows(O(1, 0), a => { graphics.ClickArrowResolution(a); graphics.MouseUpArrow(); });
-        Arrows(O(1, 2), a => { graphics.ClickArrowQuality(a); graphics.MouseUpArrow(); });
+        Arrows(Row(1, 0), a => { graphics.ClickArrowResolution(a); graphics.MouseUpArrow(); });
+        Arrows(Row(1, 2), a => { graphics.ClickArrowQuality(a); graphics.MouseUpArrow(); });
         T(s.Find("Graphics/Apply"), "Label", "Space: apply");
         var langs = s.Find("Languages").GetComponent<LanguagesTab>();
         var group = langs.gameObject.AddComponent<ToggleGroup>();
-        for (int i = 0; i < 3; i++) Toggle(O(3, i), (i + 1).ToString(), langs.Check).group = group;
+        for (int i = 0; i < 3; i++) Toggle(Row(3, i), (i + 1).ToString(), langs.Check).group = group;
 
         // the treasure notice: its animation lets the keys in when it ends
         var panel = Hud.Find("TreasurePanel").gameObject;

@@ -8,7 +8,7 @@ public static partial class GameScene
 {
     static void BuildQuests()
     {
-        var serra = B.Go("Serra", new Vector3(30, 0, 30));
+        var serra = Builder.Go("Serra", new Vector3(30, 0, 30));
         serra.Add<BoxCollider>("isTrigger", true, "center", new Vector3(0, 1, 0), "size", new Vector3(6, 2, 6));
         serra.Add<ExploreTrigger>("areaName", "Serra", "isByTrigger", true);
         // the places of places.xml (ExploreTrigger as a location shows the place's name): the mountains here, the village and Canudos

@@ -1,9 +1,9 @@
-// The game scene's survival, death and saving (J13-J15): the stats' decay rates, Cicera's praying and dying clips,
+// The game scene's survival, death and saving: the stats' decay rates, Cicera's praying and dying clips,
 // the death screen's clip, the stats in the inventory, the shrine (SaveSpot "Oratorio", place 1), DeathTest (M),
 // the PlayerPrefs save (SceneLoader; SaveManager inactive) and the save testers (inactive: tools a developer switches on).
 using UnityEngine;
 using UnityEngine.StandIn;
-using A = PlayerControls.ActionType;
+using PlayerAction = PlayerControls.ActionType;
 
 public static partial class GameScene
 {
@@ -24,9 +24,9 @@ public static partial class GameScene
         // praying: the beginning hides the HUD (SaveSpot.BeginPraying), the end gives back control; dying: her fall
         // ends in DieAnimationEventComplete (the death screen).
         var a = Player.GetComponent<Animator>();
-        a.AddClip(new AnimClip { Name = "Pray", Length = 2.5f, Parameter = "action", Value = (int)A.ACTION_PRAY,
+        a.AddClip(new AnimClip { Name = "Pray", Length = 2.5f, Parameter = "action", Value = (int)PlayerAction.ACTION_PRAY,
             Events = { (0.4f, "EndBeginningAnim", null), (1.2f, "Pray", null), (2.5f, "EndAction", null) } });
-        a.AddClip(new AnimClip { Name = "Death", Length = 2f, Parameter = "action", Value = (int)A.ACTION_DEATH, Events = { (1.5f, "Fell", null) } });
+        a.AddClip(new AnimClip { Name = "Death", Length = 2f, Parameter = "action", Value = (int)PlayerAction.ACTION_DEATH, Events = { (1.5f, "Fell", null) } });
         Player.AddComponent<DeathHold>();
         Hud.Find("DeathScreen").GetComponent<Animator>().AddClip(new AnimClip { Name = "death", Length = 4f, Events = { (4f, "disableAnimator", null) } });
 
@@ -39,11 +39,11 @@ public static partial class GameScene
         // the PlayerPrefs save: restored when the craft data loads (SceneLoader, awake before the loaders), written every
         // minute by SaveManager (its icon inside the HUD's saving icon) once a developer switches it on
         Managers.AddComponent<SceneLoader>();
-        PrefsSave = B.Go("PrefsSave", Managers.transform, false);
-        PrefsSave.Add<SaveManager>("saveIcon", B.Ui("PrefsSaveIcon", Hud.Find("SavingIcon"), false));
-        SaveTesters = B.Go("SaveTesters", Managers.transform, false);
+        PrefsSave = Builder.Go("PrefsSave", Managers.transform, false);
+        PrefsSave.Add<SaveManager>("saveIcon", Builder.Ui("PrefsSaveIcon", Hud.Find("SavingIcon"), false));
+        SaveTesters = Builder.Go("SaveTesters", Managers.transform, false);
         foreach (var t in new[] { typeof(TesteSave), typeof(EraseData), typeof(ClearTesterSave) })
-            B.Go(t.Name, SaveTesters.transform, false).AddComponent(t);
+            Builder.Go(t.Name, SaveTesters.transform, false).AddComponent(t);
         SaveTesters.GetComponentInChildren<ClearTesterSave>(true).Set("m_buildVersion", "Build1");
     }
 
@@ -51,9 +51,9 @@ public static partial class GameScene
     // player, so that its Start (which restores the respawn point) runs before PlayerAnimator's Start puts her there.
     static void Shrine()
     {
-        var s = Item<SaveSpot>("Oratorio", new Vector3(8, 0, -4), 21, InteractableActions.Action.COLLECT, "defaultAnimation", A.ACTION_PRAY, "associatedPlaceIndex", 1);
-        s.Set("loadSpot", B.Go("LoadSpot", s.transform).transform, "cameraSpot", B.Go("CameraSpot", s.transform).transform,
-            "myAnimator", s.gameObject.AddComponent<Animator>(), "effect", B.Go("Glow", s.transform).AddComponent<ParticleSystem>());
+        var s = Item<SaveSpot>("Oratorio", new Vector3(8, 0, -4), 21, InteractableActions.Action.COLLECT, "defaultAnimation", PlayerAction.ACTION_PRAY, "associatedPlaceIndex", 1);
+        s.Set("loadSpot", Builder.Go("LoadSpot", s.transform).transform, "cameraSpot", Builder.Go("CameraSpot", s.transform).transform,
+            "myAnimator", s.gameObject.AddComponent<Animator>(), "effect", Builder.Go("Glow", s.transform).AddComponent<ParticleSystem>());
         s.loadSpot.localPosition = new Vector3(0, 0, -1.5f);
         s.cameraSpot.localPosition = new Vector3(0, 2, -5);
     }

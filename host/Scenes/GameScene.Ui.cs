@@ -5,14 +5,14 @@ using UnityEngine.UI;
 
 public static partial class GameScene
 {
-    static GameObject Panel(string name, Transform parent, float alpha = 1f, bool active = true) { var g = B.Ui(name, parent, active); g.Group(alpha); return g; }
-    static Text T(Transform p, string name, string text = "") => B.Text(p, name, text);
-    static Image I(Transform p, string name, string sprite = null) => B.Image(p, name, sprite);
-    static Sprite S(string path) => B.Sprite(path);
+    static GameObject Panel(string name, Transform parent, float alpha = 1f, bool active = true) { var g = Builder.Ui(name, parent, active); g.Group(alpha); return g; }
+    static Text T(Transform p, string name, string text = "") => Builder.Text(p, name, text);
+    static Image I(Transform p, string name, string sprite = null) => Builder.Image(p, name, sprite);
+    static Sprite S(string path) => Builder.Sprite(path);
 
     static void Ui()
     {
-        Hud = B.Canvas("HUD").transform;
+        Hud = Builder.Canvas("HUD").transform;
         var fadeGroup = Panel("FadeGroup", Hud);
         var loading = I(fadeGroup.transform, "LoadingImage");
         loading.gameObject.Add<LoadChosenImage>("imageToChange", loading, "possibleImages", Scenes.LoadingImages());
@@ -28,9 +28,9 @@ public static partial class GameScene
         var place = Panel("PlaceFound", Hud, 0);
         var saving = Panel("SavingIcon", Hud, 0);
         I(saving.transform, "Icon");
-        B.Go("EffectsManager", Hud).Add<EffectsManager>("fadeImage", fade, "hudGroups", new[] { notes, stats, equips, track, inter }.Select(g => g.GetComponent<CanvasGroup>()).ToArray(),
+        Builder.Go("EffectsManager", Hud).Add<EffectsManager>("fadeImage", fade, "hudGroups", new[] { notes, stats, equips, track, inter }.Select(g => g.GetComponent<CanvasGroup>()).ToArray(),
             "placeFound", place.GetComponent<CanvasGroup>(), "placeFoundName", T(place.transform, "Name"), "placeFoundAridity", T(place.transform, "Aridity"),
-            "topVignette", B.Ui("TopVignette", Hud).GetComponent<RectTransform>(), "bottomVignette", B.Ui("BottomVignette", Hud).GetComponent<RectTransform>(),
+            "topVignette", Builder.Ui("TopVignette", Hud).GetComponent<RectTransform>(), "bottomVignette", Builder.Ui("BottomVignette", Hud).GetComponent<RectTransform>(),
             "savingIcon", saving.GetComponent<CanvasGroup>(), "focusFadeSpeed", 1f, "enableAnimSpeed", 1f);
 
         // stats
@@ -43,16 +43,16 @@ public static partial class GameScene
         // tools and their wear
         LifetimeBar Bar(string name)
         {
-            var b = B.Ui(name, equips.transform, false);
+            var b = Builder.Ui(name, equips.transform, false);
             I(b.transform, "fill"); T(b.transform, "percentage");
             return b.AddComponent<LifetimeBar>();
         }
         Managers.Add<EquipsManager>("equipsUI", equips, "lifetimeBars", new[] { Bar("HoeBar"), Bar("KnifeBar") });
 
         // interaction prompt and the name plate of the selected object
-        var name = Panel("InteractName", inter.transform, 0);
-        var plate = B.Ui("Plate", name.transform);
-        name.Add<InteractName>("group", name.GetComponent<CanvasGroup>(), "plate", plate.GetComponent<RectTransform>(), "nameText", T(plate.transform, "Name"));
+        var interactName = Panel("InteractName", inter.transform, 0);
+        var plate = Builder.Ui("Plate", interactName.transform);
+        interactName.Add<InteractName>("group", interactName.GetComponent<CanvasGroup>(), "plate", plate.GetComponent<RectTransform>(), "nameText", T(plate.transform, "Name"));
         var prompt = Panel("InteractPrompt", inter.transform, 0);
         prompt.Add<NewInteractionUI>("group", prompt.GetComponent<CanvasGroup>(), "icon", I(prompt.transform, "Icon"),
             "icons", System.Enum.GetNames(typeof(GameHudInteractionCatalog.HudInteractionIndexes)).Select(n => S("Hud/Interactions/" + n.ToLowerInvariant())).ToArray());
@@ -67,18 +67,18 @@ public static partial class GameScene
         Notifications(notes.transform);
         Tracker(track.transform);
         Dialogue();
-        var minimap = B.Ui("Minimap", Hud);
+        var minimap = Builder.Ui("Minimap", Hud);
         minimap.Add<MinimapMarker>("marksParent", minimap.GetComponent<RectTransform>(), "markPrefab", MarkPrefab());
         minimap.AddComponent<MinimapSettings>();
-        B.Ui("Placement", Hud).AddComponent<PlacementUI>();
-        Hud.gameObject.Add<InputManagerUI>("statePlayOnStart", false, "pauseTheme", B.Clip("Audio/Music/pausa"));
+        Builder.Ui("Placement", Hud).AddComponent<PlacementUI>();
+        Hud.gameObject.Add<InputManagerUI>("statePlayOnStart", false, "pauseTheme", Builder.Clip("Audio/Music/pausa"));
         Hud.gameObject.AddComponent<CursorManager>().Fill();
     }
 
     static Image MarkPrefab()
     {
         var m = new GameObject("Mark", typeof(RectTransform)).AddComponent<Image>();
-        B.Prefab(m.gameObject);
+        Builder.Prefab(m.gameObject);
         return m;
     }
 
@@ -86,9 +86,9 @@ public static partial class GameScene
     static void Notifications(Transform p)
     {
         var newQuest = Panel("NewQuest", p, 0); var complete = Panel("QuestComplete", p, 0);
-        var n = p.gameObject.Add<NotificationSystem>("highlightedBtnTransform", B.Ui("ContinueHighlighted", complete.transform).transform,
-            "notHighlightedBtnTransform", B.Ui("Continue", complete.transform).transform, "notHighlightedBtn", I(complete.transform, "ContinueIdle"),
-            "m_animator", B.Ui("RewardAnimation", complete.transform).AddComponent<Animator>());
+        var n = p.gameObject.Add<NotificationSystem>("highlightedBtnTransform", Builder.Ui("ContinueHighlighted", complete.transform).transform,
+            "notHighlightedBtnTransform", Builder.Ui("Continue", complete.transform).transform, "notHighlightedBtn", I(complete.transform, "ContinueIdle"),
+            "m_animator", Builder.Ui("RewardAnimation", complete.transform).AddComponent<Animator>());
         n.questNotificationSystem = new NotificationSystem.QuestNotificationSystem
         {
             newQuestGroup = newQuest.GetComponent<CanvasGroup>(), questCompleteGroup = complete.GetComponent<CanvasGroup>(),
@@ -98,7 +98,7 @@ public static partial class GameScene
             tipIcon = I(newQuest.transform, "TipIcon"), tip = T(newQuest.transform, "Tip"), completeQuest = S("Hud/quest_complete"), unCompleteQuest = S("Hud/quest_new"),
             joystickIcon = S("Hud/joystick"), keyBoardIcon = S("Hud/keyboard"),
         };
-        var slots = B.Ui("FeedbackSlots", p);
+        var slots = Builder.Ui("FeedbackSlots", p);
         p.gameObject.Add<FeedbackUI>("slotsParent", slots.transform, "itemSlotPrefab", FeedbackSlot<FeedbackItemSlot>(true), "recipeSlotPrefab", FeedbackSlot<FeedbackRecipeSlot>(false));
         p.gameObject.AddComponent<TooltipAndPopUpManager>();
     }
@@ -108,7 +108,7 @@ public static partial class GameScene
         var g = new GameObject(item ? "ItemFeedback" : "RecipeFeedback", typeof(RectTransform));
         var s = g.Add<TS>("description", T(g.transform, "Description"), "group", g.Group(0));
         if (item) s.Set("quantity", T(g.transform, "Quantity"), "itemIcon", I(g.transform, "Icon")); else s.Set("title", T(g.transform, "Title"));
-        B.Prefab(g);
+        Builder.Prefab(g);
         return s;
     }
 
@@ -127,7 +127,7 @@ public static partial class GameScene
 
     static GoalSlot GoalSlot(Transform p, string name)
     {
-        var g = B.Ui(name, p);
+        var g = Builder.Ui(name, p);
         return g.Add<GoalSlot>("state", I(g.transform, "Status"), "description", T(g.transform, "Text"), "parentObject", g);
     }
 
@@ -139,15 +139,15 @@ public static partial class GameScene
             var g = Panel(name, Hud, 0, false);
             var text = T(g.transform, "Text");
             g.Add<AutoTypeCustom>("textContainer", text);
-            g.Add<DialogueBox>("title", T(g.transform, "Title"), "m_nextButton", B.Ui("Next", g.transform, false), "m_skipAllButton", B.Ui("SkipAll", g.transform, false),
+            g.Add<DialogueBox>("title", T(g.transform, "Title"), "m_nextButton", Builder.Ui("Next", g.transform, false), "m_skipAllButton", Builder.Ui("SkipAll", g.transform, false),
                 "npcFace", I(g.transform, "Face"));
             return g;
         }
         var thought = Panel("ThoughtBox", Hud, 0);
         var tb = thought.Add<ThoughtsBox>("m_text", T(thought.transform, "Text"), "m_canvasGroup", thought.GetComponent<CanvasGroup>(), "m_paddingX", 20f,
             "m_playerTransform", Player.transform, "m_Rect", thought.GetComponent<RectTransform>(), "m_CanvasRect", Hud.GetComponent<RectTransform>(), "m_camera", MainCamera);
-        var look = B.Go("DialogueLookTargets").Add<DialogueLookTargets>("m_targets", new[] { Player.transform });
-        B.Go("DialogueSystem", Hud).Add<DialogueSystem>("dialogueBox", Box("DialogueBox"), "feedbackBox", Box("FeedbackBox"), "thoughtBoxScript", tb, "thoughtBox", thought,
+        var look = Builder.Go("DialogueLookTargets").Add<DialogueLookTargets>("m_targets", new[] { Player.transform });
+        Builder.Go("DialogueSystem", Hud).Add<DialogueSystem>("dialogueBox", Box("DialogueBox"), "feedbackBox", Box("FeedbackBox"), "thoughtBoxScript", tb, "thoughtBox", thought,
             "ciceraFaces", new[] { S("Dialogue/Faces/cicera") }, "m_dialogueLookTargets", look);
         Player.AddComponent<CiceraDialogues>(); // first: her remark on a low stat is said, then the thought waits for play
         Player.AddComponent<CiceraThoughts>();
@@ -156,17 +156,17 @@ public static partial class GameScene
     // The picture cutscenes: per language (pt, en, es) the opening (then script "inicio"), Tião's house (script "veu") and the ending (7 pictures: the 7th ends the game).
     static void Cutscenes()
     {
-        var c = B.Canvas("Cutscenes").transform;
-        var parent = B.Ui("CutsceneList", c);
-        var buttons = B.Ui("Buttons", c, false);
+        var c = Builder.Canvas("Cutscenes").transform;
+        var parent = Builder.Ui("CutsceneList", c);
+        var buttons = Builder.Ui("Buttons", c, false);
         T(buttons.transform, "Continue", "E ▶");
-        var finalFade = I(c, "FinalFade"); finalFade.color = new Color(0, 0, 0, 0);
+        var finalFade = I(c, "FinalFade"); finalFade.color = Color.clear;
         string[] kinds = { "Opening", "TiaoHouse", "Ending" };
-        var line = B.Go("FalaAgua", c).Add<CallDialogue>("dialogueId", 50, "timeToStart", 5f); // said once, over the opening of a new game (its second picture)
+        Builder.Go("FalaAgua", c).Add<CallDialogue>("dialogueId", 50, "timeToStart", 5f); // said once, over the opening of a new game (its second picture)
         foreach (var lang in new[] { "pt", "en", "es" })
             for (int k = 0; k < 3; k++)
             {
-                var g = B.Ui(kinds[k] + "_" + lang, parent.transform);
+                var g = Builder.Ui(kinds[k] + "_" + lang, parent.transform);
                 int n = k == 2 ? 7 : 3;
                 for (int i = 0; i < n; i++)
                 {
@@ -174,8 +174,8 @@ public static partial class GameScene
                     I(pic.transform, "Image", $"Cutscenes/{kinds[k]}/{i + 1}");
                     T(pic.transform, "Caption", $"{kinds[k]} {i + 1}/{n}");
                 }
-                g.Add<Cutscene>("m_isEndGameCutscene", k == 2, "audioBG", B.Clip("Audio/Music/" + kinds[k]), "m_scriptBeforeFadeOut", k == 0 ? "inicio" : k == 1 ? "veu" : "",
-                    "audioListPt", B.Clips($"Audio/Cutscenes/{kinds[k]}_pt_", n), "audioListEn", B.Clips($"Audio/Cutscenes/{kinds[k]}_en_", n));
+                g.Add<Cutscene>("m_isEndGameCutscene", k == 2, "audioBG", Builder.Clip("Audio/Music/" + kinds[k]), "m_scriptBeforeFadeOut", k == 0 ? "inicio" : k == 1 ? "veu" : "",
+                    "audioListPt", Builder.Clips($"Audio/Cutscenes/{kinds[k]}_pt_", n), "audioListEn", Builder.Clips($"Audio/Cutscenes/{kinds[k]}_en_", n));
             }
         var fadeGroup = Hud.Find("FadeGroup");
         c.gameObject.Add<NewCutscenesManager>("m_mainCamera", MainCamera, "m_fadeImage", fadeGroup.Find("Fade").GetComponent<Image>(), "finalFadeImage", finalFade,

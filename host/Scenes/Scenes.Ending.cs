@@ -8,7 +8,7 @@ public static partial class Scenes
     // m_apiUrl keeps its default (a mail service on this machine) unless SENDGRID_API_URL names another.
     static SendGridController SendGrid()
     {
-        var sg = B.Go("SendGrid").AddComponent<SendGridController>();
+        var sg = Builder.Go("SendGrid").AddComponent<SendGridController>();
         var url = Environment.GetEnvironmentVariable("SENDGRID_API_URL");
         if (!string.IsNullOrEmpty(url)) sg.Set("m_apiUrl", url);
         MailServer.Start((string)typeof(SendGridController).GetField("m_apiUrl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(sg));
@@ -17,8 +17,8 @@ public static partial class Scenes
 
     static GameObject Confirmation(Transform c)
     {
-        var g = B.Ui("Confirmation", c, false);
-        B.Text(g.transform, "Label", "Thank you! Your e-mail was sent.");
+        var g = Builder.Ui("Confirmation", c, false);
+        Builder.Text(g.transform, "Label", "Thank you! Your e-mail was sent.");
         return g;
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine.Events;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 
-public static class B
+public static class Builder
 {
     public static GameObject Go(string name, Transform parent = null, bool active = true)
     {
@@ -31,14 +31,14 @@ public static class B
         for (int i = 0; i < kv.Length; i += 2) SetField(o, (string)kv[i], kv[i + 1]);
         return o;
     }
-    const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+    const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
     static void SetField(object o, string name, object v)
     {
         for (var t = o.GetType(); t != null; t = t.BaseType)
         {
-            var f = t.GetField(name, All);
+            var f = t.GetField(name, Declared);
             if (f != null) { f.SetValue(o, Fit(v, f.FieldType)); return; }
-            var p = t.GetProperty(name, All);
+            var p = t.GetProperty(name, Declared);
             if (p != null && p.CanWrite) { p.SetValue(o, Fit(v, p.PropertyType)); return; }
         }
         throw new MissingFieldException(o.GetType().Name, name);
@@ -55,7 +55,7 @@ public static class B
     public static T Fill<T>(this T c) where T : Component
     {
         for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            foreach (var f in t.GetFields(All))
+            foreach (var f in t.GetFields(Declared))
                 if ((f.FieldType == typeof(Sprite) || f.FieldType == typeof(AudioClip) || f.FieldType == typeof(Texture2D)) && !(f.GetValue(c) as UnityEngine.Object))
                     f.SetValue(c, Resources.Load(t.Name + "/" + f.Name, f.FieldType));
         return c;
