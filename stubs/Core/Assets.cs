@@ -94,23 +94,22 @@ namespace UnityEngine
         public Vector2 mainTextureOffset { get => (Vector2)Get("_MainTex_ST_Offset", Vector2.zero); set => props["_MainTex_ST_Offset"] = value; }
         public Vector2 mainTextureScale { get => (Vector2)Get("_MainTex_ST_Scale", Vector2.one); set => props["_MainTex_ST_Scale"] = value; }
         object Get(string n, object d) => props.TryGetValue(n, out var v) ? v : d;
-        static string N(int id) => Shader.NameOf(id);
         public bool HasProperty(string n) => true;
         public bool HasProperty(int id) => true;
         public void SetFloat(string n, float v) => props[n] = v;
-        public void SetFloat(int id, float v) => props[N(id)] = v;
+        public void SetFloat(int id, float v) => props[Shader.NameOf(id)] = v;
         public float GetFloat(string n) => Get(n, 0f) is float f ? f : 0f;
-        public float GetFloat(int id) => GetFloat(N(id));
+        public float GetFloat(int id) => GetFloat(Shader.NameOf(id));
         public void SetInt(string n, int v) => props[n] = (float)v;
         public int GetInt(string n) => (int)GetFloat(n);
         public void SetColor(string n, Color v) => props[n] = v;
-        public void SetColor(int id, Color v) => props[N(id)] = v;
+        public void SetColor(int id, Color v) => props[Shader.NameOf(id)] = v;
         public Color GetColor(string n) => Get(n, Color.white) is Color c ? c : Color.white;
-        public Color GetColor(int id) => GetColor(N(id));
+        public Color GetColor(int id) => GetColor(Shader.NameOf(id));
         public void SetVector(string n, Vector4 v) => props[n] = v;
         public Vector4 GetVector(string n) => Get(n, Vector4.zero) is Vector4 v ? v : Vector4.zero;
         public void SetTexture(string n, Texture t) => props[n] = t;
-        public void SetTexture(int id, Texture t) => props[N(id)] = t;
+        public void SetTexture(int id, Texture t) => props[Shader.NameOf(id)] = t;
         public Texture GetTexture(string n) => Get(n, null) as Texture;
         public void EnableKeyword(string k) => keywords.Add(k);
         public void DisableKeyword(string k) => keywords.Remove(k);

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 using UnityEngine.StandIn;
@@ -60,10 +61,10 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(t)) { b.Append("{\"instanceID\":").Append(v is Object u && u ? u.GetInstanceID() : 0).Append('}'); return; }
             if (t == typeof(string)) { Str(b, (string)v ?? ""); return; }
             if (t == typeof(bool)) { b.Append((bool)v ? "true" : "false"); return; }
-            if (t == typeof(float)) { b.Append(((float)v).ToString("R", Fmt.C)); return; }
-            if (t == typeof(double)) { b.Append(((double)v).ToString("R", Fmt.C)); return; }
+            if (t == typeof(float)) { b.Append(((float)v).ToString("R", CultureInfo.InvariantCulture)); return; }
+            if (t == typeof(double)) { b.Append(((double)v).ToString("R", CultureInfo.InvariantCulture)); return; }
             if (t.IsEnum) { b.Append(System.Convert.ToInt64(v)); return; }
-            if (t.IsPrimitive) { b.Append(System.Convert.ToString(v, Fmt.C)); return; }
+            if (t.IsPrimitive) { b.Append(System.Convert.ToString(v, CultureInfo.InvariantCulture)); return; }
             if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
@@ -100,9 +101,9 @@ namespace UnityEngine
         static object Convert(object v, Type t, object old)
         {
             if (t == typeof(string)) return v as string ?? (v == null ? "" : v.ToString());
-            if (t.IsEnum) return v is string s && !double.TryParse(s, System.Globalization.NumberStyles.Float, Fmt.C, out _) ? Enum.Parse(t, s) : Enum.ToObject(t, System.Convert.ToInt64(Num(v)));
+            if (t.IsEnum) return v is string s && !double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out _) ? Enum.Parse(t, s) : Enum.ToObject(t, System.Convert.ToInt64(Num(v)));
             if (t == typeof(bool)) return v is bool bb ? bb : old ?? false;
-            if (t.IsPrimitive) return System.Convert.ChangeType(t == typeof(float) || t == typeof(double) ? Num(v) : Math.Round(Num(v)), t, Fmt.C);
+            if (t.IsPrimitive) return System.Convert.ChangeType(t == typeof(float) || t == typeof(double) ? Num(v) : Math.Round(Num(v)), t, CultureInfo.InvariantCulture);
             if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
@@ -116,7 +117,7 @@ namespace UnityEngine
             Fill(o, v as Dictionary<string, object>);
             return o;
         }
-        static double Num(object v) => v is string s ? double.Parse(s, Fmt.C) : v is bool b ? (b ? 1 : 0) : 0;
+        static double Num(object v) => v is string s ? double.Parse(s, CultureInfo.InvariantCulture) : v is bool b ? (b ? 1 : 0) : 0;
 
         sealed class Reader
         {

@@ -1,6 +1,7 @@
 // Stand-in of UnityEngine Color, Color32, Rect, Bounds, Random, Ray, Plane, AnimationCurve, Keyframe, Gradient, LayerMask (Unity engine).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -52,7 +53,7 @@ namespace UnityEngine
         public bool Equals(Color o) => r == o.r && g == o.g && b == o.b && a == o.a;
         public override bool Equals(object o) => o is Color c && Equals(c);
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-        public override string ToString() => $"RGBA({r.ToString("F3", Fmt.C)}, {g.ToString("F3", Fmt.C)}, {b.ToString("F3", Fmt.C)}, {a.ToString("F3", Fmt.C)})";
+        public override string ToString() => $"RGBA({r.ToString("F3", CultureInfo.InvariantCulture)}, {g.ToString("F3", CultureInfo.InvariantCulture)}, {b.ToString("F3", CultureInfo.InvariantCulture)}, {a.ToString("F3", CultureInfo.InvariantCulture)})";
     }
 
     [Serializable]

@@ -1,5 +1,6 @@
 // Stand-in of UnityEngine.Quaternion and Matrix4x4 (Unity engine): rotations and 4x4 matrices.
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -113,7 +114,7 @@ namespace UnityEngine
         public bool Equals(Quaternion o) => x == o.x && y == o.y && z == o.z && w == o.w;
         public override bool Equals(object o) => o is Quaternion q && Equals(q);
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() => $"({x.ToString("F5", Fmt.C)}, {y.ToString("F5", Fmt.C)}, {z.ToString("F5", Fmt.C)}, {w.ToString("F5", Fmt.C)})";
+        public override string ToString() => $"({x.ToString("F5", CultureInfo.InvariantCulture)}, {y.ToString("F5", CultureInfo.InvariantCulture)}, {z.ToString("F5", CultureInfo.InvariantCulture)}, {w.ToString("F5", CultureInfo.InvariantCulture)})";
     }
 
     [Serializable]

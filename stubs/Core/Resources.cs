@@ -1,6 +1,7 @@
 // Stand-in of UnityEngine.Resources and PlayerPrefs (Unity engine): registered assets, text files beside the program, blank placeholders; prefs in a file.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine.StandIn;
@@ -111,7 +112,7 @@ namespace UnityEngine
                         var p = line.Split('\t');
                         if (p.Length != 3) continue;
                         var k = Unesc(p[1]); var v = Unesc(p[2]);
-                        data[k] = p[0] == "i" ? int.Parse(v) : p[0] == "f" ? float.Parse(v, Fmt.C) : (object)v;
+                        data[k] = p[0] == "i" ? int.Parse(v) : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
                     }
                 return data;
             }
@@ -121,7 +122,7 @@ namespace UnityEngine
             var b = new StringBuilder();
             foreach (var kv in D)
                 b.Append(kv.Value is int ? "i" : kv.Value is float ? "f" : "s").Append('\t').Append(Esc(kv.Key)).Append('\t')
-                 .Append(Esc(kv.Value is float f ? f.ToString("R", Fmt.C) : kv.Value.ToString())).Append('\n');
+                 .Append(Esc(kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : kv.Value.ToString())).Append('\n');
             File.WriteAllText(FilePath, b.ToString());
         }
         public static void SetInt(string key, int value) { D[key] = value; Write(); }

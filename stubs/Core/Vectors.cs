@@ -1,5 +1,6 @@
 // Stand-in of UnityEngine.Vector2/3/4 and Vector2Int/3Int (Unity engine): vector math.
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -83,8 +84,8 @@ namespace UnityEngine
         public bool Equals(Vector3 o) => x == o.x && y == o.y && z == o.z;
         public override bool Equals(object o) => o is Vector3 v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => $"({x.ToString("F2", Fmt.C)}, {y.ToString("F2", Fmt.C)}, {z.ToString("F2", Fmt.C)})";
-        public string ToString(string f) => $"({x.ToString(f, Fmt.C)}, {y.ToString(f, Fmt.C)}, {z.ToString(f, Fmt.C)})";
+        public override string ToString() => $"({x.ToString("F2", CultureInfo.InvariantCulture)}, {y.ToString("F2", CultureInfo.InvariantCulture)}, {z.ToString("F2", CultureInfo.InvariantCulture)})";
+        public string ToString(string f) => $"({x.ToString(f, CultureInfo.InvariantCulture)}, {y.ToString(f, CultureInfo.InvariantCulture)}, {z.ToString(f, CultureInfo.InvariantCulture)})";
     }
 
     [Serializable]
@@ -130,7 +131,7 @@ namespace UnityEngine
         public bool Equals(Vector2 o) => x == o.x && y == o.y;
         public override bool Equals(object o) => o is Vector2 v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({x.ToString("F2", Fmt.C)}, {y.ToString("F2", Fmt.C)})";
+        public override string ToString() => $"({x.ToString("F2", CultureInfo.InvariantCulture)}, {y.ToString("F2", CultureInfo.InvariantCulture)})";
     }
 
     [Serializable]
@@ -157,7 +158,7 @@ namespace UnityEngine
         public bool Equals(Vector4 o) => x == o.x && y == o.y && z == o.z && w == o.w;
         public override bool Equals(object o) => o is Vector4 v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() => $"({x.ToString("F2", Fmt.C)}, {y.ToString("F2", Fmt.C)}, {z.ToString("F2", Fmt.C)}, {w.ToString("F2", Fmt.C)})";
+        public override string ToString() => $"({x.ToString("F2", CultureInfo.InvariantCulture)}, {y.ToString("F2", CultureInfo.InvariantCulture)}, {z.ToString("F2", CultureInfo.InvariantCulture)}, {w.ToString("F2", CultureInfo.InvariantCulture)})";
     }
 
     [Serializable]
@@ -201,6 +202,4 @@ namespace UnityEngine
         public override int GetHashCode() => HashCode.Combine(x, y, z);
         public override string ToString() => $"({x}, {y}, {z})";
     }
-
-    static class Fmt { public static readonly System.Globalization.CultureInfo C = System.Globalization.CultureInfo.InvariantCulture; }
 }
