@@ -119,9 +119,9 @@ namespace UnityEngine
         static int w = 1920, h = 1080;
         static bool fs = true;
         // Unity's player keeps the window's size and mode in its own prefs and takes them back at the next start
-        const string Kw = "Screenmanager Resolution Width", Kh = "Screenmanager Resolution Height", Kf = "Screenmanager Is Fullscreen mode";
-        internal static void Restore() { w = PlayerPrefs.GetInt(Kw, 1920); h = PlayerPrefs.GetInt(Kh, 1080); fs = PlayerPrefs.GetInt(Kf, 1) == 1; }
-        static void Keep() { PlayerPrefs.SetInt(Kw, w); PlayerPrefs.SetInt(Kh, h); PlayerPrefs.SetInt(Kf, fs ? 1 : 0); }
+        const string WidthKey = "Screenmanager Resolution Width", HeightKey = "Screenmanager Resolution Height", FullScreenKey = "Screenmanager Is Fullscreen mode";
+        internal static void Restore() { w = PlayerPrefs.GetInt(WidthKey, 1920); h = PlayerPrefs.GetInt(HeightKey, 1080); fs = PlayerPrefs.GetInt(FullScreenKey, 1) == 1; }
+        static void Keep() { PlayerPrefs.SetInt(WidthKey, w); PlayerPrefs.SetInt(HeightKey, h); PlayerPrefs.SetInt(FullScreenKey, fs ? 1 : 0); }
         public static int width => w;
         public static int height => h;
         public static float dpi => 96f;

@@ -20,23 +20,23 @@ namespace UnityEngine
     }
     public class Texture2D : Texture
     {
-        Color[] px;
+        Color[] pixels;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { this.format = format; }
         public TextureFormat format { get; } = TextureFormat.RGBA32;
         public static Texture2D whiteTexture => new Texture2D(4, 4);
         public static Texture2D blackTexture => new Texture2D(4, 4);
-        Color[] P => px ??= new Color[Math.Max(1, width * height)];
-        public Color GetPixel(int x, int y) => P[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) P[y * width + x] = c; }
-        public Color[] GetPixels() => (Color[])P.Clone();
-        public void SetPixels(Color[] c) => px = (Color[])c.Clone();
+        Color[] Pixels => pixels ??= new Color[Math.Max(1, width * height)];
+        public Color GetPixel(int x, int y) => Pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
+        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = c; }
+        public Color[] GetPixels() => (Color[])Pixels.Clone();
+        public void SetPixels(Color[] c) => pixels = (Color[])c.Clone();
         public void Apply() { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
         public bool LoadImage(byte[] data) => data != null;
         public byte[] EncodeToPNG() => new byte[0];
         public byte[] EncodeToJPG() => new byte[0];
-        public void Resize(int w, int h) { width = w; height = h; px = null; }
+        public void Resize(int w, int h) { width = w; height = h; pixels = null; }
         public void ReadPixels(Rect source, int destX, int destY) { }
     }
     public class RenderTexture : Texture

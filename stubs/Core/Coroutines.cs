@@ -46,8 +46,8 @@ namespace UnityEngine
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
-        Action<AsyncOperation> done;
-        public event Action<AsyncOperation> completed { add { if (isDone) value(this); else done += value; } remove => done -= value; }
-        internal void Finish() { isDone = true; progress = 1f; done?.Invoke(this); }
+        Action<AsyncOperation> onCompleted;
+        public event Action<AsyncOperation> completed { add { if (isDone) value(this); else onCompleted += value; } remove => onCompleted -= value; }
+        internal void Finish() { isDone = true; progress = 1f; onCompleted?.Invoke(this); }
     }
 }

@@ -17,7 +17,7 @@ namespace UnityEngine.StandIn
         internal static event Action FixedStep, AfterUpdate, EndOfFrame, Resetting;
 
         internal static double time, unscaledTime, levelLoadTime;
-        internal static float timeScale = 1f, fixedDeltaTime = 0.02f;
+        internal static float timeScale = 1f, fixedDeltaTime = FrameSeconds;
         internal static bool inFixed;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Transform> roots = new List<Transform>();
@@ -76,18 +76,18 @@ namespace UnityEngine.StandIn
             if (timeScale > 0f)
             {
                 inFixed = true;
-                Each(0);
+                CallLoopMessage(0);
                 inFixed = false;
-                Hook(FixedStep);
+                Raise(FixedStep);
                 RunRoutines(1);
             }
-            Each(1);
+            CallLoopMessage(1);
             RunRoutines(0);
             RunInvokes();
-            Hook(AfterUpdate);
-            Each(2);
+            Raise(AfterUpdate);
+            CallLoopMessage(2);
             RunRoutines(2);
-            Hook(EndOfFrame);
+            Raise(EndOfFrame);
             FlushDestroy();
             while (loads.Count > 0)
             {
@@ -113,7 +113,7 @@ namespace UnityEngine.StandIn
             return (Action<MonoBehaviour>)typeof(Engine).GetMethod(nameof(Caller), BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(m.DeclaringType).Invoke(null, new object[] { m });
         }
         static int pass;
-        static void Each(int which)
+        static void CallLoopMessage(int which)
         {
             pass++;
             for (int i = 0, n = behaviours.Count; i < n; i++)
@@ -126,7 +126,7 @@ namespace UnityEngine.StandIn
                 try { ms[which](mb); } catch (Exception e) { Debug.LogException(e); }
             }
         }
-        static void Hook(Action a) { if (a == null) return; foreach (Action h in a.GetInvocationList()) try { h(); } catch (Exception e) { Debug.LogException(e); } }
+        static void Raise(Action a) { if (a == null) return; foreach (Action h in a.GetInvocationList()) try { h(); } catch (Exception e) { Debug.LogException(e); } }
 
         public static void Reset()
         {
@@ -134,9 +134,9 @@ namespace UnityEngine.StandIn
             foreach (var o in assets) { o.m_destroyed = true; if (o is GameObject a) foreach (var c in a.comps) c.m_destroyed = true; }
             objects.Clear(); roots.Clear(); behaviours.Clear(); assets.Clear(); scriptables.Clear(); routines.Clear(); invokes.Clear();
             resources.Clear(); others.Clear(); scenes.Clear(); loads.Clear(); loaded.Clear(); doomed.Clear(); built.Clear();
-            building = 0; activeScene = creatingScene = 0; Frame = 0; time = unscaledTime = levelLoadTime = 0; timeScale = 1f; fixedDeltaTime = 0.02f;
+            building = 0; activeScene = creatingScene = 0; Frame = 0; time = unscaledTime = levelLoadTime = 0; timeScale = 1f; fixedDeltaTime = FrameSeconds;
             QuitRequested = false; Random.InitState(12345); SceneManager.ClearEvents(); InputFeed.Clear(); PlayerPrefs.Forget(); Screen.Restore(); Resources.cache.Clear(); Cursor.visible = true; Cursor.lockState = CursorLockMode.None;
-            Hook(Resetting);
+            Raise(Resetting);
         }
 
         // ---- objects ----
@@ -176,7 +176,7 @@ namespace UnityEngine.StandIn
             var t = (Transform)Activator.CreateInstance(type, true);
             t.go = g; g.tr = t;
             if (old == null) { g.comps.Insert(0, t); if (!g.m_asset) roots.Add(t); return t; }
-            t.lp = old.lp; t.lr = old.lr; t.ls = old.ls; t.m_parent = old.m_parent;
+            t.m_LocalPosition = old.m_LocalPosition; t.m_LocalRotation = old.m_LocalRotation; t.m_LocalScale = old.m_LocalScale; t.m_parent = old.m_parent;
             var sib = old.m_parent != null ? old.m_parent.children : roots;
             int i = sib.IndexOf(old); if (i >= 0) sib[i] = t;
             t.children.AddRange(old.children); foreach (var ch in t.children) ch.m_parent = t;
@@ -330,7 +330,7 @@ namespace UnityEngine.StandIn
             var g = new GameObject(src.m_name);
             if (src.tr.GetType() != typeof(Transform)) SetTransform(g, src.tr.GetType());
             g.tag = src.tag; g.layer = src.layer; g.isStatic = src.isStatic; g.m_active = src.m_active; g.hideFlags = src.hideFlags;
-            g.tr.lp = src.tr.lp; g.tr.lr = src.tr.lr; g.tr.ls = src.tr.ls;
+            g.tr.m_LocalPosition = src.tr.m_LocalPosition; g.tr.m_LocalRotation = src.tr.m_LocalRotation; g.tr.m_LocalScale = src.tr.m_LocalScale;
             map[src] = g; map[src.tr] = g.tr;
             foreach (var c in src.comps)
             {
@@ -370,7 +370,7 @@ namespace UnityEngine.StandIn
                     if (IsSerialized(f)) l.Add(f);
             return serFields[type] = l;
         }
-        static List<FieldInfo> CopyList(Type type)
+        static List<FieldInfo> FieldsToCopy(Type type)
         {
             if (copyFields.TryGetValue(type, out var l)) return l;
             l = new List<FieldInfo>();
@@ -398,7 +398,7 @@ namespace UnityEngine.StandIn
         }
         static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth)
         {
-            foreach (var f in CopyList(src.GetType())) f.SetValue(dst, CloneValue(f.GetValue(src), map, depth));
+            foreach (var f in FieldsToCopy(src.GetType())) f.SetValue(dst, CloneValue(f.GetValue(src), map, depth));
         }
         static object CloneValue(object v, Dictionary<object, object> map, int depth)
         {

@@ -110,16 +110,16 @@ namespace UnityEngine.StandIn
         internal static string typed = "";
         static readonly List<Action> pending = new List<Action>();
         static readonly List<KeyCode> releaseNext = new List<KeyCode>(), releasing = new List<KeyCode>();
-        static float pmx, pmy, pscroll;
-        static string ptyped = "";
+        static float pendingMouseX, pendingMouseY, pendingScroll;
+        static string pendingTyped = "";
 
         public static void Press(KeyCode key) => pending.Add(() => { Down(key); releaseNext.Add(key); });
         public static void Hold(KeyCode key) => pending.Add(() => Down(key));
         public static void Release(KeyCode key) => pending.Add(() => Up(key));
-        public static void MouseMove(float dx, float dy) { pmx += dx; pmy += dy; }
-        public static void Scroll(float amount) => pscroll += amount;
+        public static void MouseMove(float dx, float dy) { pendingMouseX += dx; pendingMouseY += dy; }
+        public static void Scroll(float amount) => pendingScroll += amount;
         public static void MouseButton(int button, bool down) => pending.Add(() => { if (down) Down(KeyCode.Mouse0 + button); else Up(KeyCode.Mouse0 + button); });
-        public static void Type(string text) => ptyped += text;
+        public static void Type(string text) => pendingTyped += text;
 
         static void Down(KeyCode k)
         {
@@ -136,10 +136,10 @@ namespace UnityEngine.StandIn
         {
             foreach (var k in releasing) Up(k);
             releasing.Clear();
-            typed = ptyped; ptyped = "";
+            typed = pendingTyped; pendingTyped = "";
             var p = pending.ToArray(); pending.Clear();
             foreach (var a in p) a();
-            mouseX = pmx; mouseY = pmy; scroll = pscroll; pmx = pmy = pscroll = 0f;
+            mouseX = pendingMouseX; mouseY = pendingMouseY; scroll = pendingScroll; pendingMouseX = pendingMouseY = pendingScroll = 0f;
         }
         internal static void EndFrame()
         {
@@ -147,6 +147,6 @@ namespace UnityEngine.StandIn
             releasing.AddRange(releaseNext); releaseNext.Clear();
         }
         internal static void ResetAxes() { held.Clear(); mouseX = mouseY = scroll = 0f; }
-        internal static void Clear() { ResetAxes(); down.Clear(); up.Clear(); pending.Clear(); releaseNext.Clear(); releasing.Clear(); typed = ptyped = ""; pmx = pmy = pscroll = 0f; MousePosition = Vector3.zero; }
+        internal static void Clear() { ResetAxes(); down.Clear(); up.Clear(); pending.Clear(); releaseNext.Clear(); releasing.Clear(); typed = pendingTyped = ""; pendingMouseX = pendingMouseY = pendingScroll = 0f; MousePosition = Vector3.zero; }
     }
 }

@@ -100,7 +100,7 @@ namespace UnityEngine
                 else b.Append(s[i]);
             return b.ToString();
         }
-        static Dictionary<string, object> D
+        static Dictionary<string, object> Prefs
         {
             get
             {
@@ -120,20 +120,20 @@ namespace UnityEngine
         static void Write()
         {
             var b = new StringBuilder();
-            foreach (var kv in D)
+            foreach (var kv in Prefs)
                 b.Append(kv.Value is int ? "i" : kv.Value is float ? "f" : "s").Append('\t').Append(Esc(kv.Key)).Append('\t')
                  .Append(Esc(kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : kv.Value.ToString())).Append('\n');
             File.WriteAllText(FilePath, b.ToString());
         }
-        public static void SetInt(string key, int value) { D[key] = value; Write(); }
-        public static void SetFloat(string key, float value) { D[key] = value; Write(); }
-        public static void SetString(string key, string value) { D[key] = value ?? ""; Write(); }
-        public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => D.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => D.ContainsKey(key);
-        public static void DeleteKey(string key) { if (D.Remove(key)) Write(); }
-        public static void DeleteAll() { D.Clear(); Write(); }
+        public static void SetInt(string key, int value) { Prefs[key] = value; Write(); }
+        public static void SetFloat(string key, float value) { Prefs[key] = value; Write(); }
+        public static void SetString(string key, string value) { Prefs[key] = value ?? ""; Write(); }
+        public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => Prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static bool HasKey(string key) => Prefs.ContainsKey(key);
+        public static void DeleteKey(string key) { if (Prefs.Remove(key)) Write(); }
+        public static void DeleteAll() { Prefs.Clear(); Write(); }
         public static void Save() => Write();
     }
 }

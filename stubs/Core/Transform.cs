@@ -9,8 +9,8 @@ namespace UnityEngine
     {
         internal Transform m_parent;
         internal readonly List<Transform> children = new List<Transform>();
-        internal Vector3 lp, ls = Vector3.one;
-        internal Quaternion lr = Quaternion.identity;
+        internal Vector3 m_LocalPosition, m_LocalScale = Vector3.one;
+        internal Quaternion m_LocalRotation = Quaternion.identity;
         public bool hasChanged = true;
         protected Transform() { }
 
@@ -20,37 +20,37 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public Vector3 localPosition { get => lp; set { lp = value; hasChanged = true; } }
-        public Quaternion localRotation { get => lr; set { lr = value.normalized; hasChanged = true; } }
-        public Vector3 localScale { get => ls; set { ls = value; hasChanged = true; } }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        public Vector3 localPosition { get => m_LocalPosition; set { m_LocalPosition = value; hasChanged = true; } }
+        public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = value.normalized; hasChanged = true; } }
+        public Vector3 localScale { get => m_LocalScale; set { m_LocalScale = value; hasChanged = true; } }
+        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 position
         {
-            get => m_parent == null ? lp : m_parent.TransformPoint(lp);
+            get => m_parent == null ? m_LocalPosition : m_parent.TransformPoint(m_LocalPosition);
             set => localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value);
         }
         public Quaternion rotation
         {
-            get => m_parent == null ? lr : m_parent.rotation * lr;
+            get => m_parent == null ? m_LocalRotation : m_parent.rotation * m_LocalRotation;
             set => localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => m_parent == null ? ls : Vector3.Scale(m_parent.lossyScale, ls);
+        public Vector3 lossyScale => m_parent == null ? m_LocalScale : Vector3.Scale(m_parent.lossyScale, m_LocalScale);
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        public Matrix4x4 localToWorldMatrix => m_parent == null ? Matrix4x4.TRS(lp, lr, ls) : m_parent.localToWorldMatrix * Matrix4x4.TRS(lp, lr, ls);
+        public Matrix4x4 localToWorldMatrix => m_parent == null ? Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale) : m_parent.localToWorldMatrix * Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
         public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
         public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
         public void SetLocalPositionAndRotation(Vector3 p, Quaternion r) { localPosition = p; localRotation = r; }
 
-        public Vector3 TransformPoint(Vector3 p) { var q = lr * Vector3.Scale(ls, p) + lp; return m_parent == null ? q : m_parent.TransformPoint(q); }
+        public Vector3 TransformPoint(Vector3 p) { var q = m_LocalRotation * Vector3.Scale(m_LocalScale, p) + m_LocalPosition; return m_parent == null ? q : m_parent.TransformPoint(q); }
         public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             var q = m_parent == null ? p : m_parent.InverseTransformPoint(p);
-            q = Quaternion.Inverse(lr) * (q - lp);
-            return new Vector3(ls.x != 0 ? q.x / ls.x : 0, ls.y != 0 ? q.y / ls.y : 0, ls.z != 0 ? q.z / ls.z : 0);
+            q = Quaternion.Inverse(m_LocalRotation) * (q - m_LocalPosition);
+            return new Vector3(m_LocalScale.x != 0 ? q.x / m_LocalScale.x : 0, m_LocalScale.y != 0 ? q.y / m_LocalScale.y : 0, m_LocalScale.z != 0 ? q.z / m_LocalScale.z : 0);
         }
         public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
@@ -66,11 +66,11 @@ namespace UnityEngine
         public void Translate(float x, float y, float z, Space space) => Translate(new Vector3(x, y, z), space);
         public void Translate(Vector3 t, Transform relativeTo) => position += relativeTo != null ? relativeTo.TransformDirection(t) : t;
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-        public void Rotate(Vector3 eulers, Space space) { var q = Quaternion.Euler(eulers); if (space == Space.Self) localRotation = lr * q; else rotation = q * rotation; }
+        public void Rotate(Vector3 eulers, Space space) { var q = Quaternion.Euler(eulers); if (space == Space.Self) localRotation = m_LocalRotation * q; else rotation = q * rotation; }
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
         public void Rotate(float x, float y, float z, Space space) => Rotate(new Vector3(x, y, z), space);
         public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-        public void Rotate(Vector3 axis, float angle, Space space) { var q = Quaternion.AngleAxis(angle, axis); if (space == Space.Self) localRotation = lr * q; else rotation = q * rotation; }
+        public void Rotate(Vector3 axis, float angle, Space space) { var q = Quaternion.AngleAxis(angle, axis); if (space == Space.Self) localRotation = m_LocalRotation * q; else rotation = q * rotation; }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             var q = Quaternion.AngleAxis(angle, axis);

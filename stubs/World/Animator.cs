@@ -83,7 +83,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             if (!started) Go(DefaultState);
-            var c = Clip; float len = c?.Length ?? 1f;
+            float len = Clip?.Length ?? 1f;
             return new AnimatorStateInfo { name = state, length = len, normalizedTime = time / len };
         }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)

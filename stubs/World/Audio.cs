@@ -10,8 +10,8 @@ namespace UnityEngine
         public float volume = 1f, pitch = 1f, spatialBlend;
         public bool loop, mute, playOnAwake = true;
         public float time;
-        bool playing, paused, wasLive; float oneShot;
-        public bool isPlaying => playing && !paused || oneShot > 0;
+        bool playing, paused, wasLive; float oneShotLeft;
+        public bool isPlaying => playing && !paused || oneShotLeft > 0;
 
         static void Log(string who, AudioClip c)
         {
@@ -25,7 +25,7 @@ namespace UnityEngine
             if (!Live) { Debug.LogWarning("Can not play a disabled audio source"); return; }
             playing = clip != null; paused = false; time = 0; wasLive = true; if (playing) Log(gameObject.name, clip);
         }
-        public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c == null) return; oneShot = Mathf.Max(oneShot, Len(c)); Log(gameObject.name, c); }
+        public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c == null) return; oneShotLeft = Mathf.Max(oneShotLeft, Len(c)); Log(gameObject.name, c); }
         public void Stop() { playing = paused = false; time = 0; wasLive |= Live; }
         public void Pause() => paused = true;
         public void UnPause() => paused = false;
@@ -41,7 +41,7 @@ namespace UnityEngine
                 s.wasLive = live;
                 if (!live) { s.playing = false; continue; }
                 float dt = Time.unscaledDeltaTime * Mathf.Abs(s.pitch);
-                s.oneShot -= dt;
+                s.oneShotLeft -= dt;
                 if (!s.playing || s.paused) continue;
                 s.time += dt;
                 if (s.time >= Len(s.clip)) { if (s.loop && Len(s.clip) > 0) s.time %= Len(s.clip); else s.Stop(); }
