@@ -9,7 +9,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 a, T1 b);
     public delegate void UnityAction<T0, T1, T2>(T0 a, T1 b, T2 c);
 
-    // Listeners are kept as a serialized field so that Instantiate copies them like inspector wiring.
+    // Listeners are kept in a field that Instantiate copies (it copies every field of the stand-in's own types), like inspector wiring.
     [Serializable]
     public abstract class UnityEventBase
     {

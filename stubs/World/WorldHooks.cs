@@ -1,4 +1,4 @@
-// Stand-in glue (Unity engine's own loop): hooks physics, animators, audio and agents into the stand-in frame.
+// Stand-in glue (Unity engine's own loop): hooks physics, animators, audio, agents and renderers into the stand-in frame, and puts the world settings back on reset.
 using System.Runtime.CompilerServices;
 using UnityEngine.AI;
 
