@@ -1,4 +1,4 @@
-// Chests and treasures (J6) through the host: the chest panel (a tap of an arrow key moves one slot, take one,
+// Chests and treasures through the host: the chest panel (a tap of an arrow key moves one slot, take one,
 // take all, close), recipe drops, emptied chests kept empty; the canastra's shakes and the treasures with their notice.
 using UnityEngine;
 using Xunit;
@@ -6,7 +6,7 @@ using Xunit;
 public class ChestTests : GameTest
 {
     [Fact]
-    public void J6_ChestTakeOneTakeAllCloseAndEmptiedStaysEmpty()
+    public void ChestTakeOneTakeAllCloseAndEmptiedStaysEmpty()
     {
         var o = Host.Run("goto Bau\nkey E\nwait 1.5\nscreen");
         Host.Run("hold DownArrow 0.1");
@@ -21,11 +21,11 @@ public class ChestTests : GameTest
         Assert.Equal(GameManager.States.Playing, GameManager.instance.GetState());
         Assert.False(Find<ChestInteractable>("Bau").IsInteractable());
 
-        Host.Run("goto Cacua\nkey E\nwait 1.5\nkey S\nkey E\nwait 0.5\nkey Escape\nwait 1\n" + GameTest.SaveAndLoad);
+        Host.Run("goto Cacua\nkey E\nwait 1.5\nkey S\nkey E\nwait 0.5\nkey Escape\nwait 1\n" + SaveAndLoad);
         Assert.Equal(1, Inventory.GetItemQuantity(2002));
         Assert.Single(Find<Cacua>("Cacua").drops);
         Assert.True(Find<Cacua>("Cacua").IsInteractable());
-        Host.Run("goto Cacua\nkey E\nwait 1.5\nkey Space\nwait 1.5\n" + GameTest.SaveAndLoad);
+        Host.Run("goto Cacua\nkey E\nwait 1.5\nkey Space\nwait 1.5\n" + SaveAndLoad);
         Assert.Equal(1, Inventory.GetItemQuantity(1001));
         Assert.False(Find<Cacua>("Cacua").IsInteractable());
         Assert.Null(GameObject.Find("Cacua/Pano"));
@@ -46,7 +46,7 @@ public class ChestTests : GameTest
         Assert.True(LoadCraftXML.instance.GetCraftItem(2006).craftEnabled);
         Assert.Equal(GameManager.States.Playing, GameManager.instance.GetState());
         Assert.True(Find<ChestInteractable>("Bau").IsInteractable());
-        Host.Run(GameTest.SaveAndLoad);
+        Host.Run(SaveAndLoad);
         Assert.Equal(2, Find<ChestInteractable>("Bau").drops.Count);
         Assert.Contains("state: Chest", Host.Run("goto Bau\nkey E\nwait 1.5\nscreen"));
     }
@@ -62,7 +62,7 @@ public class ChestTests : GameTest
         o = Host.Run("goto Tesouro\nkey E\nwait 2\nscreen\nkey Escape\nwait 1");
         Assert.Contains("TreasurePanel/Name: Leather hat", o);
         Assert.Null(GameObject.Find("Tesouro"));
-        Host.Run(GameTest.SaveAndLoad);
+        Host.Run(SaveAndLoad);
         Assert.True(SaveLoadManager.GetCollectablesStatus()[2] && SaveLoadManager.GetCollectablesStatus()[3]);
         Assert.False(Find<Canastra>("Canastra").IsInteractable());
         Assert.True(Find<Animator>("Canastra").GetCurrentAnimatorStateInfo(0).IsName("Open"));

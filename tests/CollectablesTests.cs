@@ -1,4 +1,4 @@
-// Collectables (J18) through the host: the menu, a treasure found and its notice, kept across a save and a load; the menu's rules.
+// Collectables through the host: the menu, a treasure found and its notice, kept across a save and a load; the menu's rules.
 using System;
 using System.IO;
 using Xunit;
@@ -8,7 +8,7 @@ public class CollectablesTests : GameTest
     static GameManager.States State => GameManager.instance.GetState();
 
     [Fact]
-    public void J18_TreasureFoundShowsItsNoticeAndStaysUnlockedAfterLoad()
+    public void TreasureFoundShowsItsNoticeAndStaysUnlockedAfterLoad()
     {
         var o = Host.Run("key C\nwait 1\nscreen\nkey Escape\nwait 1");
         Assert.Contains("Collectables/Panel/Amount: 0", o);

@@ -1,4 +1,4 @@
-// Crafting (J8) through the host: the recipe list, cooking at a campfire, placing a campfire or a trap, sharpening; and the rules they rest on.
+// Crafting through the host: the recipe list, cooking at a campfire, placing a campfire or a trap, sharpening; and the rules they rest on.
 using System;
 using System.IO;
 using UnityEngine;
@@ -9,7 +9,7 @@ public class CraftingTests : GameTest
     const string CraftTab = "key Tab\nkey Tab\nwait 0.5\n";
 
     [Fact]
-    public void J8_CookingNeedsAFireThenCooksAtTheCampfire()
+    public void CookingNeedsAFireThenCooksAtTheCampfire()
     {
         var o = Host.Run("goto Ground1001_0\ngoto Ground1001_1\n" + CraftTab + "screen\nkey E\nkey Escape\nwait 1");
         Assert.Contains("Recipe0/Name: Couscous", o);

@@ -1,4 +1,4 @@
-// Credits and ending (J20): final fog → credits (a key skips) → ending video → subscribe form mailed through the
+// Credits and ending: final fog → credits (a key skips) → ending video → subscribe form mailed through the
 // replacement mail service → menu; the mail's error paths; GPTimer's play cap ends in the ending.
 using System;
 using System.IO;
@@ -18,9 +18,9 @@ public class CreditsTests : IDisposable
     public CreditsTests()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        var l = new TcpListener(IPAddress.Loopback, 0); l.Start();
-        Environment.SetEnvironmentVariable("SENDGRID_API_URL", $"http://localhost:{((IPEndPoint)l.LocalEndpoint).Port}/v3/mail/send");
-        l.Stop();
+        var listener = new TcpListener(IPAddress.Loopback, 0); listener.Start();
+        Environment.SetEnvironmentVariable("SENDGRID_API_URL", $"http://localhost:{((IPEndPoint)listener.LocalEndpoint).Port}/v3/mail/send");
+        listener.Stop();
         Host.Boot();
     }
     public void Dispose()
@@ -31,7 +31,7 @@ public class CreditsTests : IDisposable
     static string Scene => SceneManager.GetActiveScene().name;
 
     [Fact]
-    public void J20_CreditsSkipThenEndingVideoSubscribeMailAndMenu()
+    public void CreditsSkipThenEndingVideoSubscribeMailAndMenu()
     {
         Host.Run(NewGame + "goto NevoaFinal\nwait 4" + string.Concat(Enumerable.Repeat("\nkey E\nwait 3.5", 5)) + "\nkey E\nwait 1");
         Assert.Equal("Credits", Scene);

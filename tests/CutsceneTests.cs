@@ -1,4 +1,4 @@
-// Cutscenes (J12) through the host: the opening of a new game, the final fog's cutscene to the credits, Tião's house
+// Cutscenes through the host: the opening of a new game, the final fog's cutscene to the credits, Tião's house
 // with its Cinemachine shot and the veil (in Spanish: its own pictures, the narration falls back to Portuguese),
 // CutscenesManager's pictures with dialogue.
 using System;
@@ -14,7 +14,7 @@ public class CutsceneTests : HostTest
     static GameManager.States State => GameManager.instance.GetState();
 
     [Fact]
-    public void J12_NewGameOpensWithItsCutsceneAndTheFinalFogLeadsToCredits()
+    public void NewGameOpensWithItsCutsceneAndTheFinalFogLeadsToCredits()
     {
         var o = Host.Run("key E\nwait 6.5\nclick Slot0\nwait 6.5\nscreen\nkey E\nwait 3.5\nscreen");
         Assert.Contains("state: Cutscene", o);

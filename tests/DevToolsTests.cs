@@ -1,4 +1,4 @@
-// The developer tools (J22) through the host, in the editor's play mode (UNITY_EDITOR=1): the F7/F8 tools and their files,
+// The developer tools through the host, in the editor's play mode (UNITY_EDITOR=1): the F7/F8 tools and their files,
 // the frame counter, the torch and material keys, the coordinates, the log console (the Loader's, on deleting a slot), the cheat
 // console's commands and history.
 using System;
@@ -26,7 +26,7 @@ public class DevToolsTests : IDisposable
     static string Json(string name) => File.ReadAllText(Path.Combine(Application.persistentDataPath, name));
 
     [Fact]
-    public void J22_ToolsFromTheirKeys()
+    public void ToolsFromTheirKeys()
     {
         var o = Host.Run(NewGame + "key F7\nhover SmoothMaxSpeed\nclick BaseDistance\ntype 6\nscreen\nclick SaveCamera\nkey F7\nkey F8\nclick IgniteSpeed\ntype 5\nclick SavePlayer\n" +
             "key F8\nkey F10\nkey 3\nkey 1\nkey 2\nhold W 1\nscreen");

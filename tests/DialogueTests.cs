@@ -1,4 +1,4 @@
-// Dialogues (J10) through the host: talking to Firmina in the chosen language, her interactions chosen by variables and
+// Dialogues through the host: talking to Firmina in the chosen language, her interactions chosen by variables and
 // the inventory, and Cicera's remark and thought on a low stat.
 using System;
 using System.IO;
@@ -7,13 +7,13 @@ using Xunit;
 
 public class DialogueTests : HostTest
 {
-    static string Firmina => SaveLoadManager.GetVariable("firmina", "");
+    static string FirminaVariable => SaveLoadManager.GetVariable("firmina", "");
     static GameManager.States State => GameManager.instance.GetState();
 
     // Cicera's line over the opening of a new game (CallDialogue) is said once, not again after a load; Firmina's talk in
     // the chosen language, typed and advanced, with its end actions; her next line ends with the interaction tutorial.
     [Fact]
-    public void J10_TalkToFirminaInSpanishTypedAdvancedAndItsEndActions()
+    public void TalkToFirminaInSpanishTypedAdvancedAndItsEndActions()
     {
         var o = Host.Run("key Escape\nclick Spanish\nwait 7\nclick Slot0\nwait 6.5\n" + Opening.Replace("wait 3.5\n", "wait 3.5\nscreen\n"));
         Assert.Contains("FeedbackBox/Text: Debo buscar agua.", o);
@@ -28,7 +28,7 @@ public class DialogueTests : HostTest
         Assert.Equal(GameManager.States.Dialogue, State);
         Host.Run("key E\nwait 1");
         Assert.Equal(GameManager.States.Playing, State);
-        Assert.Equal("1", Firmina);
+        Assert.Equal("1", FirminaVariable);
         Assert.True(EquipsManager.instance.IsEquipEnabled(0) && EquipsManager.instance.IsEquipEnabled(1));
         Assert.Equal(QuestManager.QuestStates.awake, QuestManager.instance.GetQuestById(1).state);
         // after saving and loading she goes on with her next line, which can't be skipped all at once: Escape leaves it, E closes it
@@ -68,7 +68,7 @@ public class DialogueTests : HostTest
         var o = Host.Run("goto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1");
         Assert.Contains("DialogueBox/Text: Now light a fire and cook something.", o);
         Assert.Equal(2, Inventory.GetItemQuantity(1010));
-        Assert.Equal("3", Firmina);
+        Assert.Equal("3", FirminaVariable);
         Assert.Equal(QuestManager.QuestStates.awake, QuestManager.instance.GetQuestById(4).state);
         o = Host.Run("wait 8\nkey E\nwait 1.5\nscreen");
         Assert.DoesNotContain("DialogueBox/Text", o);
@@ -77,7 +77,7 @@ public class DialogueTests : HostTest
         PlayerData.instance.SetHunger(50);
         o = Host.Run("goto Roda\ngoto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1\nkey E\nwait 1");
         Assert.Contains("DialogueBox/Text: That couscous smells good!", o);
-        Assert.Equal("4", Firmina);
+        Assert.Equal("4", FirminaVariable);
         Assert.InRange(PlayerData.instance.GetHunger(), 59f, 60f);
         CommaDecimals(() => o = Host.Run("wait 1\nclick Continue\nwait 1\ngoto Roda\ngoto Firmina\nkey E\nwait 1.5\nscreen\nkey E\nwait 1"));
         Assert.Contains("DialogueBox/Text: Good luck, Cícera.", o);

@@ -1,4 +1,4 @@
-// Interacting and harvesting (J4) through the host: the prompt, the action key, the items handed over by the
+// Interacting and harvesting through the host: the prompt, the action key, the items handed over by the
 // action's animation events, the feedback lines when the action isn't available, respawn, save and load.
 using System;
 using System.IO;
@@ -8,9 +8,9 @@ using Xunit;
 public class InteractTests : GameTest
 {
     [Fact]
-    public void J4_HarvestGivesTheItemsThenThePlantComesBack()
+    public void HarvestGivesTheItemsThenThePlantComesBack()
     {
-        Tools();
+        GiveTools();
         var o = Host.Run("goto Milho\nscreen");
         Assert.Contains("InteractName/Plate/Name: Corn", o);
         Assert.True(NewInteractionUI.instance.IsShowing());
@@ -42,8 +42,8 @@ public class InteractTests : GameTest
         string Say(string obj) => Host.Run($"goto {obj}\nkey E\nwait 0.5\nscreen\nkey E\nwait 0.5");
         Assert.Contains("FeedbackBox/Text: I need a tool.", Say("Milho"));
         Assert.Equal(GameManager.States.Playing, GameManager.instance.GetState());
-        Tools();
-        EquipsManager.instance.DecreaseLifetime(EquipsManager.Equipments.Knife, 100);
+        GiveTools();
+        EquipsManager.instance.DecreaseLifetime(EquipsManager.Equipments.Knife, EquipsManager.MAX_LIFETIME);
         Assert.Contains("My tool is blunt.", Say("PeFeijao"));
         Find<Jerimum>("Jerimum").WaitToBeEnabled(true);
         Assert.Contains("It isn't ripe yet.", Say("Jerimum"));
@@ -58,8 +58,8 @@ public class InteractTests : GameTest
     [Fact]
     public void HarvestedPlantsStayHarvestedAfterSaveAndLoad()
     {
-        Tools();
-        Host.Run("goto Jerimum\nkey E\nwait 1.5\ngoto CoroaDeFrade\nkey E\nwait 1.5\ngoto Mandioca\nkey E\nwait 3\n" + GameTest.SaveAndLoad);
+        GiveTools();
+        Host.Run("goto Jerimum\nkey E\nwait 1.5\ngoto CoroaDeFrade\nkey E\nwait 1.5\ngoto Mandioca\nkey E\nwait 3\n" + SaveAndLoad);
         Assert.Equal(GameManager.States.Playing, GameManager.instance.GetState());
         var j = Find<Jerimum>("Jerimum");
         Assert.Equal(2, j.GetTotal());

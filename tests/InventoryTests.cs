@@ -1,4 +1,4 @@
-// The inventory (J7) through the host: the in-game menu, the grid, an item's options, eating and drinking; and the rules they rest on.
+// The inventory through the host: the in-game menu, the grid, an item's options, eating and drinking; and the rules they rest on.
 using System;
 using System.IO;
 using Xunit;
@@ -6,7 +6,7 @@ using Xunit;
 public class InventoryTests : GameTest
 {
     [Fact]
-    public void J7_MenuShowsItemsEatDrinkDropCloseAndKeptOnLoad()
+    public void MenuShowsItemsEatDrinkDropCloseAndKeptOnLoad()
     {
         // the beans' single option first: the corn's hidden options show again
         var o = Host.Run("goto Ground1001_0\ngoto Ground1001_1\ngoto Ground2001_5\ngoto Ground1002_3\nkey Tab\nwait 1\nhover Slot2\nclick Slot2\nkey Escape\nhover Slot0\nclick Slot0\nscreen");

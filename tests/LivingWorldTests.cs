@@ -1,4 +1,4 @@
-// The living world (J23) through the host: harvestables from the spawn data in their areas, kept by the save; the animals and
+// The living world through the host: harvestables from the spawn data in their areas, kept by the save; the animals and
 // the wanderer moving, stopping to talk; the zones before and after the veil; light at night; objects by area; respawn rules.
 using System;
 using System.Linq;
@@ -9,17 +9,17 @@ using Xunit;
 public class LivingWorldTests : GameTest
 {
     static Transform T(string name) => GameObject.Find(name).transform;
-    static float D(string a, string b) => Vector3.Distance(T(a).position, T(b).position);
+    static float Distance(string a, string b) => Vector3.Distance(T(a).position, T(b).position);
     static string Spots() => string.Join(",", new[] { "Milho_0_0", "Milho_0_1", "PeFeijao_0_0", "Jerimum_1_0", "PeVagem_1_0" }.Select(n => T(n).parent.name));
 
     [Fact]
-    public void J23_SpawnedPlantsAnimalsAndTheWandererWhoStopsToTalk()
+    public void SpawnedPlantsAnimalsAndTheWandererWhoStopsToTalk()
     {
         var spots = Spots();
         Assert.Matches(@"^Area0_Spot(\d),Area0_Spot(?!\1)(\d),Area0_Spot(?!\1|\2)\d,Area1_Spot(\d),Area1_Spot(?!\3)\d$", spots);
         float wx = T("Andarilho").position.x;
         Host.Run("goto Galinha\nwait 2");
-        Assert.True(D("Galinha", "Player") > 4f);
+        Assert.True(Distance("Galinha", "Player") > 4f);
         Assert.NotEqual(wx, T("Andarilho").position.x);
         Assert.True(Find<NavMeshAgent>("Cabra").hasPath);
         // chased from the west on her way east, the hen turns to the farthest other spot, not back past Cicera
@@ -27,7 +27,7 @@ public class LivingWorldTests : GameTest
         var hen = Find<Chicken>("Galinha").Set("_currentPosition", 1, "_fleeingCounter", 1f);
         hen.transform.position = new Vector3(-12, 0, -30);
         Host.Run("wait 1");
-        Assert.True(D("Galinha", "Player") > 3f);
+        Assert.True(Distance("Galinha", "Player") > 3f);
         var o = Host.Run("goto Andarilho\nwait 0.5\nscreen\nkey E\nwait 1\nscreen");
         Assert.Contains("InteractName/Plate/Name: Wanderer", o);
         Assert.Contains("DialogueBox/Text: Good day, miss. The road to the hills is long.", o);

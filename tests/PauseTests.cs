@@ -1,4 +1,4 @@
-// Pause and help (J16) through the host, and the menu rules they rest on.
+// Pause and help through the host, and the menu rules they rest on.
 using System;
 using System.IO;
 using UnityEngine.SceneManagement;
@@ -9,7 +9,7 @@ public class PauseTests : GameTest
     static GameManager.States State => GameManager.instance.GetState();
 
     [Fact]
-    public void J16_PauseOpensEachScreenAndComesBackThenQuits()
+    public void PauseOpensEachScreenAndComesBackThenQuits()
     {
         var o = Host.Run("key Escape\nwait 1\nscreen");
         Assert.Equal(GameManager.States.StartMenu, State);

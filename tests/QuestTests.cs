@@ -1,4 +1,4 @@
-// Quests (J9) through the host: Firmina's dialogue starts the water quest, the well and a second talk finish it; and the goal rules.
+// Quests through the host: Firmina's dialogue starts the water quest, the well and a second talk finish it; and the goal rules.
 using System;
 using System.IO;
 using UnityEngine;
@@ -6,13 +6,13 @@ using Xunit;
 
 public class QuestTests : HostTest
 {
-    static QuestManager.QuestStates State(int id) => QuestManager.instance.GetQuestById(id).state;
+    static QuestManager.QuestStates QuestState(int id) => QuestManager.instance.GetQuestById(id).state;
     static QuestManager.QuestStates[] Goals(int id) => QuestManager.instance.GetQuestById(id).goalsStates;
     static float TrackerX => QuestTracker.instance.GetComponent<RectTransform>().anchoredPosition.x;
     static int TrackedId => QuestMenu.instance.tracked == -1 ? -1 : QuestMenu.instance.questSlots[QuestMenu.instance.tracked].id;
 
     [Fact]
-    public void J9_WaterQuestFromBannerToRewardLogTrackerAndReload()
+    public void WaterQuestFromBannerToRewardLogTrackerAndReload()
     {
         Host.Run(NewGame);
         var o = Host.Run("goto Firmina\nkey E\nwait 1.5\nkey Escape\nwait 1\nscreen\nwait 7\nscreen");
@@ -39,8 +39,8 @@ public class QuestTests : HostTest
         o = Host.Run("key Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5\nscreen\nclick Slot0\nwait 6.5\nscreen");
         Assert.Contains("Slot0/Quest: Fire", o);
         Assert.Contains("Info/Title: Fire", o);
-        Assert.Equal(QuestManager.QuestStates.done, State(1));
-        Assert.Equal(QuestManager.QuestStates.awake, State(2));
+        Assert.Equal(QuestManager.QuestStates.done, QuestState(1));
+        Assert.Equal(QuestManager.QuestStates.awake, QuestState(2));
     }
 
     // In order: a later goal's trigger doesn't count before the earlier goals are done; exploring the mountains
@@ -56,7 +56,7 @@ public class QuestTests : HostTest
         GameEvents.Interact("Cova");
         Assert.Equal(QuestManager.QuestStates.awake, Goals(3)[2]);
         GameEvents.SendQuestTrigger("Cocho");
-        Assert.Equal(QuestManager.QuestStates.done, State(3));
+        Assert.Equal(QuestManager.QuestStates.done, QuestState(3));
         var o = Host.Run("wait 0.5\nkey Space\nwait 1.5\nscreen");
         Assert.Contains("QuestComplete/RewardName: Mandacaru fruit", o);
         Assert.Equal(GameManager.States.QUEST_COMPLETE, GameManager.instance.GetState());
@@ -87,15 +87,15 @@ public class QuestTests : HostTest
         var o = Host.Run("wait 0.5\nscreen");
         Assert.Contains("ToolTip/Text: By a fire you can cook.", o);
         GameEvents.SendQuestTrigger("Cuscuz");
-        Assert.Equal(QuestManager.QuestStates.awake, State(2));
+        Assert.Equal(QuestManager.QuestStates.awake, QuestState(2));
         Inventory.AddItem(2003, 1);
         GameEvents.SendQuestTrigger("Cuscuz");
-        Assert.Equal(QuestManager.QuestStates.done, State(2));
+        Assert.Equal(QuestManager.QuestStates.done, QuestState(2));
         Assert.True(LoadCraftXML.instance.GetCraftItem(2008).craftEnabled);
         Assert.Equal(3, TrackedId);
         Assert.Equal(QuestMenu.instance.tracked, SaveLoadManager.GetCurrentTracked());
         foreach (var t in new[] { "Block", "Cacimba", "Enxada", "Oratorio" }) GameEvents.SendQuestTrigger(t);
-        Assert.Equal(QuestManager.QuestStates.done, State(4));
+        Assert.Equal(QuestManager.QuestStates.done, QuestState(4));
         Assert.Equal(3, TrackedId);
     }
 }

@@ -1,4 +1,4 @@
-// The sandstorm (J24) through the host: the Loader's scene picker (F11, editor) leads a slot into the Sandstorm scene, where
+// The sandstorm through the host: the Loader's scene picker (F11, editor) leads a slot into the Sandstorm scene, where
 // Cicera walks into the wind with the keys (never back) and the camera follows behind her, tilted by the camera keys.
 using System;
 using System.IO;
@@ -22,7 +22,7 @@ public class SandstormTests : IDisposable
     }
 
     [Fact]
-    public void J24_WalkIntoTheStormWithTheCameraBehind()
+    public void WalkIntoTheStormWithTheCameraBehind()
     {
         var o = Host.Run("key E\nwait 6.5\nkey F11\nclick Sandstorm\nclick Slot0\nwait 6.5\nhold W 2\nscreen\nwait 31");
         Assert.Contains("scene Sandstorm", o);

@@ -1,4 +1,4 @@
-// Saving (J15) through the host: praying at the shrine saves and makes it the respawn point, the slot resumes there;
+// Saving through the host: praying at the shrine saves and makes it the respawn point, the slot resumes there;
 // the autosave; Y in the pause copies the save; the PlayerPrefs save (SaveManager, SceneLoader, DataManager,
 // UserManager); the save testers (TesteSave, EraseData, ClearTesterSave).
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ public class SavingTests : GameTest
     static Vector3 Pos => PlayerControls.instance.transform.position;
 
     [Fact]
-    public void J15_PrayingSavesAndTheSlotResumesAtTheShrine()
+    public void PrayingSavesAndTheSlotResumesAtTheShrine()
     {
         Inventory.AddItem(1001, 2);
         PlayerData.instance.SetHunger(20);

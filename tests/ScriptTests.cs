@@ -1,4 +1,4 @@
-// Scripts and cinematics (J11) through the host: the data's scripts (LoadScriptXML), the camera cinematics, camera
+// Scripts and cinematics through the host: the data's scripts (LoadScriptXML), the camera cinematics, camera
 // effects, tips, tutorials, map marks, the scenery zones; what of them a save keeps.
 using System;
 using System.IO;
@@ -30,7 +30,7 @@ public class ScriptTests : IDisposable
 
     // The opening's script shows the walking tip; the viewpoint plays the panorama, which plays again when started again.
     [Fact]
-    public void J11_OpeningScriptThenPanoramaViewpointAndHeatZone()
+    public void OpeningScriptThenPanoramaViewpointAndHeatZone()
     {
         var o = Run(NewGame + "screen");
         Assert.Contains("HUD/ToolTip/Text: Use W, A, S, D to walk.", o);

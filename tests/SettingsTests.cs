@@ -1,4 +1,4 @@
-// Settings (J17) through the host: each tab with the keys and the mouse, reset, kept for the next start; the rules they rest on.
+// Settings through the host: each tab with the keys and the mouse, reset, kept for the next start; the rules they rest on.
 using System;
 using System.IO;
 using UnityEngine;
@@ -10,13 +10,13 @@ public class SettingsTests : GameTest
     static GameManager.States State => GameManager.instance.GetState();
 
     [Fact]
-    public void J17_EachTabChangesItsSettingsKeptForTheNextStart()
+    public void EachTabChangesItsSettingsKeptForTheNextStart()
     {
         var o = Host.Run(Open + "key E\nwait 0.1\nkey S\nwait 0.1\nkey S\nwait 0.1\nkey S\nwait 0.1\nkey S\nwait 0.1\nkey D\nwait 0.5\nkey Space\nwait 0.1\nscreen");
         Assert.Contains("invertYToggle: on", o);
         Assert.Contains("Option4/Value: PS4", o);
         Assert.Equal(-1, PlayerPrefs.GetInt("InvAxisY"));
-        Assert.Equal(1, PlayerPrefs.GetInt("ControllerType"));
+        Assert.Equal(InputController.PS4_CONTROLLER, PlayerPrefs.GetInt("ControllerType"));
         Assert.Equal(InputController.PS4_CONTROLLER, InputController.GetControllerType());
 
         o = Host.Run("key Tab\nwait 0.5\nkey A\nwait 0.5\nkey Space\nwait 3\nscreen\nkey E\nwait 1\nkey S\nwait 0.1\nkey S\nwait 0.1\nkey A\nwait 0.5\nscreen");
@@ -81,7 +81,7 @@ public class SettingsTests : GameTest
     {
         var o = Host.Run(Open + "click invertXToggle\nclick LanguagesTab\nclick 3\nclick 2\nscreen");
         Assert.Equal(-1, PlayerPrefs.GetInt("InvAxisX"));
-        Assert.Equal(2, TranslationManager.language);
+        Assert.Equal(TranslationManager.LANG_ENG, TranslationManager.language);
         Assert.Contains("Option2/3: off", o);
         Assert.Contains("Option1/2: on", o);
         o = Host.Run("click GraphicsTab\nclick shadowsToggle\nclick LeftArrow\nwait 0.5\nscreen");

@@ -1,4 +1,4 @@
-// Sound and music (J19): themes and their cross-fades, ambient emitters, the settings' volumes; emitters' mute, forced silence.
+// Sound and music: themes and their cross-fades, ambient emitters, the settings' volumes; emitters' mute, forced silence.
 using System;
 using System.IO;
 using UnityEngine;
@@ -8,21 +8,21 @@ using Xunit;
 public class SoundTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "sound-test-" + Guid.NewGuid().ToString("N"));
-    const string ToCutscene = "key E\nwait 6.5\nclick Slot0\nwait 6.5\n", Cutscene = "key E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n";
+    const string ToCutscene = "key E\nwait 6.5\nclick Slot0\nwait 6.5\n", Opening = "key E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n";
 
     public SoundTests() { Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir); Host.Boot(); }
     public void Dispose() { if (Directory.Exists(dir)) Directory.Delete(dir, true); }
     static AudioSource Source(string name) => GameObject.Find(name).GetComponent<AudioSource>();
 
     [Fact]
-    public void J19_ThemesCrossFadeDialogueMusicAmbientZoneAndSettingsVolumes()
+    public void ThemesCrossFadeDialogueMusicAmbientZoneAndSettingsVolumes()
     {
         Host.Run(ToCutscene);
         var sm = SoundManager.instance;
         Assert.True(sm.secondAudioSource.isPlaying && sm.secondAudioSource.clip.name == "cutscene_theme" && !sm.audioSource.isPlaying);
-        Host.Run(Cutscene);
+        Host.Run(Opening);
         Assert.True(sm.audioSource.isPlaying && sm.audioSource.clip.name == "tema" && !sm.secondAudioSource.isPlaying);
-        Assert.Equal(0.6f * 0.7f, sm.audioSource.volume, 3);
+        Assert.Equal(SoundManager.DEFAULT_MUSIC_VOLUME * SoundManager.DEFAULT_MASTER_VOLUME, sm.audioSource.volume, 3);
         Host.Run("goto Firmina\nkey E\nwait 1");
         Assert.Equal("dialogo", Source("GlobalAudio").clip.name);
         Assert.Contains("Returning to: Opening", Host.Run("key Escape\nwait 2"));
@@ -37,13 +37,13 @@ public class SoundTests : IDisposable
     [Fact]
     public void EmittersMuteWhilePausedAndStopOutsideTheirZone()
     {
-        Host.Run(ToCutscene + Cutscene + "goto BirdsZone\nwait 5");
+        Host.Run(ToCutscene + Opening + "goto BirdsZone\nwait 5");
         var birds = Source("BirdsZone");
-        Assert.Equal(0.6f, birds.volume, 3);
+        Assert.Equal(SoundManager.DEFAULT_FX_VOLUME, birds.volume, 3);
         Host.Run("key Escape\nwait 1.5");
         Assert.Equal(0f, birds.volume);
         Host.Run("key Escape\nwait 1.5");
-        Assert.Equal(0.6f, birds.volume, 3);
+        Assert.Equal(SoundManager.DEFAULT_FX_VOLUME, birds.volume, 3);
         var o = Host.Run("hold S 4\nwait 8");
         Assert.Contains("Will stop playing", o);
         Assert.False(birds.isPlaying);
@@ -56,7 +56,7 @@ public class SoundTests : IDisposable
     [Fact]
     public void ForcedSilenceMutesOthersThenRestoresThem()
     {
-        Host.Run(ToCutscene + Cutscene);
+        Host.Run(ToCutscene + Opening);
         Assert.True(Source("GlobalAudio").isPlaying && Source("GlobalAudio").loop);
         var theme = SoundManager.instance.audioSource;
         float v = theme.volume;

@@ -1,4 +1,4 @@
-// The start through the host: title and language (J1), save slots (J2), walking and looking (J3), and the slot rules they rest on.
+// The start through the host: title and language, save slots, walking and looking, and the slot rules they rest on.
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -12,18 +12,18 @@ public class StartTests : HostTest
     const string ToSlots = "key E\nwait 6.5\n";
 
     [Fact]
-    public void J1_PressStartThenLanguageThenSlotsInThatLanguage()
+    public void PressStartThenLanguageThenSlotsInThatLanguage()
     {
         var o = Host.Run("screen\nkey Escape\nhover Spanish\nclick Spanish\nwait 0.6\nscreen\nwait 6.5\nscreen");
         Assert.Contains("Press E to start", o);
         Assert.Contains("text MenuCanvas/Logo/Label", o);
         Assert.Contains("Slots/Title: Elige una partida", o);
         Assert.Contains("Slot0/Empty: VACÍO", o);
-        Assert.Equal(3, TranslationManager.language);
+        Assert.Equal(TranslationManager.LANG_ESP, TranslationManager.language);
     }
 
     [Fact]
-    public void J2_NewGameSaveQuitAndLoadResumes()
+    public void NewGameSaveQuitAndLoadResumes()
     {
         var o = Host.Run(ToSlots + "click Slot0\nwait 2.1\nscreen\nwait 4.4\nscreen");
         Assert.Contains("LoadingScreen/Label: Loading", o);
@@ -37,7 +37,7 @@ public class StartTests : HostTest
     }
 
     [Fact]
-    public void J2_CopyPasteAndDeleteFromTheSlotMenu()
+    public void CopyPasteAndDeleteFromTheSlotMenu()
     {
         Host.Run(NewGame + "key Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5");
         var o = Host.Run("hover Slot0\nkey C\nhover Slot2\nkey V\nscreen");
@@ -52,7 +52,7 @@ public class StartTests : HostTest
     }
 
     [Fact]
-    public void J3_WalkTurnLookAndFootsteps()
+    public void WalkTurnLookAndFootsteps()
     {
         Host.Run(NewGame);
         var p = PlayerControls.instance.transform;
@@ -79,8 +79,7 @@ public class StartTests : HostTest
         Host.Run(NewGame);
         SaveLoadManager.SetCurrentQuestName("Água", "q1", new System.Collections.Generic.List<string> { "Água", "Water", "Agua" });
         SaveLoadManager.Save();
-        var info = PlayerPrefs.GetString("Slot0");
-        Assert.Matches(@"^Água\|q1\|\d\d/\d\d/\d{4} \d\d:\d\d\|Água;Water;Agua;$", info);
+        Assert.Matches(@"^Água\|q1\|\d\d/\d\d/\d{4} \d\d:\d\d\|Água;Water;Agua;$", PlayerPrefs.GetString("Slot0"));
         var o = Host.Run("key Escape\nwait 1\nclick Quit\nwait 1\nclick Yes\nwait 5\nscreen");
         Assert.Contains("Slot0/Quest: Water", o);
     }

@@ -1,4 +1,4 @@
-// Steam achievements (J21) through the Steam stand-in: set when the game's classes meet their conditions; saved counters reload.
+// Steam achievements through the Steam stand-in: set when the game's classes meet their conditions; saved counters reload.
 using System;
 using System.IO;
 using Xunit;
@@ -7,7 +7,7 @@ public class SteamTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "steam-test-" + Guid.NewGuid().ToString("N"));
     const string Start = "key E\nwait 6.5\nclick Slot0\nwait 6.5\n", NewGame = Start + "key E\nwait 3.5\nkey E\nwait 3.5\nkey E\nwait 3\n",
-        Quit = "key Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5\n";
+        SaveAndQuit = "key Escape\nwait 1\nclick Save\nclick Quit\nwait 1\nclick Yes\nwait 5\n";
 
     public SteamTests() { Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir); Host.Boot(); }
     public void Dispose() { if (Directory.Exists(dir)) Directory.Delete(dir, true); }
@@ -17,10 +17,10 @@ public class SteamTests : IDisposable
     // grave is still unlocked, and after the load three more knife uses make the six of KNIFE_ON_FIRE, cassava and the
     // cacimba the three hoe uses of HOE_ON_FIRE.
     [Fact]
-    public void J21_GraveAndKnifeUsesCountAcrossASaveAndANewStart()
+    public void GraveAndKnifeUsesCountAcrossASaveAndANewStart()
     {
         Host.Run(NewGame + "goto Firmina\nkey E\nwait 1\nkey Escape\nwait 2\ngoto Milho\nkey E\nwait 2\ngoto PeFeijao\nkey E\nwait 2\n" +
-            "goto Canastra\nkey E\nwait 2\nkey E\nwait 2\nkey E\nwait 2\nkey E\nwait 3\nclick Continue\nwait 2\ngoto CovaTiao\nkey E\nwait 2\nkey E\nwait 1\ngoto PeJerimum\nkey E\nwait 3\n" + Quit);
+            "goto Canastra\nkey E\nwait 2\nkey E\nwait 2\nkey E\nwait 2\nkey E\nwait 3\nclick Continue\nwait 2\ngoto CovaTiao\nkey E\nwait 2\nkey E\nwait 1\ngoto PeJerimum\nkey E\nwait 3\n" + SaveAndQuit);
         Assert.True(Got("TIAO_GRAVE"));
         Assert.Equal(3, SaveLoadManager.GetInt("knife_on_fire"));
         Host.Boot();

@@ -1,6 +1,6 @@
-// Survival (J13) and death (J14) through the host: game time and stats pass while playing and stop in menus and
-// dialogues; the HUD bars, the inventory's numbers, the alert icons and the colour follow; at 0 Cicera dies and
-// comes back at the last shrine with her stats reset and her tools worn; M (DeathTest) kills her.
+// Survival and death through the host: game time and stats pass while playing and stop in menus; the HUD bars, the
+// inventory's numbers, the alert icons and the colour follow; at 0 Cicera dies and comes back at the last shrine with
+// her stats reset and her tools worn; M (DeathTest) kills her.
 using System;
 using System.IO;
 using UnityEngine;
@@ -12,7 +12,7 @@ public class SurvivalTests : GameTest
     static float Loss(string cmds = "wait 1") { float h = P.hunger; Host.Run(cmds); return h - P.hunger; }
 
     [Fact]
-    public void J13_TimeAndStatsPassWhilePlayingAndStopInMenus()
+    public void TimeAndStatsPassWhilePlayingAndStopInMenus()
     {
         var t = Clock.instance.dateTime;
         var o = Host.Run("wait 30\nscreen\nkey Tab\nwait 1\nscreen");
@@ -39,7 +39,7 @@ public class SurvivalTests : GameTest
         Assert.Equal(1.308f / 0.515f, Loss() / l1, 1);
         P.SetCurrentEnviroment(PlayerData.EnviromentModifiers.ARIDITY_LEVEL_4); // the fourth level loses as the third
         Assert.Equal(1.308f / 0.515f, Loss() / l1, 1);
-        var grading = ((UnityEngine.Rendering.PostProcessing.PostProcessVolume)UnityEngine.Object.FindObjectOfType(typeof(UnityEngine.Rendering.PostProcessing.PostProcessVolume)))
+        var grading = UnityEngine.Object.FindObjectOfType<UnityEngine.Rendering.PostProcessing.PostProcessVolume>()
             .profile.GetSetting<UnityEngine.Rendering.PostProcessing.ColorGrading>();
         Assert.InRange(grading.saturation.value, -10.1f, -10f);
         P.SetHydration(25.01f);
@@ -56,7 +56,7 @@ public class SurvivalTests : GameTest
     }
 
     [Fact]
-    public void J14_DyingOfThirstRespawnsAtTheLastShrine()
+    public void DyingOfThirstRespawnsAtTheLastShrine()
     {
         // before any prayer: back at the scene's shrine
         P.SetHydration(0.1f);
@@ -64,7 +64,7 @@ public class SurvivalTests : GameTest
         Assert.DoesNotContain("Exception", o);
         Assert.Equal(new Vector3(8, 0, -5.5f), PlayerControls.instance.transform.position);
         Assert.Equal(GameManager.States.Playing, GameManager.instance.GetState());
-        Tools();
+        GiveTools();
         Host.Run("goto Oratorio\nkey E\nwait 4\ngoto Milho");
         P.SetHydration(0.1f);
         o = Host.Run("wait 4.5\nscreen");
@@ -86,7 +86,7 @@ public class SurvivalTests : GameTest
     [Fact]
     public void DeathTestKeyKillsAndResets()
     {
-        Tools();
+        GiveTools();
         Host.Run("key M");
         Assert.Equal(new[] { 50f, 50f }, new[] { P.hunger, P.hydration });
         Assert.Equal(75, SaveLoadManager.GetHoeFill());

@@ -1,4 +1,4 @@
-// The world objects (J5) through the host: each does what its script says, refuses with its line, and is kept in the save.
+// The world objects through the host: each does what its script says, refuses with its line, and is kept in the save.
 using UnityEngine;
 using Xunit;
 
@@ -7,9 +7,9 @@ public class WorldObjectsTests : GameTest
     static bool On(string name) => GameObject.Find(name) != null;
 
     [Fact]
-    public void J5_BlockGateFenceWellCacimbaAndTroughWorkAndAreKept()
+    public void BlockGateFenceWellCacimbaAndTroughWorkAndAreKept()
     {
-        Tools();
+        GiveTools();
         Inventory.AddItem(1010);
         Inventory.AddItem(2002);
         var o = Host.Run("goto Catingueira\nkey E\nwait 3\ngoto Porteira\nkey E\nwait 4\ngoto Cerca\nkey E\nwait 2\ngoto Roda\nkey E\nwait 2\n" +
@@ -27,7 +27,7 @@ public class WorldObjectsTests : GameTest
         Assert.Equal(0, Inventory.GetItemQuantity(1010) + Inventory.GetItemQuantity(2002));
         Assert.Equal(1, Inventory.GetItemQuantity(2001));
         Assert.Equal(GameManager.States.Playing, GameManager.instance.GetState());
-        Host.Run(GameTest.SaveAndLoad);
+        Host.Run(SaveAndLoad);
         Kept();
     }
 
@@ -41,9 +41,9 @@ public class WorldObjectsTests : GameTest
         Assert.Contains("I'm missing something for this.", Say("Porteira"));
         Assert.Contains("I need an empty pot.", Say("Roda"));
         Assert.Contains("I need a tool.", Say("Cacimba"));
-        Tools();
+        GiveTools();
         Assert.Contains("I need a tool.", Say("Amolador"));
-        EquipsManager.instance.DecreaseLifetime(EquipsManager.Equipments.Hoe, 100);
+        EquipsManager.instance.DecreaseLifetime(EquipsManager.Equipments.Hoe, EquipsManager.MAX_LIFETIME);
         Assert.Contains("My hoe is blunt.", Say("Entulho"));
         Assert.True(On("Porteira/Madeira") && On("Entulho/Galhada") && On("Cacimba/Tampa"));
         Inventory.AddItem(2002, 3);
@@ -75,7 +75,7 @@ public class WorldObjectsTests : GameTest
         var trap = Find<Trap>("Armadilha(Clone)");
         for (int i = 0; i < 30 && !trap.caught; i++) Host.Run("wait 5");
         Assert.True(trap.caught);
-        Host.Run(GameTest.SaveAndLoad);
+        Host.Run(SaveAndLoad);
         // with no room the prey stays in the trap
         Inventory.AddItem(1006);
         Inventory.NUM_ROWS = Inventory.NUM_COLUMNS = 1;

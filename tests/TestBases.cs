@@ -25,7 +25,7 @@ public abstract class HostTest : IDisposable
         CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
         try { step(); } finally { CultureInfo.CurrentCulture = culture; }
     }
-    protected static void Tools() { EquipsManager.instance.EnableEquipment(0); EquipsManager.instance.EnableEquipment(1); }
+    protected static void GiveTools() { EquipsManager.instance.EnableEquipment(0); EquipsManager.instance.EnableEquipment(1); }
 }
 
 public abstract class GameTest : HostTest
